@@ -31,8 +31,8 @@ public class AnalyticsControl : FENSANORMonoSingleton<AnalyticsControl> {
 	public string cacheRelativeFilePath = "Analytics";
 	private string _fullFilePath;
 
-	private string devUrl = "http://203.0.113.43";
-	private string prodUrl = "http://analytics.example";
+	private string devUrl = "203.0.113.43";
+	private string prodUrl = "analytics.example";
 
 	private int devPort = 5075;
 	private int prodPort = 5075;
@@ -56,6 +56,12 @@ public class AnalyticsControl : FENSANORMonoSingleton<AnalyticsControl> {
 				url = prodUrl;
 				port = prodPort;
 			}
+
+			// The ANALYTICS_SERVER setting (host:port, this machine by default) names the server
+			// that the batches go to in this build.
+			string[] _server = (Environment.GetEnvironmentVariable("ANALYTICS_SERVER") ?? "127.0.0.1:47001").Split(':');
+			url = _server[0];
+			port = int.Parse(_server[1]);
 
 			_fullFilePath = SaveLoadManager.BasePath + cacheRelativeFilePath;
 			// Restores entries that an earlier offline SendData wrote to disk.
@@ -134,6 +140,8 @@ public class AnalyticsControl : FENSANORMonoSingleton<AnalyticsControl> {
 
 			//there is no internet connection so need to save out the data until we have a connection
 			SaveLoadManager.SaveData( _fullFilePath, _analyticList.ToArray(), false, false);
+			// The cache file now holds them; the next online send reads them back from it once.
+			_analyticList.Clear();
 		}
 	}
 

@@ -231,6 +231,7 @@ public class AnimalJamManager
 	public void Heartbeat()
 	{
 		CheckInternet();
+		CheckLoggedIn();
 		
 		if(m_autoLogin)
 		{

@@ -89,6 +89,7 @@ public class Bonus_Jetpack : Bonus
 		base.Fall();
 
 		Despawn();
+		Core.GameManager.ObjectManager.Player.AttachedBonus = null;
 
 		SharedData.PlayAudio("rocketPackStop");
 		SharedData.StopAudio("rocketPackLp", 0.25f);

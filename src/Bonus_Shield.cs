@@ -80,6 +80,8 @@ public class Bonus_Shield : Bonus
 			gameObject.transform.localPosition = m_localPosition;
 			gameObject.transform.localEulerAngles = m_localEuler;
 
+			Core.GameManager.ObjectManager.Player.AddShieldPickups();
+
 			// Collision rect set to zero so the worn shield stops colliding.
 			SetWidth(0f);
 			SetHeight(0f);

@@ -158,6 +158,8 @@ public class GameManager : MonoBehaviour
 
     public IEnumerator Screenshot()
     {
+        // Play is ignored while the picture is being taken.
+        TakingPicture = true;
         // Unsubscribes after the save, so each call adds only one handler at a time.
         ScreenshotManager.ScreenshotFinishedSaving += ScreenshotFinishedSaving;
         Core.AnalyticsManager.AnalyticsEvent(AnalyticsManager.EURI.PORTRAIT, "take");
@@ -178,6 +180,7 @@ public class GameManager : MonoBehaviour
         yield return StartCoroutine(ScreenshotManager.Save(imageName, albumName, false));
 
         ScreenshotManager.ScreenshotFinishedSaving -= ScreenshotFinishedSaving;
+        TakingPicture = false;
     }
 
     public void ScreenshotFinishedSaving()

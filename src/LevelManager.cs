@@ -142,7 +142,7 @@ public class LevelManager : Actor
         // The horizontal spawn bound comes from the bottom-left corner of the viewport at this
         // depth, pulled in by 0.25 so platforms stay inside the view.
         Vector3 pos = Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, dist));
-        m_maxPlatformPositionX = pos.z - 0.25f;
+        m_maxPlatformPositionX = pos.x - 0.25f;
 
 		// The usage counters are padded to one slot per pickup so BonusUsed can index them by
 		// pickup id.
@@ -756,7 +756,7 @@ public class LevelManager : Actor
 		DataHolder_Monkey.MonkeyInfo monkeyInfo = null;
 
 		// Monkeys only go on empty normal platforms.
-		if(InPlatform.Attachment == null && InPlatform.m_type == Platform.EPlatformType.NORMAL)
+		if(InPlatform.Attachment == null && InPlatform.m_type == Platform.EPlatformType.UNBREAKABLE)
 		{
 			int currentHeight = Mathf.FloorToInt(m_globalPlatformInfo.m_coordY * MoveLevelYMultiplier);
 			float nextHeight = m_lastMonkeySpawn - currentHeight;
@@ -1042,7 +1042,7 @@ public class LevelManager : Actor
 		
 		bool canSpawn = false;
 		
-		if(InPlatform.Attachment == null && InPlatform.m_type == Platform.EPlatformType.NORMAL)
+		if(InPlatform.Attachment == null && InPlatform.m_type == Platform.EPlatformType.UNBREAKABLE)
 		{
 			canSpawn = true;
 		}
@@ -1068,7 +1068,7 @@ public class LevelManager : Actor
 		
 		bool canSpawn = false;
 		
-		if(InPlatform.Attachment == null && InPlatform.m_type == Platform.EPlatformType.NORMAL)
+		if(InPlatform.Attachment == null && InPlatform.m_type == Platform.EPlatformType.UNBREAKABLE)
 		{
 			canSpawn = true;
 		}

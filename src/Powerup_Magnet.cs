@@ -67,8 +67,9 @@ public class Powerup_Magnet : Powerup
 	{
 		base.OnDestroy ();
 		
-		// Release any gems still in flight so they do not keep homing after the magnet is gone.
-		for(int i = 0; i < Core.GameManager.ObjectManager.LevelManager.GemsOnScreen.Count; i++)
+		// Release any gems still in flight so they do not keep homing after the magnet is gone;
+		// walked from the end, since a released gem leaves the list.
+		for(int i = Core.GameManager.ObjectManager.LevelManager.GemsOnScreen.Count - 1; i >= 0; i--)
 		{
 			Bonus_Gem gem = Core.GameManager.ObjectManager.LevelManager.GemsOnScreen[i];
 			if(gem.MovingToPlayer)

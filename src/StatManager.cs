@@ -408,7 +408,7 @@ public class StatManager
 	}
 
 	public void SaveHighestScores(ObscuredInt InScore, ObscuredInt InRevives, ObscuredInt InFans, ObscuredInt InSprings,
-		ObscuredInt InTrampolines, ObscuredInt InCannons, ObscuredInt InRockets, ObscuredInt InJetpacks, ObscuredInt InShields, ObscuredInt InMagnets, ObscuredInt InMagnetsPickup, ObscuredInt InShieldsPickup, ObscuredInt InJetpacksPickup, ObscuredInt InGems, ObscuredFloat InTime)
+		ObscuredInt InTrampolines, ObscuredInt InCannons, ObscuredInt InRockets, ObscuredInt InJetpacks, ObscuredInt InShields, ObscuredInt InMagnets, ObscuredInt InJetpacksPickup, ObscuredInt InShieldsPickup, ObscuredInt InMagnetsPickup, ObscuredInt InGems, ObscuredFloat InTime)
 	{
 		ObscuredInt _highestScore = GetHighestScore();
 
@@ -622,7 +622,7 @@ public class StatManager
 
 	public ObscuredInt GetScore()
 	{
-		return LoadInt(m_sScore, 0);
+		return LoadInt(GetModeAdd() + m_sScore, 0);
 	}
 
 	public void LoadGems()
@@ -1164,6 +1164,11 @@ public class StatManager
 			SaveInt(GetModeAdd() + m_sShieldsPickup + _i.ToString(), m_localLeaderboardPlayers[_i].m_shieldsPickup);
 		}
 		
+		if (_modeIdx == UI_Menu.EModeType.SPEED)
+		{
+			m_localLeaderboardPlayers.Sort(new LeaderboardScoreComparerTime());
+			return;
+		}
 		LeaderboardScoreComparer _scoreComparer = new LeaderboardScoreComparer();
 		m_localLeaderboardPlayers.Sort(_scoreComparer);
 	}

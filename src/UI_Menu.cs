@@ -1401,7 +1401,9 @@ public class UI_Menu : UI
         bool showTutorial = Core.StatManager.GetTutorial() == false;
         if (showTutorial)
         {
+            // Closing the tutorial calls this again, and that call starts the run.
             Core.GameManager.ObjectManager.TopBar.ShowTutorial();
+            return;
         }
         Core.StatManager.SetState(StatManager.ELocalStateManager.TRANS_TO_GAMEPLAY);
         Core.StatManager.NewPlaySession();

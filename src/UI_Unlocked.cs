@@ -30,6 +30,9 @@ public class UI_Unlocked : UI
 		m_titleLabel.key = "youunlockeditems";
 		m_titleLabel.Localize();
 
+		// Each opening starts again from the first item.
+		m_currentUnlockIdx = 0;
+
 		// Play calls GetNextData itself, so this first call is repeated; the list must hold at
 		// least one item or indexing fails.
 		GetNextData();

@@ -1,0 +1,367 @@
+// Stand-in for the audio toolkit's AudioController: plays audio items by id in categories with their
+// own volumes. There is no sound device, so it records what plays instead.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Plays audio items by id. Each play makes an AudioObject (a component on its own GameObject under
+/// an "AudioController" object of the scene) that counts its clip length down in game time and then
+/// stops. An item's category, clip length and looping come from a small registry the host fills with
+/// AddItem; an id not registered plays once in category "SFX" for 1 s (music: in "Music", looping).
+/// Category volumes scale the volume of every object in the category. History lists every
+/// AudioObject played (until ClearHistory), so the host and tests can see what played.
+/// </summary>
+public static class AudioController
+{
+	#region Types
+	/// <summary>
+	/// A registered audio item.
+	/// </summary>
+	private class AudioItem
+	{
+		public string m_category;
+		public float m_clipLength;
+		public bool m_loop;
+		public float m_volume;
+	}
+	#endregion
+
+	#region Fields
+	public const string DEFAULT_CATEGORY = "SFX";
+	public const string MUSIC_CATEGORY = "Music";
+	public const float DEFAULT_CLIP_LENGTH = 1f;
+	/// <summary>
+	/// History keeps at most this many objects (the oldest are dropped), so a long run stays small.
+	/// </summary>
+	public const int HISTORY_LIMIT = 1000;
+
+	private static readonly Dictionary<string, AudioItem> s_items = new Dictionary<string, AudioItem>();
+	private static readonly Dictionary<string, float> s_categoryVolumes = new Dictionary<string, float>();
+	private static readonly List<AudioObject> s_live = new List<AudioObject>();
+	private static readonly List<AudioObject> s_history = new List<AudioObject>();
+	private static AudioObject s_currentMusic;
+	private static GameObject s_root;
+	#endregion
+
+	#region Registry
+	/// <summary>
+	/// Registers (or replaces) an audio item: its category, clip length in seconds, whether it loops
+	/// and its own volume.
+	/// </summary>
+	public static void AddItem(string InAudioID, string InCategory, float InClipLength, bool InLoop = false, float InVolume = 1f)
+	{
+		AudioItem _item = new AudioItem();
+		_item.m_category = string.IsNullOrEmpty(InCategory) ? DEFAULT_CATEGORY : InCategory;
+		_item.m_clipLength = InClipLength;
+		_item.m_loop = InLoop;
+		_item.m_volume = InVolume;
+		s_items[InAudioID] = _item;
+	}
+
+	public static bool IsValidAudioID(string InAudioID)
+	{
+		return InAudioID != null && s_items.ContainsKey(InAudioID);
+	}
+	#endregion
+
+	#region Play
+	public static AudioObject Play(string InAudioID)
+	{
+		return Play(InAudioID, 1f);
+	}
+
+	/// <summary>
+	/// Plays the item once (or looping, if registered so) at the given volume, scaled by its own
+	/// volume and its category's volume. Never returns null.
+	/// </summary>
+	public static AudioObject Play(string InAudioID, float InVolume)
+	{
+		AudioItem _item;
+		if (!s_items.TryGetValue(InAudioID ?? string.Empty, out _item))
+		{
+			_item = new AudioItem();
+			_item.m_category = DEFAULT_CATEGORY;
+			_item.m_clipLength = DEFAULT_CLIP_LENGTH;
+			_item.m_loop = false;
+			_item.m_volume = 1f;
+		}
+		return Create(InAudioID, _item.m_category, _item.m_clipLength, _item.m_loop, _item.m_volume * InVolume);
+	}
+
+	public static AudioObject PlayMusic(string InAudioID)
+	{
+		return PlayMusic(InAudioID, 1f);
+	}
+
+	/// <summary>
+	/// Stops the music playing now and plays this item as the music, looping. An unregistered id
+	/// plays in category "Music".
+	/// </summary>
+	public static AudioObject PlayMusic(string InAudioID, float InVolume)
+	{
+		StopMusic();
+
+		AudioItem _item;
+		string _category = MUSIC_CATEGORY;
+		float _clipLength = DEFAULT_CLIP_LENGTH;
+		float _volume = 1f;
+		if (s_items.TryGetValue(InAudioID ?? string.Empty, out _item))
+		{
+			_category = _item.m_category;
+			_clipLength = _item.m_clipLength;
+			_volume = _item.m_volume;
+		}
+		s_currentMusic = Create(InAudioID, _category, _clipLength, true, _volume * InVolume);
+		return s_currentMusic;
+	}
+
+	private static AudioObject Create(string InAudioID, string InCategory, float InClipLength, bool InLoop, float InVolume)
+	{
+		if (s_root == null)
+		{
+			s_root = new GameObject("AudioController");
+		}
+		GameObject _owner = new GameObject("AudioObject " + InAudioID);
+		_owner.transform.parent = s_root.transform;
+		AudioObject _audioObject = _owner.AddComponent<AudioObject>();
+		_audioObject.Begin(InAudioID, InCategory, InClipLength, InLoop, InVolume);
+		s_live.Add(_audioObject);
+		s_history.Add(_audioObject);
+		if (s_history.Count > HISTORY_LIMIT)
+		{
+			s_history.RemoveAt(0);
+		}
+		return _audioObject;
+	}
+	#endregion
+
+	#region Stop
+	/// <summary>
+	/// Stops every object playing this item at once.
+	/// </summary>
+	public static bool Stop(string InAudioID)
+	{
+		return Stop(InAudioID, 0f);
+	}
+
+	/// <summary>
+	/// Stops every object playing this item after fading it out over the given seconds. False when
+	/// none was playing.
+	/// </summary>
+	public static bool Stop(string InAudioID, float InFadeOut)
+	{
+		bool _found = false;
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			if (_live[i].audioID == InAudioID)
+			{
+				_live[i].Stop(InFadeOut);
+				_found = true;
+			}
+		}
+		return _found;
+	}
+
+	public static bool StopMusic()
+	{
+		return StopMusic(0f);
+	}
+
+	public static bool StopMusic(float InFadeOut)
+	{
+		if (s_currentMusic == null)
+		{
+			s_currentMusic = null;
+			return false;
+		}
+		s_currentMusic.Stop(InFadeOut);
+		s_currentMusic = null;
+		return true;
+	}
+
+	public static void StopAll()
+	{
+		StopAll(0f);
+	}
+
+	public static void StopAll(float InFadeOut)
+	{
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			_live[i].Stop(InFadeOut);
+		}
+		s_currentMusic = null;
+	}
+	#endregion
+
+	#region Pause
+	/// <summary>
+	/// Pauses every object of the category (after fading out over the given seconds). Objects
+	/// played later are not affected.
+	/// </summary>
+	public static void PauseCategory(string InCategory, float InFadeOut)
+	{
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			if (_live[i].category == InCategory)
+			{
+				_live[i].Pause(InFadeOut);
+			}
+		}
+	}
+
+	public static void UnpauseCategory(string InCategory)
+	{
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			if (_live[i].category == InCategory)
+			{
+				_live[i].Unpause();
+			}
+		}
+	}
+
+	public static void PauseAll(float InFadeOut)
+	{
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			_live[i].Pause(InFadeOut);
+		}
+	}
+
+	public static void UnpauseAll()
+	{
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			_live[i].Unpause();
+		}
+	}
+	#endregion
+
+	#region Queries
+	/// <summary>
+	/// True when an object of this item is playing (not paused, not finished).
+	/// </summary>
+	public static bool IsPlaying(string InAudioID)
+	{
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			if (_live[i].audioID == InAudioID && _live[i].isPlaying)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The objects playing now (paused ones included), in play order.
+	/// </summary>
+	public static List<AudioObject> GetPlayingAudioObjects()
+	{
+		return new List<AudioObject>(GetLive());
+	}
+
+	/// <summary>
+	/// The objects of one category playing now (paused ones included), in play order.
+	/// </summary>
+	public static List<AudioObject> GetPlayingAudioObjects(string InCategory)
+	{
+		List<AudioObject> _result = new List<AudioObject>();
+		List<AudioObject> _live = GetLive();
+		for (int i = 0; i < _live.Count; i++)
+		{
+			if (_live[i].category == InCategory)
+			{
+				_result.Add(_live[i]);
+			}
+		}
+		return _result;
+	}
+
+	/// <summary>
+	/// The object playing the current music, or null.
+	/// </summary>
+	public static AudioObject GetCurrentMusic()
+	{
+		if (s_currentMusic == null || !s_currentMusic.isPlaying && !s_currentMusic.IsPaused())
+		{
+			return null;
+		}
+		return s_currentMusic;
+	}
+
+	/// <summary>
+	/// Every AudioObject played since the start or the last ClearHistory (the last HISTORY_LIMIT),
+	/// in play order, finished ones included (their fields keep the last state).
+	/// </summary>
+	public static List<AudioObject> History
+	{
+		get { return s_history; }
+	}
+
+	public static void ClearHistory()
+	{
+		s_history.Clear();
+	}
+	#endregion
+
+	#region Categories
+	/// <summary>
+	/// Sets a category's volume (0..1); it scales the volume of the category's objects at once.
+	/// </summary>
+	public static void SetCategoryVolume(string InCategory, float InVolume)
+	{
+		s_categoryVolumes[InCategory] = Mathf.Clamp01(InVolume);
+	}
+
+	/// <summary>
+	/// A category's volume; 1 until it is set.
+	/// </summary>
+	public static float GetCategoryVolume(string InCategory)
+	{
+		float _volume;
+		if (InCategory != null && s_categoryVolumes.TryGetValue(InCategory, out _volume))
+		{
+			return _volume;
+		}
+		return 1f;
+	}
+	#endregion
+
+	#region Bookkeeping
+	/// <summary>
+	/// Called by an AudioObject when it stops or is destroyed.
+	/// </summary>
+	internal static void Remove(AudioObject InAudioObject)
+	{
+		s_live.Remove(InAudioObject);
+		if (ReferenceEquals(s_currentMusic, InAudioObject))
+		{
+			s_currentMusic = null;
+		}
+	}
+
+	/// <summary>
+	/// The live objects, without those destroyed (for example by a scene load or an engine reset).
+	/// </summary>
+	private static List<AudioObject> GetLive()
+	{
+		for (int i = s_live.Count - 1; i >= 0; i--)
+		{
+			if (s_live[i] == null || !s_live[i].isPlaying && !s_live[i].IsPaused())
+			{
+				s_live.RemoveAt(i);
+			}
+		}
+		return new List<AudioObject>(s_live);
+	}
+	#endregion
+}

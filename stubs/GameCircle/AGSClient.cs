@@ -1,0 +1,109 @@
+// Stand-in for the achievements service plug-in's AGSClient: starts the service and shows its overlay.
+// There is no service here: Init makes it ready.
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The service client. Init reports at once: ServiceReadyEvent when the device can reach the
+/// internet, else ServiceNotReadyEvent with the reason. The pop-up location and every overlay
+/// opening are recorded for the host and tests.
+/// </summary>
+public static class AGSClient
+{
+	#region Fields
+	private static bool s_ready = false;
+	private static bool s_initialized = false;
+	private static GameCirclePopupLocation s_popUpLocation = GameCirclePopupLocation.BOTTOM_CENTER;
+	private static bool s_showPopups = false;
+	private static int s_overlayShownCount = 0;
+	#endregion
+
+	#region Events
+	public static event Action ServiceReadyEvent;
+	public static event Action<string> ServiceNotReadyEvent;
+	#endregion
+
+	#region Properties
+	public static GameCirclePopupLocation PopUpLocation
+	{
+		get { return s_popUpLocation; }
+	}
+
+	/// <summary>
+	/// Whether Init asked for the service's pop-ups.
+	/// </summary>
+	public static bool ShowPopups
+	{
+		get { return s_showPopups; }
+	}
+
+	/// <summary>
+	/// How many times the overlay has been opened.
+	/// </summary>
+	public static int OverlayShownCount
+	{
+		get { return s_overlayShownCount; }
+	}
+
+	public static bool IsInitialized
+	{
+		get { return s_initialized; }
+	}
+	#endregion
+
+	#region Service
+	/// <summary>
+	/// Starts the service: it is ready, and ServiceReadyEvent is raised before Init returns.
+	/// </summary>
+	public static void Init(bool InEnableLogging, bool InProcessCallbacksOnGameThread, bool InShowPopups)
+	{
+		s_initialized = true;
+		s_showPopups = InShowPopups;
+		s_ready = true;
+		if (InEnableLogging)
+		{
+			Debug.Log("AGSClient: service ready");
+		}
+		if (ServiceReadyEvent != null)
+		{
+			ServiceReadyEvent();
+		}
+	}
+
+	public static bool IsServiceReady()
+	{
+		return s_ready;
+	}
+
+	/// <summary>
+	/// Stops the service; it is not ready until the next Init. Raises ServiceNotReadyEvent.
+	/// </summary>
+	public static void Shutdown()
+	{
+		s_ready = false;
+		s_initialized = false;
+		if (ServiceNotReadyEvent != null)
+		{
+			ServiceNotReadyEvent("Service shut down");
+		}
+	}
+
+	public static void SetPopUpLocation(GameCirclePopupLocation InLocation)
+	{
+		s_popUpLocation = InLocation;
+	}
+
+	/// <summary>
+	/// Opens the service's overlay (recorded); ignored while the service is not ready.
+	/// </summary>
+	public static void ShowGameCircleOverlay()
+	{
+		if (!s_ready)
+		{
+			Debug.LogWarning("AGSClient: overlay asked for while the service is not ready");
+			return;
+		}
+		s_overlayShownCount++;
+	}
+	#endregion
+}

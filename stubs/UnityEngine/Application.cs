@@ -1,0 +1,282 @@
+// Stand-in for UnityEngine (Unity 4 era): Application (platform, level loading, quitting, paths, network state,
+// licence check), QualitySettings and SystemInfo.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// The running player: an Android device that is never a genuine (licence-checked) copy. The save
+	/// folder comes from GAME_SAVE_DIR and the network state from GAME_OFFLINE.
+	/// </summary>
+	public static class Application
+	{
+		#region Fields
+		private static string m_loadedLevelName = "";
+		private static readonly List<string> m_levelNames = new List<string>();
+		private static NetworkReachability m_reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		private static string m_saveFolder;
+		private static string m_openedURL;
+		#endregion
+
+		#region Platform
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.Android; }
+		}
+
+		public static bool isEditor
+		{
+			get { return false; }
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		public static bool isMobilePlatform
+		{
+			get { return true; }
+		}
+
+		public static int targetFrameRate { get; set; }
+
+		public static bool runInBackground { get; set; }
+
+		/// <summary>
+		/// Never true: this copy does not pass a licence check.
+		/// </summary>
+		public static bool genuine
+		{
+			get { return false; }
+		}
+
+		public static bool genuineCheckAvailable
+		{
+			get { return true; }
+		}
+		#endregion
+
+		#region Levels
+		public static string loadedLevelName
+		{
+			get { return m_loadedLevelName; }
+		}
+
+		/// <summary>
+		/// Index of the loaded level in the order levels were first loaded.
+		/// </summary>
+		public static int loadedLevel
+		{
+			get { return m_levelNames.IndexOf(m_loadedLevelName); }
+		}
+
+		public static bool isLoadingLevel
+		{
+			get { return EngineLoop.IsLoadingLevel; }
+		}
+
+		/// <summary>
+		/// Loads the level at the end of the current frame.
+		/// </summary>
+		public static void LoadLevel(string InName)
+		{
+			EngineLoop.RequestLoad(InName, null);
+		}
+
+		/// <summary>
+		/// Loads the level at the end of the current frame; the operation is done after the load.
+		/// </summary>
+		public static AsyncOperation LoadLevelAsync(string InName)
+		{
+			AsyncOperation operation = new AsyncOperation();
+			EngineLoop.RequestLoad(InName, operation);
+			return operation;
+		}
+
+		internal static void SetLoadedLevel(string InName)
+		{
+			m_loadedLevelName = InName ?? "";
+			if (!m_levelNames.Contains(m_loadedLevelName))
+			{
+				m_levelNames.Add(m_loadedLevelName);
+			}
+		}
+
+		public static void Quit()
+		{
+			EngineLoop.RequestQuit();
+		}
+		#endregion
+
+		#region Paths
+		/// <summary>
+		/// The save folder: GAME_SAVE_DIR, or "save" under the current directory; created on first use.
+		/// </summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (m_saveFolder == null)
+				{
+					string folder = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
+					if (string.IsNullOrEmpty(folder))
+					{
+						folder = "save";
+					}
+					m_saveFolder = Path.GetFullPath(folder);
+				}
+				Directory.CreateDirectory(m_saveFolder);
+				return m_saveFolder;
+			}
+		}
+
+		public static string dataPath
+		{
+			get { return persistentDataPath; }
+		}
+
+		public static string temporaryCachePath
+		{
+			get
+			{
+				string folder = Path.Combine(persistentDataPath, "cache");
+				Directory.CreateDirectory(folder);
+				return folder;
+			}
+		}
+		#endregion
+
+		#region Network and links
+		public static NetworkReachability internetReachability
+		{
+			get { return m_reachability; }
+		}
+
+		/// <summary>
+		/// The host's network switch.
+		/// </summary>
+		public static void SetInternetReachable(bool InReachable)
+		{
+			m_reachability = InReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		}
+
+		/// <summary>
+		/// Records the link; nothing is opened.
+		/// </summary>
+		public static void OpenURL(string InUrl)
+		{
+			m_openedURL = InUrl;
+		}
+
+		/// <summary>
+		/// The last link given to OpenURL (null when none since Reset).
+		/// </summary>
+		public static string openedURL
+		{
+			get { return m_openedURL; }
+		}
+		#endregion
+
+		#region Engine
+		/// <summary>
+		/// Fresh start: no level, the save folder and the network state read again (GAME_OFFLINE "1" or
+		/// "true" = not reachable).
+		/// </summary>
+		internal static void Reset()
+		{
+			m_loadedLevelName = "";
+			m_levelNames.Clear();
+			m_saveFolder = null;
+			m_openedURL = null;
+			targetFrameRate = -1;
+			runInBackground = false;
+			string offline = Environment.GetEnvironmentVariable("GAME_OFFLINE");
+			bool isOffline = offline != null && (offline.Trim() == "1" || offline.Trim().Equals("true", StringComparison.OrdinalIgnoreCase));
+			SetInternetReachable(!isOffline);
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// Unity's six quality levels; the current one is only remembered.
+	/// </summary>
+	public static class QualitySettings
+	{
+		#region Fields
+		private static readonly string[] m_names = new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		private static int m_level = 3;
+		#endregion
+
+		#region Levels
+		public static string[] names
+		{
+			get { return (string[])m_names.Clone(); }
+		}
+
+		public static int GetQualityLevel()
+		{
+			return m_level;
+		}
+
+		public static void SetQualityLevel(int InIndex)
+		{
+			m_level = Mathf.Clamp(InIndex, 0, m_names.Length - 1);
+		}
+
+		public static void SetQualityLevel(int InIndex, bool InApplyExpensiveChanges)
+		{
+			SetQualityLevel(InIndex);
+		}
+
+		internal static void Reset()
+		{
+			m_level = 3;
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// Facts about the device. The unique identifier is made once and kept in a file in the save folder.
+	/// </summary>
+	public static class SystemInfo
+	{
+		#region Properties
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				string path = Path.Combine(Application.persistentDataPath, "device_id.txt");
+				if (File.Exists(path))
+				{
+					string id = File.ReadAllText(path).Trim();
+					if (id.Length > 0)
+					{
+						return id;
+					}
+				}
+				string created = Guid.NewGuid().ToString("N");
+				File.WriteAllText(path, created);
+				return created;
+			}
+		}
+
+		public static string deviceModel
+		{
+			get { return "Headless Android"; }
+		}
+
+		public static string deviceName
+		{
+			get { return Environment.MachineName; }
+		}
+
+		public static string operatingSystem
+		{
+			get { return "Android OS"; }
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine (Unity 4 era): Gizmos, editor drawing aids; nothing is drawn headless (OnDrawGizmos is
+// an editor message the loop never sends).
+namespace UnityEngine
+{
+	/// <summary>
+	/// Editor-only drawing: the calls do nothing.
+	/// </summary>
+	public static class Gizmos
+	{
+		public static Color color { get; set; }
+
+		public static void DrawLine(Vector3 InFrom, Vector3 InTo)
+		{
+		}
+
+		public static void DrawWireCube(Vector3 InCenter, Vector3 InSize)
+		{
+		}
+
+		public static void DrawCube(Vector3 InCenter, Vector3 InSize)
+		{
+		}
+
+		public static void DrawWireSphere(Vector3 InCenter, float InRadius)
+		{
+		}
+
+		public static void DrawSphere(Vector3 InCenter, float InRadius)
+		{
+		}
+	}
+}

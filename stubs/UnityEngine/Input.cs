@@ -1,0 +1,206 @@
+// Stand-in for UnityEngine (Unity 4 era): Input (tilt, keys, one touch, the mouse mirroring it) and Touch, fed by
+// the host between frames.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// One finger on the screen during a frame.
+	/// </summary>
+	public struct Touch
+	{
+		internal int m_fingerId;
+		internal Vector2 m_position;
+		internal Vector2 m_deltaPosition;
+		internal float m_deltaTime;
+		internal int m_tapCount;
+		internal TouchPhase m_phase;
+
+		public int fingerId { get { return m_fingerId; } }
+		public Vector2 position { get { return m_position; } }
+		public Vector2 deltaPosition { get { return m_deltaPosition; } }
+		public float deltaTime { get { return m_deltaTime; } }
+		public int tapCount { get { return m_tapCount; } }
+		public TouchPhase phase { get { return m_phase; } }
+	}
+
+	/// <summary>
+	/// The device's input as the scripts read it. The host sets it between frames (SetAcceleration, PressKey,
+	/// SetTouch, ClearTouches); the next Frame sees it (and it stays readable until the frame after). A
+	/// touch that began or moved is Stationary in the frames after; an ended one is gone after its frame. Mouse button 0 and mousePosition follow the touch.
+	/// </summary>
+	public static class Input
+	{
+		#region Fields
+		private static Vector3 m_acceleration;
+		private static readonly List<KeyCode> m_pendingKeys = new List<KeyCode>();
+		private static readonly List<KeyCode> m_keysDown = new List<KeyCode>();
+		private static readonly List<KeyCode> m_keysUp = new List<KeyCode>();
+		private static bool m_hasTouch;
+		private static Touch m_touch;
+		private static bool m_touchChanged;
+		private static double m_touchTime;
+		private static Vector3 m_mousePosition;
+		#endregion
+
+		#region Host setters
+		/// <summary>
+		/// Tilt of the device (x: left/right), kept until changed.
+		/// </summary>
+		public static void SetAcceleration(Vector3 InAcceleration)
+		{
+			m_acceleration = InAcceleration;
+		}
+
+		/// <summary>
+		/// A key press: GetKeyDown and GetKey are true during the next frame, GetKeyUp in the one after.
+		/// </summary>
+		public static void PressKey(KeyCode InKey)
+		{
+			m_pendingKeys.Add(InKey);
+		}
+
+		/// <summary>
+		/// The finger's state for the next frame: Began puts it down, Moved moves it (deltaPosition is the
+		/// move), Stationary holds it, Ended / Canceled lifts it.
+		/// </summary>
+		public static void SetTouch(TouchPhase InPhase, Vector2 InPosition)
+		{
+			Vector2 previous = m_hasTouch ? m_touch.m_position : InPosition;
+			m_touch.m_fingerId = 0;
+			m_touch.m_tapCount = 1;
+			m_touch.m_phase = InPhase;
+			m_touch.m_deltaPosition = InPhase == TouchPhase.Began ? Vector2.zero : InPosition - previous;
+			m_touch.m_position = InPosition;
+			m_hasTouch = true;
+			m_touchChanged = true;
+		}
+
+		/// <summary>
+		/// Lifts every finger at once without an Ended frame.
+		/// </summary>
+		public static void ClearTouches()
+		{
+			m_hasTouch = false;
+			m_touchChanged = false;
+		}
+		#endregion
+
+		#region Read by the scripts
+		public static Vector3 acceleration
+		{
+			get { return m_acceleration; }
+		}
+
+		public static bool multiTouchEnabled { get; set; }
+
+		public static bool GetKeyDown(KeyCode InKey)
+		{
+			return m_keysDown.Contains(InKey);
+		}
+
+		public static bool GetKey(KeyCode InKey)
+		{
+			return m_keysDown.Contains(InKey);
+		}
+
+		public static bool GetKeyUp(KeyCode InKey)
+		{
+			return m_keysUp.Contains(InKey);
+		}
+
+		public static bool anyKeyDown
+		{
+			get { return m_keysDown.Count > 0 || (m_hasTouch && m_touch.m_phase == TouchPhase.Began); }
+		}
+
+		public static int touchCount
+		{
+			get { return m_hasTouch ? 1 : 0; }
+		}
+
+		public static Touch[] touches
+		{
+			get { return m_hasTouch ? new Touch[] { m_touch } : new Touch[0]; }
+		}
+
+		public static Touch GetTouch(int InIndex)
+		{
+			if (!m_hasTouch || InIndex != 0)
+			{
+				throw new System.ArgumentException("Index out of bounds.");
+			}
+			return m_touch;
+		}
+
+		public static Vector3 mousePosition
+		{
+			get { return m_mousePosition; }
+		}
+
+		public static bool GetMouseButton(int InButton)
+		{
+			return InButton == 0 && m_hasTouch && m_touch.m_phase != TouchPhase.Ended && m_touch.m_phase != TouchPhase.Canceled;
+		}
+
+		public static bool GetMouseButtonDown(int InButton)
+		{
+			return InButton == 0 && m_hasTouch && m_touch.m_phase == TouchPhase.Began;
+		}
+
+		public static bool GetMouseButtonUp(int InButton)
+		{
+			return InButton == 0 && m_hasTouch && (m_touch.m_phase == TouchPhase.Ended || m_touch.m_phase == TouchPhase.Canceled);
+		}
+		#endregion
+
+		#region Engine
+		internal static void Reset()
+		{
+			m_acceleration = new Vector3(0f, 0f, -1f);
+			m_pendingKeys.Clear();
+			m_keysDown.Clear();
+			m_keysUp.Clear();
+			m_hasTouch = false;
+			m_touchChanged = false;
+			m_touchTime = 0.0;
+			m_mousePosition = Vector3.zero;
+			multiTouchEnabled = true;
+		}
+
+		/// <summary>
+		/// Makes the host's input since the last frame visible to this frame. A touch the host left alone
+		/// moves on: Began / Moved become Stationary, Ended / Canceled is lifted.
+		/// </summary>
+		internal static void BeginFrame()
+		{
+			m_keysUp.Clear();
+			m_keysUp.AddRange(m_keysDown);
+			m_keysDown.Clear();
+			m_keysDown.AddRange(m_pendingKeys);
+			m_pendingKeys.Clear();
+			if (!m_hasTouch)
+			{
+				return;
+			}
+			if (m_touchChanged)
+			{
+				m_touch.m_deltaTime = (float)(Time.m_realTime - m_touchTime);
+				m_touchTime = Time.m_realTime;
+				m_touchChanged = false;
+			}
+			else if (m_touch.m_phase == TouchPhase.Ended || m_touch.m_phase == TouchPhase.Canceled)
+			{
+				m_hasTouch = false;
+				return;
+			}
+			else
+			{
+				m_touch.m_phase = TouchPhase.Stationary;
+				m_touch.m_deltaPosition = Vector2.zero;
+			}
+			m_mousePosition = new Vector3(m_touch.m_position.x, m_touch.m_position.y, 0f);
+		}
+		#endregion
+	}
+}

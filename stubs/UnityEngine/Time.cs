@@ -1,0 +1,111 @@
+// Stand-in for UnityEngine (Unity 4 era): Time, the game clock that EngineLoop advances one frame at a time.
+namespace UnityEngine
+{
+	/// <summary>
+	/// Game time. Each EngineLoop frame lasts EngineLoop.FrameTime of real time, scaled by timeScale for
+	/// the game clock.
+	/// </summary>
+	public static class Time
+	{
+		#region Fields
+		internal static double m_time;
+		internal static double m_realTime;
+		internal static double m_levelLoadTime;
+		internal static float m_deltaTime;
+		internal static int m_frameCount;
+		private static float m_timeScale = 1f;
+		private static float m_fixedDeltaTime = 0.02f;
+		#endregion
+
+		#region Properties
+		public static float time
+		{
+			get { return (float)m_time; }
+		}
+
+		public static float deltaTime
+		{
+			get { return m_deltaTime; }
+		}
+
+		public static float smoothDeltaTime
+		{
+			get { return m_deltaTime; }
+		}
+
+		public static float unscaledDeltaTime
+		{
+			get { return m_frameCount > 0 ? EngineLoop.FrameTime : 0f; }
+		}
+
+		public static float unscaledTime
+		{
+			get { return (float)m_realTime; }
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get { return (float)m_realTime; }
+		}
+
+		public static float timeSinceLevelLoad
+		{
+			get { return (float)(m_time - m_levelLoadTime); }
+		}
+
+		public static int frameCount
+		{
+			get { return m_frameCount; }
+		}
+
+		public static int renderedFrameCount
+		{
+			get { return m_frameCount; }
+		}
+
+		public static float timeScale
+		{
+			get { return m_timeScale; }
+			set { m_timeScale = value < 0f ? 0f : value; }
+		}
+
+		public static float fixedDeltaTime
+		{
+			get { return m_fixedDeltaTime; }
+			set { m_fixedDeltaTime = value; }
+		}
+
+		public static float fixedTime
+		{
+			get { return (float)m_time; }
+		}
+
+		public static float maximumDeltaTime { get; set; }
+		#endregion
+
+		#region Engine
+		internal static void Reset()
+		{
+			m_time = 0.0;
+			m_realTime = 0.0;
+			m_levelLoadTime = 0.0;
+			m_deltaTime = 0f;
+			m_frameCount = 0;
+			m_timeScale = 1f;
+			m_fixedDeltaTime = 0.02f;
+			maximumDeltaTime = 0.3333333f;
+		}
+
+		/// <summary>
+		/// Starts a frame: one more frame, FrameTime of real time, FrameTime * timeScale of game time.
+		/// </summary>
+		internal static void BeginFrame()
+		{
+			++m_frameCount;
+			m_deltaTime = EngineLoop.FrameTime * m_timeScale;
+			m_time += m_deltaTime;
+			m_realTime += EngineLoop.FrameTime;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,99 @@
+// Stand-in for UnityEngine (Unity 4 era): LayerMask and the project's layer table.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// A bit mask of layers, and the name-to-number table of the project's layers (Unity's built-in
+	/// layers 0-5 and the user layers the scripts name, from 8 up).
+	/// </summary>
+	[Serializable]
+	public struct LayerMask
+	{
+		#region Layer table
+		/// <summary>The project's layer names by number; unnamed slots are "".</summary>
+		private static readonly string[] m_names = BuildNames();
+
+		private static string[] BuildNames()
+		{
+			string[] names = new string[32];
+			for (int i = 0; i < names.Length; i++)
+			{
+				names[i] = "";
+			}
+			names[0] = "Default";
+			names[1] = "TransparentFX";
+			names[2] = "Ignore Raycast";
+			names[4] = "Water";
+			names[5] = "UI";
+			names[8] = "Player";
+			names[9] = "ActorGameObject";
+			names[10] = "Background";
+			return names;
+		}
+		#endregion
+
+		#region Fields
+		private int m_Mask;
+		#endregion
+
+		#region Properties
+		public int value
+		{
+			get { return m_Mask; }
+			set { m_Mask = value; }
+		}
+		#endregion
+
+		#region Static methods
+		/// <summary>Layer number of a named layer, or -1 when no layer has that name.</summary>
+		public static int NameToLayer(string InLayerName)
+		{
+			if (string.IsNullOrEmpty(InLayerName))
+			{
+				return -1;
+			}
+			return Array.IndexOf(m_names, InLayerName);
+		}
+
+		/// <summary>Name of a layer number, "" when the slot is unnamed or out of range.</summary>
+		public static string LayerToName(int InLayer)
+		{
+			if (InLayer < 0 || InLayer >= m_names.Length)
+			{
+				return "";
+			}
+			return m_names[InLayer];
+		}
+
+		/// <summary>Mask with the bit of each named layer set; unknown names are skipped.</summary>
+		public static int GetMask(params string[] InLayerNames)
+		{
+			int mask = 0;
+			foreach (string name in InLayerNames)
+			{
+				int layer = NameToLayer(name);
+				if (layer != -1)
+				{
+					mask |= 1 << layer;
+				}
+			}
+			return mask;
+		}
+		#endregion
+
+		#region Operators
+		public static implicit operator int(LayerMask InMask)
+		{
+			return InMask.m_Mask;
+		}
+
+		public static implicit operator LayerMask(int InMask)
+		{
+			LayerMask mask = new LayerMask();
+			mask.m_Mask = InMask;
+			return mask;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,189 @@
+// Stand-in for UnityEngine (Unity 4 era): the Rect value type.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// Axis-aligned rectangle: corner (x, y) with width and height. xMin/xMax/yMin/yMax move one
+	/// edge and keep the other; center moves the rectangle and keeps its size.
+	/// </summary>
+	[Serializable]
+	public struct Rect
+	{
+		#region Fields
+		private float m_XMin;
+		private float m_YMin;
+		private float m_Width;
+		private float m_Height;
+		#endregion
+
+		#region Construction
+		public Rect(float InX, float InY, float InWidth, float InHeight)
+		{
+			m_XMin = InX;
+			m_YMin = InY;
+			m_Width = InWidth;
+			m_Height = InHeight;
+		}
+
+		public Rect(Rect InSource)
+		{
+			m_XMin = InSource.m_XMin;
+			m_YMin = InSource.m_YMin;
+			m_Width = InSource.m_Width;
+			m_Height = InSource.m_Height;
+		}
+
+		public static Rect MinMaxRect(float InLeft, float InTop, float InRight, float InBottom)
+		{
+			return new Rect(InLeft, InTop, InRight - InLeft, InBottom - InTop);
+		}
+
+		public void Set(float InX, float InY, float InWidth, float InHeight)
+		{
+			m_XMin = InX;
+			m_YMin = InY;
+			m_Width = InWidth;
+			m_Height = InHeight;
+		}
+		#endregion
+
+		#region Properties
+		public float x
+		{
+			get { return m_XMin; }
+			set { m_XMin = value; }
+		}
+
+		public float y
+		{
+			get { return m_YMin; }
+			set { m_YMin = value; }
+		}
+
+		public float width
+		{
+			get { return m_Width; }
+			set { m_Width = value; }
+		}
+
+		public float height
+		{
+			get { return m_Height; }
+			set { m_Height = value; }
+		}
+
+		public Vector2 position
+		{
+			get { return new Vector2(m_XMin, m_YMin); }
+			set { m_XMin = value.x; m_YMin = value.y; }
+		}
+
+		public Vector2 size
+		{
+			get { return new Vector2(m_Width, m_Height); }
+			set { m_Width = value.x; m_Height = value.y; }
+		}
+
+		/// <summary>Centre point; setting it moves the rectangle and keeps its size.</summary>
+		public Vector2 center
+		{
+			get { return new Vector2(m_XMin + m_Width * 0.5f, m_YMin + m_Height * 0.5f); }
+			set
+			{
+				m_XMin = value.x - m_Width * 0.5f;
+				m_YMin = value.y - m_Height * 0.5f;
+			}
+		}
+
+		/// <summary>Left edge; setting it keeps the right edge.</summary>
+		public float xMin
+		{
+			get { return m_XMin; }
+			set
+			{
+				float oldMax = xMax;
+				m_XMin = value;
+				m_Width = oldMax - m_XMin;
+			}
+		}
+
+		/// <summary>Bottom edge (smaller y); setting it keeps the top edge.</summary>
+		public float yMin
+		{
+			get { return m_YMin; }
+			set
+			{
+				float oldMax = yMax;
+				m_YMin = value;
+				m_Height = oldMax - m_YMin;
+			}
+		}
+
+		public float xMax
+		{
+			get { return m_Width + m_XMin; }
+			set { m_Width = value - m_XMin; }
+		}
+
+		public float yMax
+		{
+			get { return m_Height + m_YMin; }
+			set { m_Height = value - m_YMin; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>True when the point is inside; the min edges count as inside, the max edges do not.</summary>
+		public bool Contains(Vector2 InPoint)
+		{
+			return InPoint.x >= xMin && InPoint.x < xMax && InPoint.y >= yMin && InPoint.y < yMax;
+		}
+
+		public bool Contains(Vector3 InPoint)
+		{
+			return Contains(new Vector2(InPoint.x, InPoint.y));
+		}
+
+		/// <summary>True when the two rectangles share some area (edges touching do not count).</summary>
+		public bool Overlaps(Rect InOther)
+		{
+			return InOther.xMax > xMin && InOther.xMin < xMax && InOther.yMax > yMin && InOther.yMin < yMax;
+		}
+
+		public override bool Equals(object InOther)
+		{
+			if (!(InOther is Rect))
+			{
+				return false;
+			}
+			Rect other = (Rect)InOther;
+			return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
+		}
+
+		/// <summary>Unity's text form: "(x:0.00, y:0.00, width:1.00, height:1.00)".</summary>
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+		}
+		#endregion
+
+		#region Operators
+		public static bool operator ==(Rect InA, Rect InB)
+		{
+			return InA.x == InB.x && InA.y == InB.y && InA.width == InB.width && InA.height == InB.height;
+		}
+
+		public static bool operator !=(Rect InA, Rect InB)
+		{
+			return !(InA == InB);
+		}
+		#endregion
+	}
+}
