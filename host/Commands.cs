@@ -102,7 +102,7 @@ public static class HostCommands
 					EngineLoop.Frame();
 					return "";
 				case "type":
-					return Type(rest);
+					return TypeInto(rest);
 				case "keyboard":
 					return Keyboard(rest);
 				case "escape":
@@ -201,7 +201,7 @@ public static class HostCommands
 	/// "Type.field text": taps the UIInput held in the field (it takes the focus and opens the
 	/// on-screen keyboard), types the text and presses Done.
 	/// </summary>
-	private static string Type(string InArgument)
+	private static string TypeInto(string InArgument)
 	{
 		string target = InArgument;
 		string text = "";
@@ -307,11 +307,13 @@ public static class HostCommands
 		text.Append("labels:\n");
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 		{
-			if (string.IsNullOrEmpty(label.text))
+			if (string.IsNullOrEmpty(label.processedText))
 			{
 				continue;
 			}
-			text.Append("  ").Append(PathOf(label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+			// As shown: colour codes stripped, a password as stars.
+			string shown = label.processedText;
+			text.Append("  ").Append(PathOf(label.transform)).Append(": ").Append(shown.Replace("\n", "\\n")).Append('\n');
 		}
 		if (EngineLoop.ExceptionCount > 0)
 		{
@@ -326,11 +328,16 @@ public static class HostCommands
 	}
 
 	/// <summary>
-	/// The popups and panels on screen: active objects named after a popup or panel field.
+	/// The popups and panels on screen: active objects named after a popup or panel field, and the
+	/// loading screen.
 	/// </summary>
 	private static List<string> OpenPanels()
 	{
 		List<string> panels = new List<string>();
+		if (FindActive("UI_Loading") != null)
+		{
+			panels.Add("loading");
+		}
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 		{
 			string name = t.gameObject.name;

@@ -29,7 +29,7 @@ public static partial class GameScene
 	public static readonly List<string> PanelNames = new List<string>
 	{
 		"m_options", "m_tutorial", "m_modeStart", "m_modeEnd", "m_revivePanel", "m_leaderboardGO",
-		"m_summaryGO", "m_unlocksGO", "m_notLoggedIn", "m_itemDetails", "Unlocked",
+		"m_summaryGO", "m_unlocksGO", "m_notLoggedIn", "m_itemDetails", "m_details",
 	};
 
 	/// <summary>
@@ -71,12 +71,14 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// Makes every object of the game scene. Meant to run inside a scene load (as the engine's
-	/// scene builder), so that scripts wake once it is all wired.
+	/// Makes every object of the game scene. Each root is built inactive and switched on at the
+	/// end, in order, so no script wakes before everything is wired (inside a scene load the engine
+	/// wakes them after the builder anyway, in the same order).
 	/// </summary>
 	public static void Build()
 	{
 		// Roots in wake order: the GameManager (it builds the Core) before every script that uses it.
+		m_roots.Clear();
 		GameObject gameManagerGO = NewRoot("GameManager");
 		GameManager gameManager = gameManagerGO.AddComponent<GameManager>();
 		ObjectManager objects = gameManagerGO.AddComponent<ObjectManager>();
@@ -84,7 +86,6 @@ public static partial class GameScene
 		m_objects = objects;
 
 		GameObject prefabs = NewRoot("Prefabs");
-		prefabs.SetActive(false);
 		m_prefabRoot = prefabs.transform;
 
 		BuildPools();
@@ -109,6 +110,14 @@ public static partial class GameScene
 		for (int i = 0; i < scripts.Count; i++)
 		{
 			FillReferences(scripts[i]);
+		}
+
+		foreach (GameObject root in m_roots)
+		{
+			if (root != prefabs)
+			{
+				root.SetActive(true);
+			}
 		}
 		m_roots.Clear();
 	}
@@ -226,11 +235,12 @@ public static partial class GameScene
 	private static readonly List<GameObject> m_roots = new List<GameObject>();
 
 	/// <summary>
-	/// A scene root (kept for the placeholder pass).
+	/// A scene root, inactive until Build is done (kept for the placeholder pass).
 	/// </summary>
 	private static GameObject NewRoot(string InName)
 	{
 		GameObject go = new GameObject(InName);
+		go.SetActive(false);
 		m_roots.Add(go);
 		return go;
 	}

@@ -68,6 +68,7 @@ public static partial class GameScene
 		AddClips(balloonAnimation, new string[] { "Idle" });
 
 		BuildUITemplates();
+		BuildLoadingScreen();
 		BuildLevelTemplates();
 		BuildPickupTemplates();
 		BuildEnemyTemplates(InObjects.DataHolderEnemy);
@@ -120,6 +121,25 @@ public static partial class GameScene
 	}
 
 	/// <summary>
+	/// The loading screen prefab, which the game loads from Resources ("UI_Loading"): a fading
+	/// panel with UI_Loading. Resources hands out the same asset for a path until the engine
+	/// resets, so the asset gets its parts once.
+	/// </summary>
+	private static void BuildLoadingScreen()
+	{
+		GameObject asset = Resources.Load(SharedData.LoadingScreenResource) as GameObject;
+		if (asset == null || asset.GetComponent<UI_Loading>() != null)
+		{
+			return;
+		}
+		asset.AddComponent<UIPanel>();
+		TweenAlpha fade = asset.AddComponent<TweenAlpha>();
+		fade.enabled = false;
+		UI_Loading loading = asset.AddComponent<UI_Loading>();
+		loading.m_tweens = new List<UITweener> { fade };
+	}
+
+	/// <summary>
 	/// Platforms (unbreakable and breakable, still and moving, three sizes), wall tiles (start,
 	/// middle, end) with their "offset" and "Camera_Locator" nodes and a decoration node, the
 	/// ground and the points of interest.
@@ -127,22 +147,32 @@ public static partial class GameScene
 	private static void BuildLevelTemplates()
 	{
 		m_platformPrefabs.Clear();
-		// Index 0-8: every type and size, still; 9-17 the same moving; then cheap copies up to 36
-		// entries (EXTREME picks 10, 11, 13, 26, 33 and 34).
+		// 0-9: every type and size, still (0-4) and moving (5-9). 10-35: cheap copies. EXTREME
+		// draws only 10, 11 (region 0-1), 33, 34 (region 2), 26 (region 3) and 13 (region 4): small
+		// unbreakable ones there, still at first and faster higher up; a breakable one there would
+		// be drawn again and again (LevelManager redraws breakables on uniform draws).
 		Platform.ESize[] sizes = { Platform.ESize.SMALL, Platform.ESize.MEDIUM, Platform.ESize.LARGE };
-		for (int copy = 0; copy < 4; copy++)
+		for (int moving = 0; moving < 2; moving++)
 		{
-			for (int moving = 0; moving < 2; moving++)
+			float speed = moving == 1 ? 1f : 0f;
+			for (int i = 0; i < sizes.Length; i++)
 			{
-				for (int i = 0; i < sizes.Length; i++)
-				{
-					m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.UNBREAKABLE, sizes[i], moving == 1 ? 1f + i * 0.5f : 0f));
-				}
-				m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.BREAKABLE, Platform.ESize.MEDIUM, moving == 1 ? 1f : 0f));
-				if (copy % 2 == 0)
-				{
-					m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.BREAKABLE, Platform.ESize.SMALL, moving == 1 ? 1.5f : 0f));
-				}
+				m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.UNBREAKABLE, sizes[i], speed * (1f + i * 0.5f)));
+			}
+			m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.BREAKABLE, Platform.ESize.MEDIUM, speed));
+			m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.BREAKABLE, Platform.ESize.SMALL, speed * 1.5f));
+		}
+		Dictionary<int, float> extreme = new Dictionary<int, float> { { 10, 0f }, { 11, 0f }, { 13, 1f }, { 26, 1.5f }, { 33, 2f }, { 34, 2f } };
+		for (int i = m_platformPrefabs.Count; i < 36; i++)
+		{
+			if (extreme.ContainsKey(i))
+			{
+				m_platformPrefabs.Add(NewPlatform(Platform.EPlatformType.UNBREAKABLE, Platform.ESize.SMALL, extreme[i]));
+			}
+			else
+			{
+				Platform.EPlatformType type = i % 10 == 2 ? Platform.EPlatformType.BREAKABLE : Platform.EPlatformType.UNBREAKABLE;
+				m_platformPrefabs.Add(NewPlatform(type, sizes[i % 3], i % 2 == 1 ? 1f : 0f));
 			}
 		}
 

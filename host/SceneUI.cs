@@ -31,6 +31,7 @@ public static partial class GameScene
 		// menu button turns the rankings button's message back on.
 		m_rankingsButton.m_tweenBG = m_resultsMenuButton.m_tweenBG;
 		m_resultsMenuButton.m_pScript = m_rankingsButton.m_pScript;
+
 		InObjects.Education = NewChild<UI_Education>("Education", uiRoot);
 		InObjects.Splash = NewChild<UI_Splash>("Splash", uiRoot);
 	}
@@ -388,6 +389,27 @@ public static partial class GameScene
 		GameObject notLoggedIn = NewChild("m_notLoggedIn", leaderboard.transform);
 		notLoggedIn.SetActive(false);
 		results.m_notLoggedIn = notLoggedIn;
+
+		// The details of a chosen row (closed until a row is tapped).
+		GameObject details = NewChild("m_details", leaderboard.transform);
+		details.SetActive(false);
+		UI_Results.FriendDetails friendDetails = results.m_friendDetails;
+		friendDetails.m_details = details;
+		Transform d = details.transform;
+		friendDetails.m_labelName = NewChild<UILabel>("m_labelName", d);
+		friendDetails.m_labelScore = NewChild<UILabel>("m_labelScore", d);
+		friendDetails.m_labelRevives = NewChild<UILabel>("m_labelRevives", d);
+		friendDetails.m_labelFanAmount = NewChild<UILabel>("m_labelFanAmount", d);
+		friendDetails.m_labelSpringAmount = NewChild<UILabel>("m_labelSpringAmount", d);
+		friendDetails.m_labelTrampolineAmount = NewChild<UILabel>("m_labelTrampolineAmount", d);
+		friendDetails.m_labelCannonAmount = NewChild<UILabel>("m_labelCannonAmount", d);
+		friendDetails.m_labelRocketAmount = NewChild<UILabel>("m_labelRocketAmount", d);
+		friendDetails.m_jetpack = NewChild("m_jetpack", d);
+		friendDetails.m_labelJetpackAmount = NewChild<UILabel>("m_labelJetpackAmount", friendDetails.m_jetpack.transform);
+		friendDetails.m_magnet = NewChild("m_magnet", d);
+		friendDetails.m_labelMagnetAmount = NewChild<UILabel>("m_labelMagnetAmount", friendDetails.m_magnet.transform);
+		friendDetails.m_shield = NewChild("m_shield", d);
+		friendDetails.m_labelShieldAmount = NewChild<UILabel>("m_labelShieldAmount", friendDetails.m_shield.transform);
 
 		// The menu button: its background tween tells the results to go to the menu.
 		GameObject menuButton = NewChild("Btn_Menu", leaderboard.transform);

@@ -121,8 +121,11 @@ public class UI_Hud : UI
 		}
 
 		Actor_Player player = Core.GameManager.ObjectManager.Player;
+		Actor_Player.EScreenProgress progress = player.ScreenProgress;
 		bool inGameplay = Core.StatManager.LocalStateManager == StatManager.ELocalStateManager.GAMEPLAY;
-		SharedData.SetActiveUI(m_root, inGameplay);
+		// The HUD gives way to the end-of-run screens once the run has moved past the revive.
+		bool inRun = player.Alive || progress == Actor_Player.EScreenProgress.UNASSIGNED || progress == Actor_Player.EScreenProgress.REVIVE;
+		SharedData.SetActiveUI(m_root, inGameplay && inRun);
 
 		if (!inGameplay)
 		{
@@ -132,7 +135,6 @@ public class UI_Hud : UI
 
 		UpdateFriends();
 
-		Actor_Player.EScreenProgress progress = player.ScreenProgress;
 		if (progress == Actor_Player.EScreenProgress.REVIVE)
 		{
 			// The player sets REVIVE once, when the sunken body leaves the screen.

@@ -17,7 +17,8 @@ public class BootTests
 	[Fact]
 	public void GameManagerBootsEveryManagerAndSavedValuesSurviveARebuiltCore()
 	{
-		TestGame.Fresh();
+		TestGame.NewSaveFolder();
+		TestGame.Clear();
 		GameManager gameManager = Boot();
 
 		Assert.Equal(0, EngineLoop.ExceptionCount);
@@ -33,7 +34,7 @@ public class BootTests
 		Core.StatManager.SetName("Hopper");
 		Core.OnApplicationQuit();
 
-		TestGame.Restart();
+		TestGame.Clear();
 		Boot();
 		Assert.Equal("Hopper", Core.StatManager.GetName());
 	}
