@@ -63,24 +63,6 @@ namespace UnityEngine
 			m_Center = InMin + m_Extents;
 		}
 
-		/// <summary>Grows the box to take in InPoint.</summary>
-		public void Encapsulate(Vector3 InPoint)
-		{
-			SetMinMax(Vector3.Min(min, InPoint), Vector3.Max(max, InPoint));
-		}
-
-		/// <summary>Grows the box to take in the whole of InBounds.</summary>
-		public void Encapsulate(Bounds InBounds)
-		{
-			Encapsulate(InBounds.min);
-			Encapsulate(InBounds.max);
-		}
-
-		public void Expand(float InAmount)
-		{
-			m_Extents += new Vector3(InAmount, InAmount, InAmount) * 0.5f;
-		}
-
 		/// <summary>True when InPoint lies inside or on the box.</summary>
 		public bool Contains(Vector3 InPoint)
 		{
@@ -89,18 +71,6 @@ namespace UnityEngine
 			return InPoint.x >= lo.x && InPoint.x <= hi.x
 				&& InPoint.y >= lo.y && InPoint.y <= hi.y
 				&& InPoint.z >= lo.z && InPoint.z <= hi.z;
-		}
-
-		/// <summary>True when the two boxes overlap or touch.</summary>
-		public bool Intersects(Bounds InOther)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			Vector3 otherLo = InOther.min;
-			Vector3 otherHi = InOther.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x
-				&& lo.y <= otherHi.y && hi.y >= otherLo.y
-				&& lo.z <= otherHi.z && hi.z >= otherLo.z;
 		}
 
 		public override bool Equals(object InOther)

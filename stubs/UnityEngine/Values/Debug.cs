@@ -77,17 +77,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawRay(Vector3 InStart, Vector3 InDirection)
-		{
-		}
-
-		public static void DrawRay(Vector3 InStart, Vector3 InDirection, Color InColor)
-		{
-		}
-
-		public static void DrawRay(Vector3 InStart, Vector3 InDirection, Color InColor, float InDuration)
-		{
-		}
 		#endregion
 	}
 }

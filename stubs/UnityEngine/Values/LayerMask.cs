@@ -56,30 +56,6 @@ namespace UnityEngine
 			return Array.IndexOf(m_names, InLayerName);
 		}
 
-		/// <summary>Name of a layer number, "" when the slot is unnamed or out of range.</summary>
-		public static string LayerToName(int InLayer)
-		{
-			if (InLayer < 0 || InLayer >= m_names.Length)
-			{
-				return "";
-			}
-			return m_names[InLayer];
-		}
-
-		/// <summary>Mask with the bit of each named layer set; unknown names are skipped.</summary>
-		public static int GetMask(params string[] InLayerNames)
-		{
-			int mask = 0;
-			foreach (string name in InLayerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer != -1)
-				{
-					mask |= 1 << layer;
-				}
-			}
-			return mask;
-		}
 		#endregion
 
 		#region Operators

@@ -25,14 +25,11 @@ namespace UnityEngine
 		public static float Tan(float InF) { return (float)Math.Tan(InF); }
 		public static float Asin(float InF) { return (float)Math.Asin(InF); }
 		public static float Acos(float InF) { return (float)Math.Acos(InF); }
-		public static float Atan(float InF) { return (float)Math.Atan(InF); }
 		public static float Atan2(float InY, float InX) { return (float)Math.Atan2(InY, InX); }
 		public static float Sqrt(float InF) { return (float)Math.Sqrt(InF); }
 		public static float Pow(float InF, float InP) { return (float)Math.Pow(InF, InP); }
-		public static float Exp(float InPower) { return (float)Math.Exp(InPower); }
 		public static float Log(float InF) { return (float)Math.Log(InF); }
 		public static float Log(float InF, float InBase) { return (float)Math.Log(InF, InBase); }
-		public static float Log10(float InF) { return (float)Math.Log10(InF); }
 		#endregion
 
 		#region Abs, Min, Max, Sign
@@ -123,10 +120,8 @@ namespace UnityEngine
 
 		#region Rounding
 		public static float Floor(float InF) { return (float)Math.Floor(InF); }
-		public static float Ceil(float InF) { return (float)Math.Ceiling(InF); }
 		public static float Round(float InF) { return (float)Math.Round(InF); }
 		public static int FloorToInt(float InF) { return (int)Math.Floor(InF); }
-		public static int CeilToInt(float InF) { return (int)Math.Ceiling(InF); }
 		public static int RoundToInt(float InF) { return (int)Math.Round(InF); }
 		#endregion
 
@@ -176,27 +171,6 @@ namespace UnityEngine
 			return InA + (InB - InA) * Clamp01(InT);
 		}
 
-		/// <summary>Blend between two angles in degrees along the shorter way round.</summary>
-		public static float LerpAngle(float InA, float InB, float InT)
-		{
-			float delta = Repeat(InB - InA, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return InA + delta * Clamp01(InT);
-		}
-
-		/// <summary>Where InValue lies between InA and InB, as 0..1 (0 when InA equals InB).</summary>
-		public static float InverseLerp(float InA, float InB, float InValue)
-		{
-			if (InA != InB)
-			{
-				return Clamp01((InValue - InA) / (InB - InA));
-			}
-			return 0f;
-		}
-
 		/// <summary>Moves InCurrent toward InTarget by at most InMaxDelta, never past it.</summary>
 		public static float MoveTowards(float InCurrent, float InTarget, float InMaxDelta)
 		{
@@ -205,55 +179,6 @@ namespace UnityEngine
 				return InTarget;
 			}
 			return InCurrent + Sign(InTarget - InCurrent) * InMaxDelta;
-		}
-
-		/// <summary>Like MoveTowards for angles in degrees, going the shorter way round.</summary>
-		public static float MoveTowardsAngle(float InCurrent, float InTarget, float InMaxDelta)
-		{
-			float delta = DeltaAngle(InCurrent, InTarget);
-			if (-InMaxDelta < delta && delta < InMaxDelta)
-			{
-				return InTarget;
-			}
-			return MoveTowards(InCurrent, InCurrent + delta, InMaxDelta);
-		}
-
-		/// <summary>Hermite ease between InFrom and InTo, InT clamped to 0..1.</summary>
-		public static float SmoothStep(float InFrom, float InTo, float InT)
-		{
-			InT = Clamp01(InT);
-			InT = -2f * InT * InT * InT + 3f * InT * InT;
-			return InTo * InT + InFrom * (1f - InT);
-		}
-
-		/// <summary>
-		/// Critically damped spring toward InTarget that settles in about InSmoothTime seconds;
-		/// InVelocity carries the speed between calls. The offset is limited to InMaxSpeed * InSmoothTime,
-		/// and the value never passes the target. The frame time is passed explicitly (InDeltaTime).
-		/// </summary>
-		public static float SmoothDamp(float InCurrent, float InTarget, ref float InVelocity, float InSmoothTime, float InMaxSpeed, float InDeltaTime)
-		{
-			if (InDeltaTime <= 0f)
-			{
-				return InCurrent;
-			}
-			double omega = 2.0 / Math.Max(0.0001f, InSmoothTime);
-			double maxOffset = (double)InMaxSpeed * Math.Max(0.0001f, InSmoothTime);
-			double offset = InCurrent - InTarget;
-			offset = Math.Max(-maxOffset, Math.Min(maxOffset, offset));
-			// Exact solution of x'' = -2 w x' - w^2 x over one step: x(t) = (x0 + (v0 + w x0) t) e^(-w t).
-			double decay = Math.Exp(-omega * InDeltaTime);
-			double lead = InVelocity + omega * offset;
-			double newOffset = (offset + lead * InDeltaTime) * decay;
-			double newVelocity = (InVelocity - omega * lead * InDeltaTime) * decay;
-			if (offset != 0.0 && Math.Sign(newOffset) == -Math.Sign(offset))
-			{
-				// Crossed the target: stop on it.
-				InVelocity = 0f;
-				return InTarget;
-			}
-			InVelocity = (float)newVelocity;
-			return InTarget + (float)newOffset;
 		}
 
 		/// <summary>InT wrapped into 0..InLength (never negative).</summary>
@@ -269,37 +194,6 @@ namespace UnityEngine
 			return InLength - Math.Abs(InT - InLength);
 		}
 
-		/// <summary>Shortest signed difference from InCurrent to InTarget in degrees (-180..180).</summary>
-		public static float DeltaAngle(float InCurrent, float InTarget)
-		{
-			float delta = Repeat(InTarget - InCurrent, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
-		}
-
-		/// <summary>True when two floats are equal within a relative tolerance.</summary>
-		public static bool Approximately(float InA, float InB)
-		{
-			return Math.Abs(InB - InA) < Math.Max(1E-06f * Math.Max(Math.Abs(InA), Math.Abs(InB)), Epsilon * 8f);
-		}
-
-		public static bool IsPowerOfTwo(int InValue)
-		{
-			return InValue > 0 && (InValue & (InValue - 1)) == 0;
-		}
-
-		public static int NextPowerOfTwo(int InValue)
-		{
-			int result = 1;
-			while (result < InValue)
-			{
-				result <<= 1;
-			}
-			return result;
-		}
 		#endregion
 	}
 }

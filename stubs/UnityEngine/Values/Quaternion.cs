@@ -86,45 +86,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Methods
-		public void SetEulerAngles(float InX, float InY, float InZ)
-		{
-			this = Euler(InX, InY, InZ);
-		}
-
-		public void SetLookRotation(Vector3 InView)
-		{
-			this = LookRotation(InView);
-		}
-
-		public void SetLookRotation(Vector3 InView, Vector3 InUp)
-		{
-			this = LookRotation(InView, InUp);
-		}
-
-		public void SetFromToRotation(Vector3 InFrom, Vector3 InTo)
-		{
-			this = FromToRotation(InFrom, InTo);
-		}
-
-		/// <summary>Splits the rotation into an angle in degrees and a unit axis.</summary>
-		public void ToAngleAxis(out float OutAngle, out Vector3 OutAxis)
-		{
-			Quaternion q = Normalized(this);
-			if (q.w < 0f)
-			{
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			}
-			OutAngle = 2f * (float)Math.Acos(Math.Min(1f, q.w)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-			if (s < 1e-4f)
-			{
-				OutAxis = new Vector3(1f, 0f, 0f);
-			}
-			else
-			{
-				OutAxis = new Vector3(q.x / s, q.y / s, q.z / s);
-			}
-		}
 
 		public override bool Equals(object InOther)
 		{
@@ -301,16 +262,6 @@ namespace UnityEngine
 				InFrom.w * a + InTo.w * b);
 		}
 
-		/// <summary>Turns InFrom toward InTo by at most InMaxDegreesDelta degrees.</summary>
-		public static Quaternion RotateTowards(Quaternion InFrom, Quaternion InTo, float InMaxDegreesDelta)
-		{
-			float angle = Angle(InFrom, InTo);
-			if (angle == 0f)
-			{
-				return InTo;
-			}
-			return SlerpUnclamped(InFrom, InTo, Math.Min(1f, InMaxDegreesDelta / angle));
-		}
 		#endregion
 
 		#region Internals

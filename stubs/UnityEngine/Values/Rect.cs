@@ -35,11 +35,6 @@ namespace UnityEngine
 			m_Height = InSource.m_Height;
 		}
 
-		public static Rect MinMaxRect(float InLeft, float InTop, float InRight, float InBottom)
-		{
-			return new Rect(InLeft, InTop, InRight - InLeft, InBottom - InTop);
-		}
-
 		public void Set(float InX, float InY, float InWidth, float InHeight)
 		{
 			m_XMin = InX;
@@ -144,12 +139,6 @@ namespace UnityEngine
 		public bool Contains(Vector3 InPoint)
 		{
 			return Contains(new Vector2(InPoint.x, InPoint.y));
-		}
-
-		/// <summary>True when the two rectangles share some area (edges touching do not count).</summary>
-		public bool Overlaps(Rect InOther)
-		{
-			return InOther.xMax > xMin && InOther.xMin < xMax && InOther.yMax > yMin && InOther.yMin < yMax;
 		}
 
 		public override bool Equals(object InOther)

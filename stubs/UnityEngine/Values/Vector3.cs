@@ -170,11 +170,6 @@ namespace UnityEngine
 			return (InA - InB).magnitude;
 		}
 
-		public static float Magnitude(Vector3 InValue)
-		{
-			return InValue.magnitude;
-		}
-
 		public static float SqrMagnitude(Vector3 InValue)
 		{
 			return InValue.sqrMagnitude;
@@ -221,21 +216,6 @@ namespace UnityEngine
 				return InValue.normalized * InMaxLength;
 			}
 			return InValue;
-		}
-
-		public static Vector3 Project(Vector3 InValue, Vector3 InNormal)
-		{
-			float sqr = Dot(InNormal, InNormal);
-			if (sqr < Mathf.Epsilon)
-			{
-				return zero;
-			}
-			return InNormal * (Dot(InValue, InNormal) / sqr);
-		}
-
-		public static Vector3 Reflect(Vector3 InDirection, Vector3 InNormal)
-		{
-			return InDirection - 2f * Dot(InNormal, InDirection) * InNormal;
 		}
 
 		public static Vector3 Min(Vector3 InA, Vector3 InB)
