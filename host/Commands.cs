@@ -17,6 +17,7 @@ using UnityEngine;
 ///   tilt X                 tilt the device (acceleration x), kept until changed
 ///   touch X Y / drag X Y   put a finger down / move it (screen pixels), one frame
 ///   release                lift the finger, one frame
+///   swipe Target DX DY     a finger goes down on the target's object, moves DX DY, lifts (3 frames)
 ///   type Type.field text   tap the UIInput in Type's field, type text and press Done, one frame
 ///   keyboard text          type text into the open on-screen keyboard and press Done, one frame
 ///   escape                 the Escape (Android back) key, one frame
@@ -97,6 +98,8 @@ public static class HostCommands
 					return Touch(TouchPhase.Began, rest);
 				case "drag":
 					return Touch(TouchPhase.Moved, rest);
+				case "swipe":
+					return Swipe(rest);
 				case "release":
 					Input.SetTouch(TouchPhase.Ended, m_touchPosition);
 					EngineLoop.Frame();
@@ -193,6 +196,30 @@ public static class HostCommands
 		}
 		m_touchPosition = new Vector2(ParseFloat(parts[0]), ParseFloat(parts[1]));
 		Input.SetTouch(InPhase, m_touchPosition);
+		EngineLoop.Frame();
+		return "";
+	}
+
+	/// <summary>
+	/// The UI camera's press, drag and release events on one object, a frame each.
+	/// </summary>
+	private static string Swipe(string InArgument)
+	{
+		string[] parts = Split(InArgument);
+		if (parts.Length != 3)
+		{
+			throw new FormatException("swipe needs Target DX DY");
+		}
+		GameObject target = FindTarget(parts[0]);
+		if (target == null)
+		{
+			return "error: nothing active called " + parts[0] + "\n";
+		}
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Frame();
+		target.SendMessage("OnDrag", new Vector2(ParseFloat(parts[1]), ParseFloat(parts[2])), SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Frame();
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		EngineLoop.Frame();
 		return "";
 	}

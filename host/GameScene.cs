@@ -147,8 +147,7 @@ public static partial class GameScene
 	private static Actor_Camera_Parent BuildCameras()
 	{
 		GameObject rig = NewRoot("Cameras");
-		// The rig starts where the horizontal spawn bound (read from the camera when the level
-		// starts) comes out at about the width of the view; it glides to the menu framing at once.
+		// The rig glides to the menu framing at once.
 		rig.transform.position = new Vector3(0f, 4f, 6.5f);
 		Actor_Camera_Parent cameras = rig.AddComponent<Actor_Camera_Parent>();
 		cameras.m_menuCameraPosition = new Vector3(0f, 0f, 0f);

@@ -1,7 +1,6 @@
 // The start: plays Unity's part. It starts the stand-in servers, builds the "Game" scene, runs
 // frames and reads the commands of a person or the device from standard input, one a line.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -55,13 +54,13 @@ public static class HostRuntime
 			}
 		}
 
-		string analyticsAddress = AnalyticsAddress();
-		if (m_analyticsServer == null && analyticsAddress == DefaultAnalyticsAddress)
+		// AnalyticsControl reads the address; the setting here only tells if another server serves it.
+		if (m_analyticsServer == null && Environment.GetEnvironmentVariable("ANALYTICS_SERVER") == null)
 		{
 			m_analyticsServer = new global::AnalyticsServer.AnalyticsReceiver();
 			try
 			{
-				m_analyticsServer.Start(analyticsAddress);
+				m_analyticsServer.Start(global::AnalyticsServer.AnalyticsReceiver.DEFAULT_PORT);
 			}
 			catch (Exception e)
 			{
@@ -83,22 +82,6 @@ public static class HostRuntime
 			m_analyticsServer.Stop();
 			m_analyticsServer = null;
 		}
-	}
-
-	private const string DefaultAnalyticsAddress = "127.0.0.1:47001";
-
-	/// <summary>
-	/// The analytics address as the game reads it (AnalyticsControl owns the ANALYTICS_SERVER
-	/// setting). Until the game offers it as a static ServerAddress, the default is assumed.
-	/// </summary>
-	private static string AnalyticsAddress()
-	{
-		PropertyInfo property = typeof(AnalyticsControl).GetProperty("ServerAddress", BindingFlags.Public | BindingFlags.Static);
-		if (property != null && property.PropertyType == typeof(string))
-		{
-			return (string)property.GetValue(null);
-		}
-		return DefaultAnalyticsAddress;
 	}
 	#endregion
 

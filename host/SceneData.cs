@@ -111,17 +111,18 @@ public static partial class GameScene
 	/// The shop: clothing first (head, back, feet; one free, one priced, one locked behind a height
 	/// each), then eyes, patterns (free, priced, locked) and powerups (jetpack, magnet, shield;
 	/// priced, one locked). Clothing comes first because the look-up by accessory walks the list
-	/// until it meets its item, and only clothing has an accessory.
+	/// until it meets its item, and only clothing has an accessory. The free clothing is an outfit
+	/// set (shop IDs 30, 70, 20).
 	/// </summary>
 	private static void FillShop(DataHolder_Shop InShop)
 	{
 		List<DataHolder_Shop.ShopData> shop = new List<DataHolder_Shop.ShopData>();
-		shop.Add(NewClothing(shop.Count, "acc_cap", AnimalAccessoryAttachPoint.Head, 0, -1, "item_cap", "Shop_Cap"));
+		shop.Add(NewClothing(30, "acc_cap", AnimalAccessoryAttachPoint.Head, 0, -1, "item_cap", "Shop_Cap"));
 		shop.Add(NewClothing(shop.Count, "acc_crown", AnimalAccessoryAttachPoint.Head, 250, -1, "item_crown", "Shop_Crown"));
 		shop.Add(NewClothing(shop.Count, "acc_helmet", AnimalAccessoryAttachPoint.Head, 500, 1000, "item_helmet", "Shop_Helmet"));
-		shop.Add(NewClothing(shop.Count, "acc_cape", AnimalAccessoryAttachPoint.Back, 0, -1, "item_cape", "Shop_Cape"));
+		shop.Add(NewClothing(70, "acc_cape", AnimalAccessoryAttachPoint.Back, 0, -1, "item_cape", "Shop_Cape"));
 		shop.Add(NewClothing(shop.Count, "acc_wings", AnimalAccessoryAttachPoint.Back, 300, -1, "item_wings", "Shop_Wings"));
-		shop.Add(NewClothing(shop.Count, "acc_sneakers", AnimalAccessoryAttachPoint.Feet, 0, -1, "item_sneakers", "Shop_Sneakers"));
+		shop.Add(NewClothing(20, "acc_sneakers", AnimalAccessoryAttachPoint.Feet, 0, -1, "item_sneakers", "Shop_Sneakers"));
 		shop.Add(NewClothing(shop.Count, "acc_boots", AnimalAccessoryAttachPoint.Feet, 200, 500, "item_boots", "Shop_Boots"));
 
 		shop.Add(NewItem(shop.Count, DataHolder_Shop.EType.EYE, 0, 0, -1, "item_eyes_round", "Shop_Eyes_Round"));
@@ -138,6 +139,8 @@ public static partial class GameScene
 		shop.Add(NewPowerup(shop.Count, DataHolder_Shop.EPowerupType.SHIELD, 0, 100, -1, "OffsetBase", "item_shield", "Shop_Shield"));
 		shop.Add(NewPowerup(shop.Count, DataHolder_Shop.EPowerupType.SHIELD, 1, 300, -1, "OffsetBase", "item_shield_big", "Shop_Shield_Big"));
 		InShop.m_shopData = shop;
+		// The one text the shop formats: a locked item's unlock height.
+		Localization.instance.Set("locked_desc", "Locked: reach {0}");
 	}
 
 	private static DataHolder_Shop.ShopData NewItem(int InID, DataHolder_Shop.EType InType, int InIndex, int InPrice, int InHeightToUnlock, string InLocKey, string InSprite)

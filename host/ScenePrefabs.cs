@@ -74,6 +74,15 @@ public static partial class GameScene
 		BuildEnemyTemplates(InObjects.DataHolderEnemy);
 		BuildMonkeyTemplate(InObjects.DataHolderMonkey);
 		BuildPowerupTemplates();
+
+		// Sparkles rising from the ground: a one-second effect spawned from the "FX" pool every 2 s.
+		ParticleSystem sparkles = NewPrefab("FX_Sparkles", true).AddComponent<ParticleSystem>();
+		sparkles.loop = false;
+		sparkles.duration = 1f;
+		ReallySimpleParticleSpawner spawner = NewRoot("ParticleSpawner").AddComponent<ReallySimpleParticleSpawner>();
+		spawner.poolName = "FX";
+		spawner.prefab = sparkles;
+		spawner.spawnInterval = 2f;
 	}
 
 	/// <summary>
@@ -104,6 +113,12 @@ public static partial class GameScene
 		m_colorPickerPrefab = NewPrefab("ColorPicker", false);
 		UI_ColorPicker colorPicker = m_colorPickerPrefab.AddComponent<UI_ColorPicker>();
 		colorPicker.m_sprite = m_colorPickerPrefab.AddComponent<UISprite>();
+		// A press on a swatch drags its strip; a newly centred swatch pops.
+		m_colorPickerPrefab.AddComponent<UIDragPanelContents>();
+		colorPicker.m_tweenBlob = m_colorPickerPrefab.AddComponent<TweenScale>();
+		colorPicker.m_tweenBlob.from = new Vector3(1.3f, 1.3f, 1f);
+		colorPicker.m_tweenBlob.duration = 0.3f;
+		colorPicker.m_tweenBlob.enabled = false;
 
 		m_leaderboardFriendPrefab = NewPrefab("LeaderboardFriend", false);
 		UI_LeaderboardFriend friend = m_leaderboardFriendPrefab.AddComponent<UI_LeaderboardFriend>();

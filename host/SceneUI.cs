@@ -146,8 +146,18 @@ public static partial class GameScene
 
 		topBar.m_tutorial = BuildTutorial(t);
 
-		// The close buttons' activate wiring: the same messages hide their popups.
-		topBarGO.AddComponent<PopupCloseButtons>().m_topBar = topBar;
+		// The close buttons: each tells the top bar (the simple popups tell nothing) and hides its
+		// popup. Press them by path, e.g. "press m_popupError/Btn_Close.OnClick".
+		NewCloseButton(popupError, topBarGO, "BtnClicked_CloseError");
+		NewCloseButton(popupLogin, topBarGO, "BtnClicked_LoginClose");
+		NewCloseButton(topBar.m_tutorial, topBarGO, "BtnClicked_TutorialClose");
+		NewCloseButton(topBar.m_popupJoeyUnlocked, topBarGO, "BtnClicked_JoeyUnlocked_Closed");
+		NewCloseButton(topBar.m_popupJoeyTransferred, topBarGO, "BtnClicked_JoeyTransfered_Closed");
+		NewCloseButton(topBar.m_popupJoeyTransferredAccount, topBarGO, "BtnClicked_JoeyTransfered_Closed");
+		NewCloseButton(popupGemsTransfer, null, null);
+		NewCloseButton(topBar.m_popupGemsNotEnough, null, null);
+		NewCloseButton(topBar.m_popupJoeyRequirement, null, null);
+		NewCloseButton(topBar.m_popupNewsletter, null, null);
 		return topBar;
 	}
 
@@ -294,13 +304,14 @@ public static partial class GameScene
 		photoButton.m_thisbuttondelay = 0.1f;
 		photoButton.m_rotTween = NewTween<TweenRotation>("m_rotTween", photoButton.transform, menuGO);
 
-		// The flash shown while a photo is taken: it fades, then hides itself.
+		// The flash, shown by the camera button: it fades, then hides itself.
 		GameObject flash = NewChild("m_screenshotFlash", r);
 		flash.SetActive(false);
 		UIScreenShot_Pat flashPat = flash.AddComponent<UIScreenShot_Pat>();
 		flashPat.m_duration = 0.5f;
 		flashPat.m_screenshotGO = flash;
 		flashPat.m_tweenAlpha = NewTween<TweenAlpha>("m_tweenAlpha", flash.transform, flash);
+		photoButton.gameObject.AddComponent<UIButtonActivate>().target = flash;
 
 		// The debug buttons (gems, unlock all, delete save) behind a button that folds them away.
 		GameObject debugButtons = NewChild("m_debugButtons", r);
@@ -503,6 +514,24 @@ public static partial class GameScene
 	{
 		UIEquipped_Hit_Pat bounce = InBadge.AddComponent<UIEquipped_Hit_Pat>();
 		bounce.m_tween = NewTween<TweenPosition>("m_tween", InBadge.transform, InBadge);
+	}
+
+	/// <summary>
+	/// A popup's close button "Btn_Close": its message (when given) goes to InReceiver, then its
+	/// activate part hides the popup.
+	/// </summary>
+	private static void NewCloseButton(GameObject InPopup, GameObject InReceiver, string InFunction)
+	{
+		GameObject button = NewChild("Btn_Close", InPopup.transform);
+		if (InFunction != null)
+		{
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = InReceiver;
+			message.functionName = InFunction;
+		}
+		UIButtonActivate activate = button.AddComponent<UIButtonActivate>();
+		activate.target = InPopup;
+		activate.state = false;
 	}
 
 	private static GameObject NewPopup(string InName, Transform InParent)

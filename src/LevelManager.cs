@@ -492,7 +492,8 @@ public class LevelManager : Actor
             {
                 Transform node = SharedData.RandomTransform(nodes);
                 
-                if(node != null)
+                // A node of a wall used again keeps the decoration it has.
+                if(node != null && node.childCount == 0)
                 {
                     GameObject attachmentDummy = null;
 

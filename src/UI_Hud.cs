@@ -177,19 +177,10 @@ public class UI_Hud : UI
 	}
 
 	/// <summary>
-	/// Adds a leaderboard entry to beat this run. The same name and score is kept once, since Play
-	/// can run twice (tutorial close).
+	/// Adds a leaderboard entry to beat this run.
 	/// </summary>
 	public void AddFriend(string InName, int InScore, bool InIsAnimalJam)
 	{
-		for (int i = 0; i < m_friends.Count; i++)
-		{
-			if (m_friends[i].m_name == InName && m_friends[i].m_score == InScore)
-			{
-				return;
-			}
-		}
-
 		Friend friend = new Friend();
 		friend.m_name = InName == null ? string.Empty : InName;
 		friend.m_score = InScore;

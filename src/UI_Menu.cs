@@ -1452,6 +1452,11 @@ public class UI_Menu : UI
     {
         UpdatePurchaseables();
         m_itemPreviewed = InShopPurchaseable;
+        // Each item has its own saved colours: the shared strips snap to the new item's again.
+        foreach (NGUI_CenterOnChild strip in new NGUI_CenterOnChild[] { m_uiAccessoryHeadCenterOnChildL, m_uiAccessoryHeadCenterOnChildR, m_uiAccessoryBodyCenterOnChildL, m_uiAccessoryBodyCenterOnChildR, m_uiAccessoryFeetCenterOnChildL, m_uiAccessoryFeetCenterOnChildR, m_uiEyeCenterOnChildL, m_uiPatternCenterOnChildL })
+        {
+            strip.centeredObject = null;
+        }
         if (m_itemPreviewed != null)
         {
             EquipItem(InShopPurchaseable.Purchased);

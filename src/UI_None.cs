@@ -30,6 +30,11 @@ public class UI_None : UI
 			Core.GameManager.ObjectManager.Menu.ResetPattern();
 			
 		}else if(Core.GameManager.ObjectManager.Menu.CurrentCategory == DataHolder_Shop.EShopCategory.POWERUPS){
+			// The type's equipped one is taken off too, or the menu's Equip puts it back.
+			DataHolder_Shop.ShopData worn = Core.StatManager.GetShopData(Core.GameManager.ObjectManager.Menu.CurrentPowerup);
+			if(worn != null){
+				Core.StatManager.ExternalSaveShopDataIsEquipped(worn, false);
+			}
 			if(Core.GameManager.ObjectManager.Menu.CurrentPowerup == DataHolder_Shop.EPowerupType.JETPACK){
 				Core.GameManager.ObjectManager.Menu.ResetJetpack();
 			}else if(Core.GameManager.ObjectManager.Menu.CurrentPowerup == DataHolder_Shop.EPowerupType.MAGNET){

@@ -709,6 +709,9 @@ public class UI_Results : UI
 		m_friendMagnets = InLocalPlayer.m_magnets;
 
 		m_friendShields = InLocalPlayer.m_shields;
+		m_friendJetpackPickups = InLocalPlayer.m_jetpacksPickup;
+		m_friendMagnetPickups = InLocalPlayer.m_magnetsPickup;
+		m_friendShieldPickups = InLocalPlayer.m_shieldsPickup;
 		
 		FormatFriendDisplay();
 	}
@@ -764,8 +767,7 @@ public class UI_Results : UI
 		m_friendDetails.m_labelTrampolineAmount.text =	 SharedData.FormatNumber( m_friendTrampolines );
 		m_friendDetails.m_labelCannonAmount.text =	     SharedData.FormatNumber( m_friendCannons );
 		m_friendDetails.m_labelRocketAmount.text =	     SharedData.FormatNumber( m_friendRockets );
-		// Powerup amounts show pickup counts, not usage; local players never set pickups, so
-		// earlier values carry over.
+		// Powerup amounts show pickup counts, not usage.
 		m_friendDetails.m_labelMagnetAmount.text =	     SharedData.FormatNumber( m_friendMagnetPickups );
 		m_friendDetails.m_labelJetpackAmount.text =	     SharedData.FormatNumber( m_friendJetpackPickups );
 		m_friendDetails.m_labelShieldAmount.text =	     SharedData.FormatNumber( m_friendShieldPickups );

@@ -248,7 +248,6 @@ public class UI_ShopPurchaseable : UI
 		if (isPowerup)
 		{
 			Core.StatManager.SetPowerupUses(m_shopData);
-			Core.AnalyticsManager.AnalyticsEvent(AnalyticsManager.EURI.SHOP_POWERUPS, m_shopData.m_id.ToString());
 		}
 
 		menu.ExternalEquipItem(true);
