@@ -138,6 +138,8 @@ public static class Program
 			EngineLoop.ApplicationQuit();
 		}
 
+		// The quit's analytics batches go out asynchronously: a moment for them to arrive.
+		System.Threading.Thread.Sleep(500);
 		HostRuntime.StopServers();
 		return 0;
 	}

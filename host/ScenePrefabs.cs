@@ -31,8 +31,6 @@ public static partial class GameScene
 	private static GameObject m_purchaseablePrefab;
 	private static GameObject m_colorPickerPrefab;
 	private static GameObject m_leaderboardFriendPrefab;
-	private static GameObject m_friendMarkerPrefab;
-	private static GameObject m_friendMarkerAJPrefab;
 
 	private static List<Platform> m_platformPrefabs = new List<Platform>();
 	private static List<Wall> m_wallStart = new List<Wall>();
@@ -103,12 +101,10 @@ public static partial class GameScene
 		tile.m_price = NewChild("m_price", t);
 		tile.m_labelPrice = NewChild<UILabel>("m_labelPrice", tile.m_price.transform);
 		tile.m_locked = NewChild("m_locked", t);
-		tile.m_labelUnlockHeight = NewChild<UILabel>("m_labelUnlockHeight", tile.m_locked.transform);
 		tile.m_purchased = NewChild("m_purchased", t);
 		tile.m_equipped = NewChild("m_equipped", t);
 		tile.m_selected = NewChild("m_selected", t);
 		tile.m_selected.SetActive(false);
-		tile.m_labelUses = NewChild<UILabel>("m_labelUses", t);
 
 		m_colorPickerPrefab = NewPrefab("ColorPicker", false);
 		UI_ColorPicker colorPicker = m_colorPickerPrefab.AddComponent<UI_ColorPicker>();
@@ -128,11 +124,6 @@ public static partial class GameScene
 		friend.m_activeGameWoodColorFG = new Color(1f, 0.95f, 0.8f, 1f);
 		friend.m_defaultGameWoodColor = new Color(0.8f, 0.6f, 0.4f, 1f);
 		friend.m_defaultGameWoodColorFG = new Color(0.9f, 0.7f, 0.5f, 1f);
-
-		m_friendMarkerPrefab = NewPrefab("FriendMarker", false);
-		NewChild<UILabel>("Label", m_friendMarkerPrefab.transform);
-		m_friendMarkerAJPrefab = NewPrefab("FriendMarkerAJ", false);
-		NewChild<UILabel>("Label", m_friendMarkerAJPrefab.transform);
 	}
 
 	/// <summary>

@@ -332,7 +332,7 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// The in-run HUD: its root (shown in GAMEPLAY), the revive offer and the friend markers.
+	/// The in-run HUD: its root (shown in GAMEPLAY) and the revive offer.
 	/// </summary>
 	private static UI_Hud BuildHud(Transform InParent)
 	{
@@ -343,11 +343,6 @@ public static partial class GameScene
 		GameObject revive = NewChild("m_revivePanel", root.transform);
 		revive.SetActive(false);
 		hud.m_revivePanel = revive;
-		hud.m_labelNextFriend = NewChild<UILabel>("m_labelNextFriend", root.transform);
-		hud.m_labelFriendsPassed = NewChild<UILabel>("m_labelFriendsPassed", root.transform);
-		hud.m_friendMarkerRoot = NewChild("m_friendMarkerRoot", root.transform).transform;
-		hud.m_prefabFriendMarker = m_friendMarkerPrefab;
-		hud.m_prefabFriendMarkerAJ = m_friendMarkerAJPrefab;
 		return hud;
 	}
 

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of every game object that the ActorManager ticks. Awake caches the visual model, the
-/// renderers, the Animation and the Moveable, and registers with Core.ActorManager (or in Start,
-/// when the manager does not exist yet at Awake). The manager then calls Initialize once, on its
+/// renderers and the Animation, and registers with Core.ActorManager (again in Start,
+/// for actors that woke before the Core was built). The manager then calls Initialize once, on its
 /// first heartbeat after the registration (so after whoever spawned the object has set it up), and
 /// Heartbeat every frame while the object is active. OnSpawned/OnDespawned are the pool messages.
 /// </summary>
@@ -27,8 +27,6 @@ public class Actor : MonoBehaviour
 	private Moveable m_moveable;
 
 	private bool m_spawned = false;
-
-	private bool m_registered = false;
 	#endregion
 
 	#region Properties
@@ -43,8 +41,7 @@ public class Actor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The scroll-follow component on the same object. When none was set, one added later is found
-	/// on read.
+	/// The scroll-follow component on the same object, looked up on read until one is set.
 	/// </summary>
 	public Moveable Moveable
 	{
@@ -83,31 +80,19 @@ public class Actor : MonoBehaviour
 			m_animComponent = GetComponentInChildren<Animation>();
 		}
 
-		if (m_moveable == null)
-		{
-			m_moveable = GetComponent<Moveable>();
-		}
-
 		Register();
 	}
 
 	void Start()
 	{
-		// Objects that woke before the GameManager built the Core register here.
 		Register();
 	}
 
+	/// <summary>
+	/// The ActorManager drops destroyed actors itself; subclasses extend this.
+	/// </summary>
 	public virtual void OnDestroy()
 	{
-		if (m_registered)
-		{
-			ActorManager manager = Core.ActorManager;
-			if (manager != null)
-			{
-				manager.Remove(this);
-			}
-			m_registered = false;
-		}
 	}
 	#endregion
 
@@ -126,17 +111,11 @@ public class Actor : MonoBehaviour
 	{
 	}
 
-	/// <summary>
-	/// Pool message after a spawn.
-	/// </summary>
 	public virtual void OnSpawned()
 	{
 		m_spawned = true;
 	}
 
-	/// <summary>
-	/// Pool message after a despawn.
-	/// </summary>
 	public virtual void OnDespawned()
 	{
 		m_spawned = false;
@@ -152,19 +131,10 @@ public class Actor : MonoBehaviour
 
 	private void Register()
 	{
-		if (m_registered)
+		if (Core.ActorManager != null)
 		{
-			return;
+			Core.ActorManager.Add(this);
 		}
-
-		ActorManager manager = Core.ActorManager;
-		if (manager == null)
-		{
-			return;
-		}
-
-		manager.Add(this);
-		m_registered = true;
 	}
 	#endregion
 }

@@ -5,8 +5,8 @@ using UnityEngine;
 /// Ticks every registered Actor from Core.Heartbeat: each actor newly registered gets Initialize
 /// once, then Heartbeat every frame while its object is active and the component enabled. All
 /// pending actors are initialised before any actor ticks (LevelManager must be set up before the
-/// camera rig's first heartbeat). Actors added, despawned or destroyed during the tick are safe:
-/// the tick walks a copy of the list, and an actor made during it starts on the next frame.
+/// camera rig's first heartbeat). The tick walks a copy of the list, so actors added, despawned or
+/// destroyed during it are safe; destroyed actors are dropped at the next tick.
 /// </summary>
 public class ActorManager
 {
@@ -16,9 +16,6 @@ public class ActorManager
 	/// </summary>
 	private List<Actor> m_pending = new List<Actor>();
 
-	/// <summary>
-	/// Initialised actors, ticked every frame.
-	/// </summary>
 	private List<Actor> m_actors = new List<Actor>();
 
 	private List<CollidingActor> m_collidingActors = new List<CollidingActor>();
@@ -29,7 +26,7 @@ public class ActorManager
 	#region Properties
 	/// <summary>
 	/// Every registered CollidingActor, in registration order; the player tests its landings
-	/// against them. Destroyed ones are removed on the next heartbeat.
+	/// against them.
 	/// </summary>
 	public List<CollidingActor> CollidingActors
 	{
@@ -38,114 +35,57 @@ public class ActorManager
 	#endregion
 
 	#region Functions
-	public ActorManager()
-	{
-	}
-
 	/// <summary>
-	/// Registers an actor (from its Awake or Start); adding the same actor twice does nothing.
+	/// Registers an actor (from its Awake and Start); adding the same actor twice does nothing.
 	/// </summary>
 	public void Add(Actor InActor)
 	{
-		if (InActor == null || m_pending.Contains(InActor) || m_actors.Contains(InActor))
+		if (m_pending.Contains(InActor) || m_actors.Contains(InActor))
 		{
 			return;
 		}
 
 		m_pending.Add(InActor);
-
-		CollidingActor colliding = InActor as CollidingActor;
-		if (colliding != null && !m_collidingActors.Contains(colliding))
+		if (InActor is CollidingActor)
 		{
-			m_collidingActors.Add(colliding);
-		}
-	}
-
-	/// <summary>
-	/// Unregisters an actor (from its OnDestroy); an unknown actor is ignored.
-	/// </summary>
-	public void Remove(Actor InActor)
-	{
-		// Reference comparison, so a destroyed actor (equal to null) is still found.
-		RemoveReference(m_pending, InActor);
-		RemoveReference(m_actors, InActor);
-
-		CollidingActor colliding = InActor as CollidingActor;
-		if ((object)colliding != null)
-		{
-			for (int i = m_collidingActors.Count - 1; i >= 0; i--)
-			{
-				if (ReferenceEquals(m_collidingActors[i], colliding))
-				{
-					m_collidingActors.RemoveAt(i);
-				}
-			}
+			m_collidingActors.Add((CollidingActor)InActor);
 		}
 	}
 
 	public void Heartbeat()
 	{
-		RemoveDestroyed();
+		m_pending.RemoveAll(delegate(Actor InActor) { return InActor == null; });
+		m_actors.RemoveAll(delegate(Actor InActor) { return InActor == null; });
+		m_collidingActors.RemoveAll(delegate(CollidingActor InActor) { return InActor == null; });
 
-		// Initialise first: everything registered before this frame's tick is set up before any
-		// heartbeat runs.
 		m_snapshot.Clear();
 		m_snapshot.AddRange(m_pending);
 		for (int i = 0; i < m_snapshot.Count; i++)
 		{
 			Actor actor = m_snapshot[i];
-			if (!IsLive(actor) || !m_pending.Contains(actor))
+			// Inactive (for example pooled) actors wait until they are active.
+			if (IsLive(actor) && m_pending.Remove(actor))
 			{
-				// Inactive (for example pooled) actors wait until they are active.
-				continue;
+				m_actors.Add(actor);
+				actor.Initialize();
 			}
-
-			// Moved before the call, so an Initialize that throws is not repeated every frame.
-			m_pending.Remove(actor);
-			m_actors.Add(actor);
-			actor.Initialize();
 		}
 
 		m_snapshot.Clear();
 		m_snapshot.AddRange(m_actors);
 		for (int i = 0; i < m_snapshot.Count; i++)
 		{
-			Actor actor = m_snapshot[i];
-			// Skips actors destroyed, deactivated or despawned earlier in this same tick.
-			if (!IsLive(actor))
+			if (IsLive(m_snapshot[i]))
 			{
-				continue;
+				m_snapshot[i].Heartbeat();
 			}
-
-			actor.Heartbeat();
 		}
 		m_snapshot.Clear();
 	}
 
-	/// <summary>
-	/// An actor ticks while it exists, its object is active in the hierarchy and it is enabled.
-	/// </summary>
 	private bool IsLive(Actor InActor)
 	{
 		return InActor != null && InActor.enabled && InActor.gameObject.activeInHierarchy;
-	}
-
-	private void RemoveDestroyed()
-	{
-		m_pending.RemoveAll(delegate(Actor InActor) { return InActor == null; });
-		m_actors.RemoveAll(delegate(Actor InActor) { return InActor == null; });
-		m_collidingActors.RemoveAll(delegate(CollidingActor InActor) { return InActor == null; });
-	}
-
-	private static void RemoveReference(List<Actor> InList, Actor InActor)
-	{
-		for (int i = InList.Count - 1; i >= 0; i--)
-		{
-			if (ReferenceEquals(InList[i], InActor))
-			{
-				InList.RemoveAt(i);
-			}
-		}
 	}
 	#endregion
 }

@@ -21,13 +21,8 @@ public class AnalyticsManager
 	#endregion
 
 	#region Functions
-	public AnalyticsManager()
-	{
-	}
-
 	/// <summary>
-	/// Nothing is due per frame: events are queued as they happen and AnalyticsControl sends them
-	/// when the app pauses or quits.
+	/// Nothing is due per frame: AnalyticsControl sends the queued events when the app pauses or quits.
 	/// </summary>
 	public void Heartbeat()
 	{

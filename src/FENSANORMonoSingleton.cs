@@ -13,33 +13,22 @@ public class FENSANORMonoSingleton<T> : MonoBehaviour where T : FENSANORMonoSing
 	#endregion
 
 	#region Properties
-	/// <summary>
-	/// The live component: the cached one, else one found in the loaded objects, else a new one.
-	/// </summary>
 	public static T instance
 	{
 		get
 		{
 			// A destroyed component compares equal to null, so a destroyed instance is replaced.
-			if ((UnityEngine.Object)m_instance == null)
+			if ((Object)m_instance == null)
 			{
-				m_instance = null;
-
 				Object[] found = FindObjectsOfType(typeof(T));
-				if (found != null && found.Length > 0)
-				{
-					m_instance = found[0] as T;
-				}
-
-				if ((UnityEngine.Object)m_instance == null)
+				m_instance = found.Length > 0 ? (T)found[0] : null;
+				if ((Object)m_instance == null)
 				{
 					GameObject singletonObject = new GameObject(typeof(T).Name);
-					// Kept across scene loads like the service it holds.
 					DontDestroyOnLoad(singletonObject);
 					m_instance = singletonObject.AddComponent<T>();
 				}
 			}
-
 			return m_instance;
 		}
 	}

@@ -1,34 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text.Json;
 using UnityEngine;
 
 /// <summary>
 /// Play-session metrics. Each finished run is recorded as one line
 /// "utcSeconds|playerId|score|surviveTime|height|gems|modeOfDeath" and the recorded lines are sent
-/// to the game server through MobileConnect (command CTrans.METRICS, the lines under
-/// NTrans.METRICS_SESSION inside the NTrans.METRICS_BATCH field). Lines stay recorded, also in a
-/// file in the save folder, until a send of them succeeds; a failed send is tried again at the
-/// next run's end or the next boot.
+/// to the game server through MobileConnect.SendMetrics. Lines stay recorded, also in a file in the
+/// save folder, until a send of them succeeds; a failed send is tried again at the next run's end
+/// or the next boot.
 /// </summary>
 public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 {
 	#region Variables
-	public bool DEBUG_LOGS = false;
-
-	/// <summary>
-	/// The cache file's name in the save folder.
-	/// </summary>
-	public string cacheRelativeFilePath = "Metrics";
-
 	/// <summary>
 	/// A send still unanswered after this long (the connection and reply limits of MobileConnect)
 	/// no longer blocks a new one.
 	/// </summary>
-	public const int SendWaitSeconds = MobileConnect.ConnectWaitSeconds + MobileConnect.ReplyWaitSeconds;
-
-	private bool m_initialized = false;
+	private const int SendWaitSeconds = MobileConnect.ConnectWaitSeconds + MobileConnect.ReplyWaitSeconds;
 
 	/// <summary>
 	/// -1 anonymous, 0 before any id is set, else the server's user id.
@@ -56,9 +45,6 @@ public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 		get { return m_playerIdentifier; }
 	}
 
-	/// <summary>
-	/// How many recorded sessions wait for a successful send.
-	/// </summary>
 	public int UnsentSessions
 	{
 		get { return m_sessions.Count; }
@@ -67,26 +53,13 @@ public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 
 	#region Functions
 	/// <summary>
-	/// Loads the sessions left unsent by an earlier run of the app and tries to send them. Runs once.
+	/// Loads the sessions left unsent by an earlier run of the app and tries to send them.
 	/// </summary>
 	public override void Init()
 	{
-		if (m_initialized)
-		{
-			return;
-		}
-		m_initialized = true;
-
-		m_fullFilePath = SaveLoadManager.BasePath + cacheRelativeFilePath;
+		m_fullFilePath = SaveLoadManager.BasePath + "Metrics";
 		m_sessions = SaveLoadManager.ReadFile(m_fullFilePath, false);
-
-		if (DEBUG_LOGS)
-		{
-			Debug.Log("** Metrics: Initialized with " + m_sessions.Count + " unsent sessions");
-		}
-
 		DontDestroyOnLoad(this);
-
 		SendSessions();
 	}
 
@@ -95,12 +68,7 @@ public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 	/// </summary>
 	public void SetPlayerIdentifier(long InPlayerIdentifier)
 	{
-		if (InPlayerIdentifier < 0)
-		{
-			InPlayerIdentifier = -1;
-		}
-
-		m_playerIdentifier = InPlayerIdentifier;
+		m_playerIdentifier = Math.Max(InPlayerIdentifier, -1);
 	}
 
 	/// <summary>
@@ -109,27 +77,9 @@ public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 	/// </summary>
 	public void LogSession(int InScore, int InSurviveTime, int InHeight, int InGems, int InModeOfDeath)
 	{
-		if (!m_initialized)
-		{
-			Init();
-		}
-
-		string line = EpochUtils.getNowUTCSecondsString() + "|" +
-			m_playerIdentifier.ToString(CultureInfo.InvariantCulture) + "|" +
-			InScore.ToString(CultureInfo.InvariantCulture) + "|" +
-			InSurviveTime.ToString(CultureInfo.InvariantCulture) + "|" +
-			InHeight.ToString(CultureInfo.InvariantCulture) + "|" +
-			InGems.ToString(CultureInfo.InvariantCulture) + "|" +
-			InModeOfDeath.ToString(CultureInfo.InvariantCulture);
-
-		m_sessions.Add(line);
-		SaveSessions();
-
-		if (DEBUG_LOGS)
-		{
-			Debug.Log("** Metrics: session " + line);
-		}
-
+		m_sessions.Add(string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4}|{5}|{6}",
+			EpochUtils.getNowUTCSecondsString(), m_playerIdentifier, InScore, InSurviveTime, InHeight, InGems, InModeOfDeath));
+		SaveLoadManager.SaveData(m_fullFilePath, m_sessions.ToArray(), true, false);
 		SendSessions();
 	}
 
@@ -138,12 +88,7 @@ public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 	/// </summary>
 	private void SendSessions()
 	{
-		if (m_sessions.Count == 0)
-		{
-			return;
-		}
-
-		if (m_sending != null && (DateTime.UtcNow - m_sendStartUtc).TotalSeconds < SendWaitSeconds)
+		if (m_sessions.Count == 0 || (m_sending != null && (DateTime.UtcNow - m_sendStartUtc).TotalSeconds < SendWaitSeconds))
 		{
 			return;
 		}
@@ -151,64 +96,25 @@ public class MetricsControl : FENSANORMonoSingleton<MetricsControl>
 		List<string> batch = new List<string>(m_sessions);
 		m_sending = batch;
 		m_sendStartUtc = DateTime.UtcNow;
-
-		Dictionary<string, List<string>> batchObject = new Dictionary<string, List<string>>();
-		batchObject[NTrans.METRICS_SESSION] = batch;
-		string batchJson = JsonSerializer.Serialize(batchObject);
-
-		// The one place that talks to the server: MobileConnect sends it as CTrans.METRICS with the
-		// batch under NTrans.METRICS_BATCH.
-		MobileConnect.instance.SendMetrics(batchJson,
-			delegate(Dictionary<string, object> InReply)
+		MobileConnect.instance.SendMetrics(batch,
+			delegate(object InData, string InBinary)
 			{
-				OnSendSucceeded(batch);
+				m_sessions.RemoveAll(batch.Contains);
+				SaveLoadManager.SaveData(m_fullFilePath, m_sessions.ToArray(), true, false);
+				SendDone(batch);
 			},
-			delegate(string InReason)
+			delegate(object InData, string InBinary)
 			{
-				OnSendFailed(batch, InReason);
+				SendDone(batch);
 			});
 	}
 
-	private void OnSendSucceeded(List<string> InBatch)
-	{
-		for (int i = 0; i < InBatch.Count; i++)
-		{
-			m_sessions.Remove(InBatch[i]);
-		}
-		SaveSessions();
-
-		if (m_sending == InBatch)
-		{
-			m_sending = null;
-		}
-
-		if (DEBUG_LOGS)
-		{
-			Debug.Log("** Metrics: sent " + InBatch.Count + " sessions");
-		}
-	}
-
-	private void OnSendFailed(List<string> InBatch, string InReason)
+	private void SendDone(List<string> InBatch)
 	{
 		if (m_sending == InBatch)
 		{
 			m_sending = null;
 		}
-
-		if (DEBUG_LOGS)
-		{
-			Debug.Log("** Metrics: send failed (" + InReason + "), " + m_sessions.Count + " sessions kept");
-		}
-	}
-
-	private void SaveSessions()
-	{
-		if (string.IsNullOrEmpty(m_fullFilePath))
-		{
-			return;
-		}
-
-		SaveLoadManager.SaveData(m_fullFilePath, m_sessions.ToArray(), true, false);
 	}
 	#endregion
 }

@@ -30,21 +30,20 @@ using System.Threading.Tasks;
 /// | GRANT_JOEY ajJo         | -                                    | s, ajJU, ajUJU / s false, tlS              |
 /// | METRICS me              | meB {meS [sessions]}                 | s, meS (sessions kept)                     |
 ///
-/// A reply whose "s" is true goes to the success callback, any other reply to the fail callback,
-/// both with the reply's "d" as a Dictionary&lt;string,object&gt; (JSON numbers as long or double,
-/// arrays as List&lt;object&gt;, objects as Dictionary&lt;string,object&gt;). Callbacks run on the
-/// main thread, from Update, on a frame after the request was made. A refused connection, an
-/// offline device or a broken reply goes to the fail callback as {"s":false,"fR":reason}. A
-/// request that the server never answers gets no callback at all: the socket gives up after
-/// ReplyWaitSeconds off the main thread, and the callers' own time-out handles the rest. Headless
-/// frames take no real time, so Update waits for each request once, up to FrameWaitMilliseconds.
+/// A reply whose "s" is true goes to the success callback, any other to the fail callback, both
+/// with the reply's "d" as a Dictionary&lt;string,object&gt; (numbers long or double, arrays
+/// List&lt;object&gt;). Callbacks run on the main thread, from Update, on a frame after the
+/// request. A refused connection, an offline device or a broken reply fails as
+/// {"s":false,"fR":reason}; a request the server never answers gets no callback (the callers time
+/// out themselves). Headless frames take no real time, so Update waits for each request once, up
+/// to FrameWaitMilliseconds.
 /// </summary>
 public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 {
 	#region Types
 	/// <summary>
-	/// The shape of every account callback: the reply dictionary and the binary part, which this
-	/// protocol never fills (always "").
+	/// The shape of every callback: the reply dictionary and the binary part, which this protocol
+	/// never fills (always "").
 	/// </summary>
 	public delegate void ServerCallback(object InData, string InBinary);
 	
@@ -62,29 +61,15 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 		/// The finished-frame count when the request was made; the reply waits for a higher one.
 		/// </summary>
 		public int												m_sentFrame;
-		/// <summary>
-		/// The login session the request belongs to; replies for a session ended by a logout
-		/// are dropped.
-		/// </summary>
-		public int												m_session;
-		public bool												m_accountBound;
 		public Dictionary<string,object>						m_reply;
-		/// <summary>
-		/// Set when m_reply is queued.
-		/// </summary>
 		public ManualResetEventSlim								m_done = new ManualResetEventSlim(false);
 	}
 	#endregion
 	
-	/// <summary>
-	/// Used when GAME_SERVER is not set, or gives no port.
-	/// </summary>
 	public const string 										DEFAULT_SERVER = "127.0.0.1:47000";
 	
-	public const int											DEFAULT_PORT = 47000;
-	
 	/// <summary>
-	/// A connection that is not made within this time counts as refused (fail callback).
+	/// A connection not made within this time counts as refused (fail callback).
 	/// </summary>
 	public const int											ConnectWaitSeconds = 5;
 	
@@ -94,24 +79,17 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	public const int											ReplyWaitSeconds = 60;
 	
 	/// <summary>
-	/// On the first frame after a request, Update waits up to this long for its reply. It stands
-	/// for the real time that frames take on a device, so a server that answers in time is
-	/// answered on the next frame also when frames run faster than real time (headless). Each
-	/// request is waited for once; a later reply is handed over whenever it comes.
+	/// Stands for the real time that frames take on a device: a server that answers in time is
+	/// answered on the next frame also when frames run faster than real time (headless).
 	/// </summary>
-	public const int											FrameWaitMilliseconds = 2000;
+	private const int											FrameWaitMilliseconds = 2000;
 	
 	/// <summary>
-	/// The server's user id of the logged-in account; 0 when nobody is logged in. StatManager
-	/// prefixes its per-user pref keys with it, and the analytics player id is taken from it.
+	/// The server's user id of the logged-in account; 0 when nobody is logged in.
 	/// </summary>
 	public long													userId = 0;
 	
 	private string												m_authToken = string.Empty;
-	
-	private string												m_deviceId = string.Empty;
-	
-	private bool												m_initialized = false;
 	
 	/// <summary>
 	/// Counts finished frames (LateUpdate calls), so a reply is never handed over on the frame of
@@ -119,17 +97,10 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	/// </summary>
 	private int													m_frame = 0;
 	
-	/// <summary>
-	/// Raised by AnimalJamLogout; account replies from an earlier session are dropped.
-	/// </summary>
-	private int													m_session = 0;
-	
 	private static int											m_queryId = 0;
 	
-	private object												m_lock = new object();
-	
 	/// <summary>
-	/// Completed requests waiting for Update; written by worker threads under m_lock.
+	/// Completed requests waiting for Update; written by worker threads under its lock.
 	/// </summary>
 	private List<Request>										m_replies = new List<Request>();
 	
@@ -141,61 +112,49 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	#region Properties
 	/// <summary>
 	/// The game server's address, host:port, from the setting GAME_SERVER (default
-	/// 127.0.0.1:47000). The only place that reads the setting; the host starts its server there.
+	/// DEFAULT_SERVER). The only place that reads the setting; the host starts its server there.
 	/// </summary>
 	public static string ServerAddress
 	{
 		get
 		{
 			string address = Environment.GetEnvironmentVariable("GAME_SERVER");
-			if(string.IsNullOrEmpty(address))
-			{
-				address = DEFAULT_SERVER;
-			}
-			return address.Trim();
+			return string.IsNullOrEmpty(address) ? DEFAULT_SERVER : address.Trim();
 		}
 	}
 	#endregion
 	
 	#region Initializers
-	/// <summary>
-	/// Safe to call again: Core retries its initialisation every frame until it completes.
-	/// </summary>
 	public void init()
 	{
-		if(m_initialized)
-		{
-			return;
-		}
-		m_initialized = true;
-		m_deviceId = SystemInfo.deviceUniqueIdentifier;
 		DontDestroyOnLoad(this);
 	}
 	#endregion
 	
 	#region Update
 	/// <summary>
-	/// Hands each reply that arrived to its callback, one at a time, on the main thread, once a
-	/// frame has ended since its request. A reply is taken off the queue before its callback runs,
-	/// so a callback that throws is not run twice.
+	/// Hands each reply of an earlier frame to its callback on the main thread. A reply is taken
+	/// off the queue before its callback runs, so a callback that throws is not run twice.
 	/// </summary>
 	void Update()
 	{
-		WaitForReplies();
+		DateTime until = DateTime.UtcNow.AddMilliseconds(FrameWaitMilliseconds);
+		for(int i = m_inFlight.Count - 1; i >= 0; i--)
+		{
+			if(m_inFlight[i].m_sentFrame < m_frame)
+			{
+				m_inFlight[i].m_done.Wait((int)Math.Max(0, (until - DateTime.UtcNow).TotalMilliseconds));
+				m_inFlight.RemoveAt(i);
+			}
+		}
+		
 		while(true)
 		{
-			Request request = null;
-			lock(m_lock)
+			Request request;
+			lock(m_replies)
 			{
-				for(int i = 0; i < m_replies.Count; i++)
-				{
-					if(m_replies[i].m_sentFrame < m_frame)
-					{
-						request = m_replies[i];
-						m_replies.RemoveAt(i);
-						break;
-					}
-				}
+				request = m_replies.Find(delegate(Request InRequest) { return InRequest.m_sentFrame < m_frame; });
+				m_replies.Remove(request);
 			}
 			if(request == null)
 			{
@@ -206,31 +165,8 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	}
 	
 	/// <summary>
-	/// Gives the requests of earlier frames, once each, up to FrameWaitMilliseconds in all to get
-	/// their reply.
-	/// </summary>
-	private void WaitForReplies()
-	{
-		if(m_inFlight.Count == 0)
-		{
-			return;
-		}
-		DateTime until = DateTime.UtcNow.AddMilliseconds(FrameWaitMilliseconds);
-		for(int i = m_inFlight.Count - 1; i >= 0; i--)
-		{
-			Request request = m_inFlight[i];
-			if(request.m_sentFrame < m_frame)
-			{
-				int left = (int)Math.Max(0, (until - DateTime.UtcNow).TotalMilliseconds);
-				request.m_done.Wait(left);
-				m_inFlight.RemoveAt(i);
-			}
-		}
-	}
-	
-	/// <summary>
-	/// Runs after every Update of the frame, so a request made anywhere in this frame (Update,
-	/// coroutine) is answered in the next frame's Update at the earliest.
+	/// Runs after every Update of the frame, so a request made anywhere in this frame is answered
+	/// in the next frame's Update at the earliest.
 	/// </summary>
 	void LateUpdate()
 	{
@@ -239,42 +175,25 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	
 	private void Deliver(Request InRequest)
 	{
-		if(InRequest.m_accountBound && InRequest.m_session != m_session)
-		{
-			Debug.Log("MobileConnect: reply to " + InRequest.m_command + " dropped after logout");
-			return;
-		}
-		
 		Dictionary<string,object> reply = InRequest.m_reply;
-		bool success = reply.ContainsKey(NTrans.SUCCESS) && reply[NTrans.SUCCESS] is bool && (bool)reply[NTrans.SUCCESS];
-		
+		bool success = true.Equals(reply.GetValueOrDefault(NTrans.SUCCESS));
 		if(InRequest.m_command == CTrans.AUTHENTICATE)
 		{
-			if(success && reply.ContainsKey(NTrans.ANIMALJAM_USERID) && reply.ContainsKey(NTrans.ANIMALJAM_AUTHTOKEN))
+			if(success)
 			{
 				userId = Convert.ToInt64(reply[NTrans.ANIMALJAM_USERID]);
 				m_authToken = Convert.ToString(reply[NTrans.ANIMALJAM_AUTHTOKEN]);
 			}
 			else
 			{
-				success = false;
-				ClearAccount();
+				AnimalJamLogout();
 			}
 		}
 		
-		if(success)
+		ServerCallback callback = success ? InRequest.m_success : InRequest.m_fail;
+		if(callback != null)
 		{
-			if(InRequest.m_success != null)
-			{
-				InRequest.m_success(reply, string.Empty);
-			}
-		}
-		else
-		{
-			if(InRequest.m_fail != null)
-			{
-				InRequest.m_fail(reply, string.Empty);
-			}
+			callback(reply, string.Empty);
 		}
 	}
 	#endregion
@@ -287,22 +206,15 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	public void AnimalJamLogin(string InUserName, string InPassword, ServerCallback InSuccess, ServerCallback InFail)
 	{
 		Dictionary<string,object> fields = new Dictionary<string, object>();
-		fields[NTrans.ANIMALJAM_USERNAME] = InUserName != null ? InUserName : string.Empty;
-		fields[NTrans.ANIMALJAM_PASSWORD] = InPassword != null ? InPassword : string.Empty;
-		Send(CTrans.AUTHENTICATE, fields, InSuccess, InFail, true);
+		fields[NTrans.ANIMALJAM_USERNAME] = InUserName;
+		fields[NTrans.ANIMALJAM_PASSWORD] = InPassword;
+		Send(CTrans.AUTHENTICATE, fields, InSuccess, InFail);
 	}
 	
 	/// <summary>
-	/// Forgets the login on this side only (the protocol has no logout command). Replies still
-	/// travelling for the old login are dropped.
+	/// Forgets the login on this side only (the protocol has no logout command).
 	/// </summary>
 	public void AnimalJamLogout()
-	{
-		ClearAccount();
-		++m_session;
-	}
-	
-	private void ClearAccount()
 	{
 		userId = 0;
 		m_authToken = string.Empty;
@@ -312,129 +224,69 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	#region Leaderboards
 	/// <summary>
 	/// InMode is NTrans.GAME_MODE_JUMP or GAME_MODE_SURVIVOR, InPeriod LEADERBOARD_EPOCH_WEEKLY or
-	/// LEADERBOARD_EPOCH_FOREVER. The reply's "ajBl" holds the logged-in player and the buddies
-	/// with a score on that board, best first.
+	/// LEADERBOARD_EPOCH_FOREVER.
 	/// </summary>
 	public void GetBuddies(string InMode, string InPeriod, ServerCallback InSuccess, ServerCallback InFail)
 	{
-		Dictionary<string,object> fields = new Dictionary<string, object>();
-		fields[NTrans.GAME_MODE] = InMode;
-		fields[NTrans.LEADERBOARD_EPOCH] = InPeriod;
-		Send(CTrans.GET_BUDDIES, fields, InSuccess, InFail, true);
+		Send(CTrans.GET_BUDDIES, BoardFields(InMode, InPeriod), InSuccess, InFail);
 	}
 	
-	/// <summary>
-	/// Same codes as GetBuddies; the reply's "ajLb" holds the best scores of every account on that
-	/// board, best first, and "ajMyR" the logged-in player's rank (0 without a score).
-	/// </summary>
 	public void GetLeaderboard(string InMode, string InPeriod, ServerCallback InSuccess, ServerCallback InFail)
+	{
+		Send(CTrans.GET_LEADERBOARD, BoardFields(InMode, InPeriod), InSuccess, InFail);
+	}
+	
+	private static Dictionary<string,object> BoardFields(string InMode, string InPeriod)
 	{
 		Dictionary<string,object> fields = new Dictionary<string, object>();
 		fields[NTrans.GAME_MODE] = InMode;
 		fields[NTrans.LEADERBOARD_EPOCH] = InPeriod;
-		Send(CTrans.GET_LEADERBOARD, fields, InSuccess, InFail, true);
+		return fields;
 	}
 	
 	/// <summary>
-	/// Submits one run; the server keeps it on the weekly and the all-time board of InMode if it
-	/// beats the player's best there. InMeta is sent as it is, under "ajHsMd".
+	/// Submits one run to the boards of InMode; InMeta is sent as it is.
 	/// </summary>
 	public void SetHighScore(int InScore, Dictionary<string,int> InMeta, string InMode, ServerCallback InSuccess, ServerCallback InFail)
 	{
-		Dictionary<string,object> meta = new Dictionary<string, object>();
-		if(InMeta != null)
-		{
-			foreach(KeyValuePair<string,int> pair in InMeta)
-			{
-				meta[pair.Key] = pair.Value;
-			}
-		}
 		Dictionary<string,object> fields = new Dictionary<string, object>();
 		fields[NTrans.ANIMALJAM_HIGHSCORE] = InScore;
-		fields[NTrans.ANIMALJAM_HIGHSCORE_METADATA] = meta;
+		fields[NTrans.ANIMALJAM_HIGHSCORE_METADATA] = InMeta;
 		fields[NTrans.GAME_MODE] = InMode;
-		Send(CTrans.SET_HIGH_SCORE, fields, InSuccess, InFail, true);
+		Send(CTrans.SET_HIGH_SCORE, fields, InSuccess, InFail);
 	}
 	#endregion
 	
 	#region Transfers
-	/// <summary>
-	/// Offers InAmount gems to the account; the reply says how many were taken ("tdG"), how many
-	/// more can go before the allowance resets ("trG") and in how many seconds it resets ("tlS").
-	/// </summary>
 	public void GrantGems(int InAmount, ServerCallback InSuccess, ServerCallback InFail)
 	{
 		Dictionary<string,object> fields = new Dictionary<string, object>();
 		fields[NTrans.ANIMALJAM_GRANT_AMOUNT] = InAmount;
-		Send(CTrans.GRANT_GEMS, fields, InSuccess, InFail, true);
+		Send(CTrans.GRANT_GEMS, fields, InSuccess, InFail);
 	}
 	
-	/// <summary>
-	/// Asks whether the account ("ajUJU") and this device ("ajJU") have had a Joey, and how many
-	/// seconds this device must still wait before it can send another ("tlS").
-	/// </summary>
 	public void GetJoeyUnlockedStatus(ServerCallback InSuccess, ServerCallback InFail)
 	{
-		Send(CTrans.GET_JOEY_UNLOCKED, new Dictionary<string, object>(), InSuccess, InFail, true);
+		Send(CTrans.GET_JOEY_UNLOCKED, new Dictionary<string, object>(), InSuccess, InFail);
 	}
 	
-	/// <summary>
-	/// Gives the account a Joey from this device; refused with "tlS" while the device must wait.
-	/// </summary>
 	public void GrantJoey(ServerCallback InSuccess, ServerCallback InFail)
 	{
-		Send(CTrans.GRANT_JOEY, new Dictionary<string, object>(), InSuccess, InFail, true);
+		Send(CTrans.GRANT_JOEY, new Dictionary<string, object>(), InSuccess, InFail);
 	}
 	#endregion
 	
 	#region Metrics
 	/// <summary>
-	/// Sends a batch of play sessions under "meB". InBatchJson is JSON text: an object with the
-	/// sessions under "meS" (as MetricsControl sends), an array of sessions, or one session; text
-	/// that is not JSON is sent as one string. InSuccess gets the reply ("meS": how many sessions
-	/// the server kept); InFail gets the reason. Works logged in or not.
+	/// Sends play sessions (MetricsControl's lines); works logged in or not.
 	/// </summary>
-	public void SendMetrics(string InBatchJson, Action<Dictionary<string,object>> InSuccess, Action<string> InFail)
+	public void SendMetrics(List<string> InSessions, ServerCallback InSuccess, ServerCallback InFail)
 	{
-		object batch = InBatchJson != null ? InBatchJson : string.Empty;
-		try
-		{
-			using(JsonDocument document = JsonDocument.Parse(InBatchJson))
-			{
-				batch = ToPlain(document.RootElement);
-			}
-		}
-		catch(Exception)
-		{
-		}
-		
+		Dictionary<string,object> batch = new Dictionary<string, object>();
+		batch[NTrans.METRICS_SESSION] = InSessions;
 		Dictionary<string,object> fields = new Dictionary<string, object>();
 		fields[NTrans.METRICS_BATCH] = batch;
-		Send(CTrans.METRICS, fields,
-			delegate(object InData, string InBinary)
-			{
-				if(InSuccess != null)
-				{
-					InSuccess(InData as Dictionary<string,object>);
-				}
-			},
-			delegate(object InData, string InBinary)
-			{
-				if(InFail != null)
-				{
-					InFail(FailReason(InData as Dictionary<string,object>));
-				}
-			},
-			false);
-	}
-	
-	private static string FailReason(Dictionary<string,object> InReply)
-	{
-		if(InReply != null && InReply.ContainsKey(NTrans.FAIL_REASON))
-		{
-			return Convert.ToString(InReply[NTrans.FAIL_REASON]);
-		}
-		return "error";
+		Send(CTrans.METRICS, fields, InSuccess, InFail);
 	}
 	#endregion
 	
@@ -443,13 +295,9 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	/// Adds the common fields and starts the exchange off the main thread. Offline, the request is
 	/// not sent and fails on the next frame.
 	/// </summary>
-	private void Send(string InCommand, Dictionary<string,object> InFields, ServerCallback InSuccess, ServerCallback InFail, bool InAccountBound)
+	private void Send(string InCommand, Dictionary<string,object> InFields, ServerCallback InSuccess, ServerCallback InFail)
 	{
-		if(m_deviceId.Length == 0)
-		{
-			m_deviceId = SystemInfo.deviceUniqueIdentifier;
-		}
-		InFields[NTrans.ANIMALJAM_DEVICE] = m_deviceId;
+		InFields[NTrans.ANIMALJAM_DEVICE] = SystemInfo.deviceUniqueIdentifier;
 		if(m_authToken.Length > 0)
 		{
 			InFields[NTrans.ANIMALJAM_AUTHTOKEN] = m_authToken;
@@ -462,8 +310,6 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 		request.m_success = InSuccess;
 		request.m_fail = InFail;
 		request.m_sentFrame = m_frame;
-		request.m_session = m_session;
-		request.m_accountBound = InAccountBound;
 		
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
@@ -480,39 +326,28 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	}
 	
 	/// <summary>
-	/// Runs on a worker thread: connect, write the request line, read the reply line. Only a reply
-	/// or a failure to reach the server is queued; silence is dropped.
+	/// Runs on a worker thread: connect, write the request line, read the reply line. Silence is
+	/// dropped.
 	/// </summary>
 	private void Exchange(Request InRequest, string InAddress)
 	{
-		string host;
-		int port;
-		if(!ParseAddress(InAddress, out host, out port))
-		{
-			Complete(InRequest, FailReply("address"));
-			return;
-		}
-		
 		Dictionary<string,object> message = new Dictionary<string, object>();
 		message[NTrans.COMMAND] = InRequest.m_command;
 		message[NTrans.QUERY_ID] = Interlocked.Increment(ref m_queryId);
 		message[NTrans.TIMESTAMP] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		message[NTrans.DATA] = InRequest.m_fields;
-		string line = JsonSerializer.Serialize(message);
 		
 		using(TcpClient client = new TcpClient())
 		{
 			try
 			{
-				if(!client.ConnectAsync(host, port).Wait(ConnectWaitSeconds * 1000))
+				int colon = InAddress.LastIndexOf(':');
+				if(!client.ConnectAsync(InAddress.Substring(0, colon), int.Parse(InAddress.Substring(colon + 1))).Wait(ConnectWaitSeconds * 1000))
 				{
-					Complete(InRequest, FailReply("connect"));
-					return;
+					throw new TimeoutException();
 				}
-				NetworkStream stream = client.GetStream();
-				byte[] bytes = Encoding.UTF8.GetBytes(line + "\n");
-				stream.Write(bytes, 0, bytes.Length);
-				stream.Flush();
+				byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(message) + "\n");
+				client.GetStream().Write(bytes, 0, bytes.Length);
 			}
 			catch(Exception)
 			{
@@ -524,16 +359,13 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 			try
 			{
 				client.ReceiveTimeout = ReplyWaitSeconds * 1000;
-				StreamReader reader = new StreamReader(client.GetStream(), Encoding.UTF8);
-				replyLine = reader.ReadLine();
+				replyLine = new StreamReader(client.GetStream(), Encoding.UTF8).ReadLine();
 			}
 			catch(Exception)
 			{
-				replyLine = null;
 			}
 			if(replyLine == null)
 			{
-				// No reply: no callback.
 				return;
 			}
 			
@@ -542,16 +374,11 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 			{
 				using(JsonDocument document = JsonDocument.Parse(replyLine))
 				{
-					Dictionary<string,object> whole = ToPlain(document.RootElement) as Dictionary<string,object>;
-					if(whole != null && whole.ContainsKey(NTrans.DATA))
-					{
-						reply = whole[NTrans.DATA] as Dictionary<string,object>;
-					}
+					reply = (ToPlain(document.RootElement) as Dictionary<string,object>)[NTrans.DATA] as Dictionary<string,object>;
 				}
 			}
 			catch(Exception)
 			{
-				reply = null;
 			}
 			Complete(InRequest, reply != null ? reply : FailReply("reply"));
 		}
@@ -560,7 +387,7 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	private void Complete(Request InRequest, Dictionary<string,object> InReply)
 	{
 		InRequest.m_reply = InReply;
-		lock(m_lock)
+		lock(m_replies)
 		{
 			m_replies.Add(InRequest);
 		}
@@ -576,28 +403,8 @@ public class MobileConnect : FENSANORMonoSingleton<MobileConnect>
 	}
 	
 	/// <summary>
-	/// "host:port" or "host"; the port defaults to DEFAULT_PORT.
-	/// </summary>
-	private static bool ParseAddress(string InAddress, out string OutHost, out int OutPort)
-	{
-		OutHost = InAddress;
-		OutPort = DEFAULT_PORT;
-		int colon = InAddress.LastIndexOf(':');
-		if(colon >= 0)
-		{
-			OutHost = InAddress.Substring(0, colon);
-			if(!int.TryParse(InAddress.Substring(colon + 1), out OutPort) || OutPort <= 0 || OutPort > 65535)
-			{
-				return false;
-			}
-		}
-		return OutHost.Length > 0;
-	}
-	
-	/// <summary>
 	/// JSON to the plain values the callers cast: objects to Dictionary&lt;string,object&gt;,
-	/// arrays to List&lt;object&gt;, whole numbers to long, other numbers to double, true/false to
-	/// bool, null to null.
+	/// arrays to List&lt;object&gt;, whole numbers to long, other numbers to double.
 	/// </summary>
 	private static object ToPlain(JsonElement InElement)
 	{

@@ -147,16 +147,10 @@ public static class SharedData
 	#region Pools
 	/// <summary>
 	/// Takes an instance of InPrefab from the named pool (it gets OnSpawned) and returns its
-	/// transform; null without a prefab.
+	/// transform.
 	/// </summary>
 	public static Transform Spawn(Transform InPrefab, Vector3 InPosition, Quaternion InRotation, string InPool)
 	{
-		if (InPrefab == null)
-		{
-			Debug.LogError("SharedData.Spawn: no prefab for pool " + InPool);
-			return null;
-		}
-
 		return PoolManager.Pools[InPool].Spawn(InPrefab, InPosition, InRotation);
 	}
 
@@ -204,11 +198,6 @@ public static class SharedData
 	public static List<Actor> GetAllChildActors(Transform InRoot, bool InIncludeRoot)
 	{
 		List<Actor> actors = new List<Actor>();
-		if (InRoot == null)
-		{
-			return actors;
-		}
-
 		if (InIncludeRoot)
 		{
 			actors.AddRange(InRoot.GetComponents<Actor>());
@@ -229,38 +218,19 @@ public static class SharedData
 	/// </summary>
 	public static Object Instance(Object InObject)
 	{
-		if (InObject == null)
-		{
-			Debug.LogWarning("SharedData.Instance: nothing to instantiate");
-			return null;
-		}
-		return Object.Instantiate(InObject);
+		return InObject == null ? null : Object.Instantiate(InObject);
 	}
 
-	/// <summary>
-	/// A new copy of InObject (not pooled) at the given place; null without one.
-	/// </summary>
 	public static Object Instance(Object InObject, Vector3 InPosition, Quaternion InRotation)
 	{
-		if (InObject == null)
-		{
-			Debug.LogWarning("SharedData.Instance: nothing to instantiate");
-			return null;
-		}
-		return Object.Instantiate(InObject, InPosition, InRotation);
+		return InObject == null ? null : Object.Instantiate(InObject, InPosition, InRotation);
 	}
 
-	/// <summary>
-	/// Resources.Load of the path.
-	/// </summary>
 	public static Object Load(string InPath)
 	{
 		return Resources.Load(InPath);
 	}
 
-	/// <summary>
-	/// Frees the assets nothing uses any more.
-	/// </summary>
 	public static void Unload()
 	{
 		Resources.UnloadUnusedAssets();
@@ -460,19 +430,12 @@ public static class SharedData
 	#region Scene Loading
 	/// <summary>
 	/// Loads a scene behind the loading screen: stores the name in StatManager.Scene, where the
-	/// UI_Loading screen reads it once faded in, and shows the screen (SetLoading) if the caller has
-	/// not already. Without a usable loading screen the scene is loaded at once.
+	/// UI_Loading screen reads it once faded in, and shows the screen if the caller has not already.
 	/// </summary>
 	public static void LoadLevel(string InScene)
 	{
 		Core.StatManager.Scene = InScene;
-
 		SetLoading();
-
-		if (m_loadingScreen == null)
-		{
-			Application.LoadLevel(InScene);
-		}
 	}
 
 	/// <summary>
@@ -482,20 +445,10 @@ public static class SharedData
 	/// </summary>
 	public static void SetLoading()
 	{
-		if (m_loadingScreen != null)
+		if (m_loadingScreen == null)
 		{
-			return;
+			m_loadingScreen = ((GameObject)Instance(Load(LoadingScreenResource))).GetComponent<UI_Loading>();
 		}
-
-		GameObject prefab = Load(LoadingScreenResource) as GameObject;
-		if (prefab == null || prefab.GetComponent<UI_Loading>() == null)
-		{
-			Debug.LogError("SharedData.SetLoading: no UI_Loading prefab at Resources/" + LoadingScreenResource);
-			return;
-		}
-
-		GameObject screen = Instance(prefab) as GameObject;
-		m_loadingScreen = screen != null ? screen.GetComponent<UI_Loading>() : null;
 	}
 
 	/// <summary>

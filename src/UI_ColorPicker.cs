@@ -30,10 +30,7 @@ public class UI_ColorPicker : UI
 	{
 		base.Initialize();
 
-		if (m_sprite != null)
-		{
-			m_sprite.color = m_color;
-		}
+		m_sprite.color = m_color;
 	}
 	#endregion
 
@@ -43,18 +40,11 @@ public class UI_ColorPicker : UI
 	/// </summary>
 	public void TweenBlob()
 	{
-		if (m_tweenBlob != null)
-		{
-			m_tweenBlob.Reset();
-			m_tweenBlob.Play(true);
-		}
+		SharedData.PlayTween(m_tweenBlob, true, true);
 	}
 	#endregion
 
 	#region Buttons
-	/// <summary>
-	/// NGUI click on the swatch.
-	/// </summary>
 	void OnClick()
 	{
 		BtnClicked_Color();
@@ -65,10 +55,7 @@ public class UI_ColorPicker : UI
 	/// </summary>
 	public void BtnClicked_Color()
 	{
-		if (m_centeredObject != null)
-		{
-			m_centeredObject.CenterOn(transform, true);
-		}
+		m_centeredObject.CenterOn(transform, true);
 	}
 	#endregion
 }

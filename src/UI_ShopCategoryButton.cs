@@ -22,9 +22,6 @@ public class UI_ShopCategoryButton : MonoBehaviour
 	#endregion
 
 	#region Buttons
-	/// <summary>
-	/// NGUI click on the button.
-	/// </summary>
 	void OnClick()
 	{
 		BtnClicked_Category();
@@ -32,17 +29,7 @@ public class UI_ShopCategoryButton : MonoBehaviour
 
 	public void BtnClicked_Category()
 	{
-		if (Core.GameManager == null || Core.GameManager.ObjectManager == null)
-		{
-			return;
-		}
-
 		UI_Menu menu = Core.GameManager.ObjectManager.Menu;
-		if (menu == null)
-		{
-			return;
-		}
-
 		if (m_setCategory)
 		{
 			menu.DesiredCategory = m_category;

@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// One shop tile, made by UI_Menu from m_prefabPurchaseable for a ShopData. It shows the item's
-/// icon, price, lock (with the unlock height) and purchased/equipped state, previews the item on a
+/// icon, price, lock and purchased/equipped state, previews the item on a
 /// click and buys it with saved gems. Tiles register with the menu when enabled.
 /// </summary>
 public class UI_ShopPurchaseable : UI
@@ -16,20 +15,15 @@ public class UI_ShopPurchaseable : UI
 	/// </summary>
 	public GameObject m_price;
 	/// <summary>
-	/// Lock group, shown while the item is locked; m_labelUnlockHeight holds the height to reach.
+	/// Lock group, shown while the item is locked.
 	/// </summary>
 	public GameObject m_locked;
-	public UILabel m_labelUnlockHeight;
 	public GameObject m_purchased;
 	public GameObject m_equipped;
 	/// <summary>
 	/// Highlight of the tile the menu previews.
 	/// </summary>
 	public GameObject m_selected;
-	/// <summary>
-	/// Uses left of a power-up.
-	/// </summary>
-	public UILabel m_labelUses;
 	#endregion
 
 	#region Variables
@@ -74,20 +68,6 @@ public class UI_ShopPurchaseable : UI
 		Reset();
 	}
 
-	/// <summary>
-	/// Registers with the menu on every enable; the menu ignores duplicates.
-	/// </summary>
-	public override void OnEnable()
-	{
-		base.OnEnable();
-
-		UI_Menu menu = GetMenu();
-		if (menu != null && m_shopData != null)
-		{
-			menu.AddPurchaseable(this);
-		}
-	}
-
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
@@ -115,69 +95,29 @@ public class UI_ShopPurchaseable : UI
 	/// </summary>
 	public void Reset()
 	{
-		if (m_shopData == null)
-		{
-			return;
-		}
-
-		// A tile gets its data after its first enable (and may sit in an inactive grid), so it
-		// registers here as well; the menu looks up worn items among all tiles.
-		UI_Menu menu = GetMenu();
-		if (menu != null)
-		{
-			menu.AddPurchaseable(this);
-		}
+		// Registers here, as a tile may sit in an inactive grid; the menu ignores duplicates and
+		// looks up worn items among all tiles.
+		GetMenu().AddPurchaseable(this);
 
 		bool unlocked = Unlocked;
 		bool purchased = Purchased;
-		bool equipped = Equipped;
 		bool isPowerup = m_shopData.m_type == DataHolder_Shop.EType.POWERUP;
 
-		if (m_icon != null)
-		{
-			if (m_icon.spriteName != m_shopData.m_spriteName)
-			{
-				m_icon.spriteName = m_shopData.m_spriteName;
-				m_icon.MakePixelPerfect();
-			}
-
-			// Power-up icons take their boost colour, as in the results' unlock view.
-			Color color = Color.white;
-			List<Color> boostColors = Core.GameManager.ObjectManager.DataHolderColor.m_boostColors;
-			if (isPowerup && m_shopData.m_index >= 0 && m_shopData.m_index < boostColors.Count)
-			{
-				color = boostColors[m_shopData.m_index];
-			}
-			m_icon.color = color;
-		}
-
-		if (m_labelPrice != null)
-		{
-			m_labelPrice.text = SharedData.FormatNumber(m_shopData.m_price);
-		}
-
-		if (m_labelUnlockHeight != null)
-		{
-			m_labelUnlockHeight.text = SharedData.FormatNumber(m_shopData.m_heightToUnlock);
-		}
-
-		if (m_labelUses != null)
-		{
-			m_labelUses.text = isPowerup ? SharedData.FormatNumber((int)Core.StatManager.GetPowerupUses(m_shopData)) : string.Empty;
-		}
+		m_icon.spriteName = m_shopData.m_spriteName;
+		m_icon.MakePixelPerfect();
+		// Power-up icons take their boost colour, as in the results' unlock view.
+		m_icon.color = isPowerup ? Core.GameManager.ObjectManager.DataHolderColor.m_boostColors[m_shopData.m_index] : Color.white;
+		m_labelPrice.text = SharedData.FormatNumber(m_shopData.m_price);
 
 		// Power-ups are bought again for more uses, so their price stays on show.
 		SharedData.SetActiveUI(m_locked, !unlocked);
 		SharedData.SetActiveUI(m_price, unlocked && (!purchased || isPowerup));
 		SharedData.SetActiveUI(m_purchased, unlocked && purchased && !isPowerup);
-		SharedData.SetActiveUI(m_equipped, equipped && purchased);
+		SharedData.SetActiveUI(m_equipped, Equipped && purchased);
 	}
 	#endregion
 
 	#region Buttons
-	/// <summary>
-	/// NGUI click on the tile.
-	/// </summary>
 	void OnClick()
 	{
 		BtnClicked_Select();
@@ -189,10 +129,6 @@ public class UI_ShopPurchaseable : UI
 	public void BtnClicked_Select()
 	{
 		UI_Menu menu = GetMenu();
-		if (menu == null || m_shopData == null)
-		{
-			return;
-		}
 
 		menu.SetSelectedItem(this);
 
@@ -205,18 +141,12 @@ public class UI_ShopPurchaseable : UI
 	}
 
 	/// <summary>
-	/// Buys the item with saved gems: a locked item cannot be bought, too few gems shows the top
-	/// bar's popup and changes nothing. A bought item is equipped; a power-up gains one use each
-	/// time it is bought.
+	/// Buys the item with saved gems (too few shows the top bar's popup). A bought item is equipped;
+	/// a power-up gains one use each time it is bought.
 	/// </summary>
 	public void BtnClicked_Purchase()
 	{
 		UI_Menu menu = GetMenu();
-		if (menu == null || m_shopData == null)
-		{
-			return;
-		}
-
 		if (!Unlocked)
 		{
 			return;

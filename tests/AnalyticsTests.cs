@@ -162,4 +162,20 @@ public class AnalyticsTests
 		Login();
 		Assert.Equal(100f, AGSAchievementsClient.GetProgress("AJ_PlayWild"));
 	}
+
+	[Fact]
+	public void WhileTheServiceIsNotReadyTheButtonHidesAndProgressIsDropped()
+	{
+		AGSAchievementsClient.ClearProgress();
+		TestGame.Start();
+		AGSClient.Shutdown();
+		int shown = AGSClient.OverlayShownCount;
+		TestGame.Run("frames 2", "press UI_Menu.BtnClicked_GameCircle");
+		Assert.False(Core.GameManager.ObjectManager.Menu.m_gameCircle.activeSelf);
+		Assert.Equal(shown, AGSClient.OverlayShownCount);
+
+		Login();
+		Assert.True(Core.AnimalJamManager.IsLoggedIn);
+		Assert.Equal(0f, AGSAchievementsClient.GetProgress("AJ_PlayWild"));
+	}
 }

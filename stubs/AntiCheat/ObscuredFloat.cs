@@ -33,14 +33,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return BitConverter.Int32BitsToSingle(m_hiddenValue ^ m_key);
 		}
-
-		/// <summary>
-		/// The bits as they sit in memory (for tests that check the value is not held in plain form).
-		/// </summary>
-		public int GetEncrypted()
-		{
-			return m_hiddenValue;
-		}
 		#endregion
 
 		#region Operators
@@ -53,27 +45,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return InValue.GetDecrypted();
 		}
-
-		public static ObscuredFloat operator ++(ObscuredFloat InValue)
-		{
-			return new ObscuredFloat(InValue.GetDecrypted() + 1f);
-		}
-
-		public static ObscuredFloat operator --(ObscuredFloat InValue)
-		{
-			return new ObscuredFloat(InValue.GetDecrypted() - 1f);
-		}
 		#endregion
 
 		#region Object
 		public override string ToString()
 		{
 			return GetDecrypted().ToString();
-		}
-
-		public string ToString(string InFormat)
-		{
-			return GetDecrypted().ToString(InFormat);
 		}
 
 		public string ToString(string InFormat, IFormatProvider InProvider)

@@ -33,14 +33,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return m_hiddenValue ^ m_key;
 		}
-
-		/// <summary>
-		/// The value as it sits in memory (for tests that check the value is not held in plain form).
-		/// </summary>
-		public int GetEncrypted()
-		{
-			return m_hiddenValue;
-		}
 		#endregion
 
 		#region Operators
@@ -58,22 +50,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return new ObscuredInt(InValue.GetDecrypted() + 1);
 		}
-
-		public static ObscuredInt operator --(ObscuredInt InValue)
-		{
-			return new ObscuredInt(InValue.GetDecrypted() - 1);
-		}
 		#endregion
 
 		#region Object
 		public override string ToString()
 		{
 			return GetDecrypted().ToString();
-		}
-
-		public string ToString(string InFormat)
-		{
-			return GetDecrypted().ToString(InFormat);
 		}
 
 		public string ToString(string InFormat, IFormatProvider InProvider)

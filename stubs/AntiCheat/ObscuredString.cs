@@ -40,14 +40,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return new string(Encrypt(m_hiddenValue, m_key));
 		}
 
-		/// <summary>
-		/// The characters as they sit in memory (for tests that check the value is not held in plain form).
-		/// </summary>
-		public string GetEncrypted()
-		{
-			return new string(m_hiddenValue);
-		}
-
 		private static char[] Encrypt(string InValue, char InKey)
 		{
 			return Encrypt(InValue.ToCharArray(), InKey);

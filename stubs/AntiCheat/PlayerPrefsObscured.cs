@@ -72,11 +72,6 @@ namespace CodeStage.AntiCheat
 		#endregion
 
 		#region Get
-		public static int GetInt(string InKey)
-		{
-			return GetInt(InKey, 0);
-		}
-
 		public static int GetInt(string InKey, int InDefault)
 		{
 			string _value = Read(InKey, TYPE_INT);
@@ -88,11 +83,6 @@ namespace CodeStage.AntiCheat
 			return InDefault;
 		}
 
-		public static float GetFloat(string InKey)
-		{
-			return GetFloat(InKey, 0f);
-		}
-
 		public static float GetFloat(string InKey, float InDefault)
 		{
 			string _value = Read(InKey, TYPE_FLOAT);
@@ -102,11 +92,6 @@ namespace CodeStage.AntiCheat
 				return BitConverter.Int32BitsToSingle(_bits);
 			}
 			return InDefault;
-		}
-
-		public static string GetString(string InKey)
-		{
-			return GetString(InKey, string.Empty);
 		}
 
 		public static string GetString(string InKey, string InDefault)
@@ -121,19 +106,6 @@ namespace CodeStage.AntiCheat
 		#endregion
 
 		#region Keys
-		/// <summary>
-		/// True when an obscured value is stored under the key (whatever its type or device).
-		/// </summary>
-		public static bool HasKey(string InKey)
-		{
-			return PlayerPrefs.HasKey(EncryptKey(InKey));
-		}
-
-		public static void DeleteKey(string InKey)
-		{
-			PlayerPrefs.DeleteKey(EncryptKey(InKey));
-		}
-
 		/// <summary>
 		/// Deletes every PlayerPrefs entry, obscured or plain (obscured keys cannot be told apart).
 		/// </summary>

@@ -43,27 +43,6 @@ public static class AudioController
 	private static GameObject s_root;
 	#endregion
 
-	#region Registry
-	/// <summary>
-	/// Registers (or replaces) an audio item: its category, clip length in seconds, whether it loops
-	/// and its own volume.
-	/// </summary>
-	public static void AddItem(string InAudioID, string InCategory, float InClipLength, bool InLoop = false, float InVolume = 1f)
-	{
-		AudioItem _item = new AudioItem();
-		_item.m_category = string.IsNullOrEmpty(InCategory) ? DEFAULT_CATEGORY : InCategory;
-		_item.m_clipLength = InClipLength;
-		_item.m_loop = InLoop;
-		_item.m_volume = InVolume;
-		s_items[InAudioID] = _item;
-	}
-
-	public static bool IsValidAudioID(string InAudioID)
-	{
-		return InAudioID != null && s_items.ContainsKey(InAudioID);
-	}
-	#endregion
-
 	#region Play
 	public static AudioObject Play(string InAudioID)
 	{
@@ -137,14 +116,6 @@ public static class AudioController
 
 	#region Stop
 	/// <summary>
-	/// Stops every object playing this item at once.
-	/// </summary>
-	public static bool Stop(string InAudioID)
-	{
-		return Stop(InAudioID, 0f);
-	}
-
-	/// <summary>
 	/// Stops every object playing this item after fading it out over the given seconds. False when
 	/// none was playing.
 	/// </summary>
@@ -179,21 +150,6 @@ public static class AudioController
 		s_currentMusic = null;
 		return true;
 	}
-
-	public static void StopAll()
-	{
-		StopAll(0f);
-	}
-
-	public static void StopAll(float InFadeOut)
-	{
-		List<AudioObject> _live = GetLive();
-		for (int i = 0; i < _live.Count; i++)
-		{
-			_live[i].Stop(InFadeOut);
-		}
-		s_currentMusic = null;
-	}
 	#endregion
 
 	#region Pause
@@ -210,27 +166,6 @@ public static class AudioController
 			{
 				_live[i].Pause(InFadeOut);
 			}
-		}
-	}
-
-	public static void UnpauseCategory(string InCategory)
-	{
-		List<AudioObject> _live = GetLive();
-		for (int i = 0; i < _live.Count; i++)
-		{
-			if (_live[i].category == InCategory)
-			{
-				_live[i].Unpause();
-			}
-		}
-	}
-
-	public static void PauseAll(float InFadeOut)
-	{
-		List<AudioObject> _live = GetLive();
-		for (int i = 0; i < _live.Count; i++)
-		{
-			_live[i].Pause(InFadeOut);
 		}
 	}
 
@@ -259,43 +194,6 @@ public static class AudioController
 			}
 		}
 		return false;
-	}
-
-	/// <summary>
-	/// The objects playing now (paused ones included), in play order.
-	/// </summary>
-	public static List<AudioObject> GetPlayingAudioObjects()
-	{
-		return new List<AudioObject>(GetLive());
-	}
-
-	/// <summary>
-	/// The objects of one category playing now (paused ones included), in play order.
-	/// </summary>
-	public static List<AudioObject> GetPlayingAudioObjects(string InCategory)
-	{
-		List<AudioObject> _result = new List<AudioObject>();
-		List<AudioObject> _live = GetLive();
-		for (int i = 0; i < _live.Count; i++)
-		{
-			if (_live[i].category == InCategory)
-			{
-				_result.Add(_live[i]);
-			}
-		}
-		return _result;
-	}
-
-	/// <summary>
-	/// The object playing the current music, or null.
-	/// </summary>
-	public static AudioObject GetCurrentMusic()
-	{
-		if (s_currentMusic == null || !s_currentMusic.isPlaying && !s_currentMusic.IsPaused())
-		{
-			return null;
-		}
-		return s_currentMusic;
 	}
 
 	/// <summary>

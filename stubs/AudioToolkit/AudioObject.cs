@@ -50,40 +50,12 @@ public class AudioObject : MonoBehaviour
 		get { return m_clipLength; }
 	}
 
-	public bool loop
-	{
-		get { return m_loop; }
-	}
-
-	/// <summary>
-	/// The volume heard: the play volume times the fade times the category's volume. Setting it sets
-	/// the play volume.
-	/// </summary>
-	public float volume
-	{
-		get { return m_volumeItem * m_fadeFactor * AudioController.GetCategoryVolume(m_category); }
-		set { m_volumeItem = value; }
-	}
-
-	/// <summary>
-	/// Seconds played (game time, paused time excluded), counted past the clip length when looping.
-	/// </summary>
-	public float audioTime
-	{
-		get { return m_playTime; }
-	}
-
 	/// <summary>
 	/// True while playing and not paused.
 	/// </summary>
 	public bool isPlaying
 	{
 		get { return m_playing && !m_paused; }
-	}
-
-	public bool isFadingOut
-	{
-		get { return m_fading; }
 	}
 	#endregion
 
@@ -103,19 +75,9 @@ public class AudioObject : MonoBehaviour
 		m_paused = false;
 	}
 
-	public bool IsPlaying()
-	{
-		return isPlaying;
-	}
-
 	public bool IsPaused()
 	{
 		return m_playing && m_paused;
-	}
-
-	public void Stop()
-	{
-		Stop(0f);
 	}
 
 	/// <summary>
@@ -149,11 +111,6 @@ public class AudioObject : MonoBehaviour
 			return;
 		}
 		StartFade(InSeconds, stopAfterFadeOut, false);
-	}
-
-	public void Pause()
-	{
-		Pause(0f);
 	}
 
 	/// <summary>

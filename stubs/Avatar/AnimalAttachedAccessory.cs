@@ -16,11 +16,6 @@ public class AnimalAttachedAccessory : MonoBehaviour
 	#endregion
 
 	#region Properties
-	public AnimalAccessoryAttachPoint attachPoint
-	{
-		get { return accDef != null ? accDef.attachPoint : AnimalAccessoryAttachPoint.All; }
-	}
-
 	/// <summary>
 	/// True once the avatar has taken it off (its GameObject is being destroyed).
 	/// </summary>

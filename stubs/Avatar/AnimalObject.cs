@@ -42,11 +42,6 @@ public class AnimalObject : MonoBehaviour
 		get { return m_speciesDef; }
 	}
 
-	public Color eyeColor
-	{
-		get { return m_eyeColor; }
-	}
-
 	public int patternIndex
 	{
 		get { return m_patternIndex; }

@@ -20,14 +20,6 @@ public static class AGSAchievementsClient
 	#endregion
 
 	#region Progress
-	/// <summary>
-	/// Progress recorded per achievement id, in percent.
-	/// </summary>
-	public static Dictionary<string, float> Progress
-	{
-		get { return s_progress; }
-	}
-
 	public static void UpdateAchievementProgress(string InAchievementID, float InProgress)
 	{
 		if (!AGSClient.IsServiceReady())

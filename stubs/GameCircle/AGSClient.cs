@@ -24,30 +24,12 @@ public static class AGSClient
 	#endregion
 
 	#region Properties
-	public static GameCirclePopupLocation PopUpLocation
-	{
-		get { return s_popUpLocation; }
-	}
-
-	/// <summary>
-	/// Whether Init asked for the service's pop-ups.
-	/// </summary>
-	public static bool ShowPopups
-	{
-		get { return s_showPopups; }
-	}
-
 	/// <summary>
 	/// How many times the overlay has been opened.
 	/// </summary>
 	public static int OverlayShownCount
 	{
 		get { return s_overlayShownCount; }
-	}
-
-	public static bool IsInitialized
-	{
-		get { return s_initialized; }
 	}
 	#endregion
 

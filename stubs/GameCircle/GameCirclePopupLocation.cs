@@ -5,10 +5,6 @@
 /// </summary>
 public enum GameCirclePopupLocation
 {
-	TOP_LEFT,
 	TOP_CENTER,
-	TOP_RIGHT,
-	BOTTOM_LEFT,
-	BOTTOM_CENTER,
-	BOTTOM_RIGHT
+	BOTTOM_CENTER
 }

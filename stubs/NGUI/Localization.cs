@@ -11,11 +11,6 @@ using UnityEngine;
 public class Localization : MonoBehaviour
 {
 	#region Variables
-	/// <summary>
-	/// Name of the language the table holds.
-	/// </summary>
-	public string currentLanguage = "English";
-
 	private static Localization s_instance;
 
 	private Dictionary<string, string> m_entries = new Dictionary<string, string>();
@@ -44,7 +39,6 @@ public class Localization : MonoBehaviour
 			return s_instance;
 		}
 	}
-
 	#endregion
 
 	#region Functions
@@ -93,49 +87,6 @@ public class Localization : MonoBehaviour
 		{
 			m_entries[InKey] = (InValue == null) ? "" : InValue;
 		}
-	}
-
-	/// <summary>
-	/// Adds the entries of a language file: one "key = value" a line; blank lines and lines
-	/// starting with "//" are skipped, and "\n" in a value is a line break.
-	/// </summary>
-	public void Load(string InText)
-	{
-		if (string.IsNullOrEmpty(InText))
-		{
-			return;
-		}
-
-		string[] lines = InText.Split('\n');
-
-		for (int i = 0; i < lines.Length; i++)
-		{
-			string line = lines[i].Trim();
-
-			if (line.Length == 0 || line.StartsWith("//"))
-			{
-				continue;
-			}
-
-			int split = line.IndexOf('=');
-
-			if (split <= 0)
-			{
-				continue;
-			}
-
-			string key = line.Substring(0, split).Trim();
-			string value = line.Substring(split + 1).Trim().Replace("\\n", "\n");
-			Set(key, value);
-		}
-	}
-
-	/// <summary>
-	/// Empties the table.
-	/// </summary>
-	public void Clear()
-	{
-		m_entries.Clear();
 	}
 
 	/// <summary>

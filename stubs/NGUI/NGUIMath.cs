@@ -8,15 +8,6 @@ using UnityEngine;
 public static class NGUIMath
 {
 	#region Functions
-	/// <summary>
-	/// Moves InFrom toward InTo: every millisecond of InDeltaTime closes InStrength thousandths of
-	/// the remaining gap. At most one second is taken at a time.
-	/// </summary>
-	public static float SpringLerp(float InFrom, float InTo, float InStrength, float InDeltaTime)
-	{
-		return InFrom + (InTo - InFrom) * SpringAmount(InStrength, InDeltaTime);
-	}
-
 	public static Vector3 SpringLerp(Vector3 InFrom, Vector3 InTo, float InStrength, float InDeltaTime)
 	{
 		return InFrom + (InTo - InFrom) * SpringAmount(InStrength, InDeltaTime);

@@ -18,13 +18,6 @@ public static class NGUITools
 	private static List<AudioClip> s_playedSounds = new List<AudioClip>();
 	#endregion
 
-	#region Properties
-	/// <summary>
-	/// Every UI sound played so far, oldest first.
-	/// </summary>
-	public static List<AudioClip> PlayedSounds { get { return s_playedSounds; } }
-	#endregion
-
 	#region Functions
 	/// <summary>
 	/// Plays a UI sound: recorded when there is a clip and the scaled volume is audible.
@@ -39,16 +32,6 @@ public static class NGUITools
 		}
 	}
 
-	public static void PlaySound(AudioClip InClip, float InVolume)
-	{
-		PlaySound(InClip, InVolume, 1f);
-	}
-
-	public static void PlaySound(AudioClip InClip)
-	{
-		PlaySound(InClip, 1f, 1f);
-	}
-
 	/// <summary>
 	/// Activates or deactivates the object (and so its whole tree); null is ignored.
 	/// </summary>
@@ -58,39 +41,6 @@ public static class NGUITools
 		{
 			InGo.SetActive(InState);
 		}
-	}
-
-	/// <summary>
-	/// True when the object exists and is active in the hierarchy.
-	/// </summary>
-	public static bool GetActive(GameObject InGo)
-	{
-		return InGo != null && InGo.activeInHierarchy;
-	}
-
-	/// <summary>
-	/// Creates an empty child object at the parent's origin, on the parent's layer.
-	/// </summary>
-	public static GameObject AddChild(GameObject InParent)
-	{
-		GameObject go = new GameObject();
-		Attach(InParent, go);
-		return go;
-	}
-
-	/// <summary>
-	/// Instantiates the prefab as a child of the parent, keeping the prefab's name.
-	/// </summary>
-	public static GameObject AddChild(GameObject InParent, GameObject InPrefab)
-	{
-		GameObject go = Object.Instantiate(InPrefab) as GameObject;
-
-		if (go != null)
-		{
-			go.name = InPrefab.name;
-			Attach(InParent, go);
-		}
-		return go;
 	}
 
 	/// <summary>
@@ -163,21 +113,6 @@ public static class NGUITools
 			}
 		}
 		return true;
-	}
-
-	private static void Attach(GameObject InParent, GameObject InChild)
-	{
-		if (InParent == null)
-		{
-			return;
-		}
-
-		Transform t = InChild.transform;
-		t.parent = InParent.transform;
-		t.localPosition = Vector3.zero;
-		t.localRotation = Quaternion.identity;
-		t.localScale = Vector3.one;
-		InChild.layer = InParent.layer;
 	}
 	#endregion
 }

@@ -52,22 +52,5 @@ public class TweenAlpha : UITweener
 	{
 		alpha = Mathf.Lerp(from, to, InFactor);
 	}
-
-	/// <summary>
-	/// Fades from the current alpha to InAlpha over InDuration seconds (at once if 0).
-	/// </summary>
-	public static TweenAlpha Begin(GameObject InGo, float InDuration, float InAlpha)
-	{
-		TweenAlpha comp = UITweener.Begin<TweenAlpha>(InGo, InDuration);
-		comp.from = comp.alpha;
-		comp.to = InAlpha;
-
-		if (InDuration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
 	#endregion
 }

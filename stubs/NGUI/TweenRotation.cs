@@ -11,14 +11,6 @@ public class TweenRotation : UITweener
 	public Vector3 to;
 	#endregion
 
-	#region Properties
-	public Quaternion rotation
-	{
-		get { return transform.localRotation; }
-		set { transform.localRotation = value; }
-	}
-	#endregion
-
 	#region Functions
 	protected override void OnUpdate(float InFactor, bool InIsFinished)
 	{

@@ -11,11 +11,8 @@ public class UIButtonMessage : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
-		OnMouseOver,
-		OnMouseOut,
 		OnPress,
 		OnRelease,
-		OnDoubleClick,
 	}
 
 	#region Variables
@@ -26,14 +23,6 @@ public class UIButtonMessage : MonoBehaviour
 	#endregion
 
 	#region Functions
-	void OnHover(bool InIsOver)
-	{
-		if (enabled && ((InIsOver && trigger == Trigger.OnMouseOver) || (!InIsOver && trigger == Trigger.OnMouseOut)))
-		{
-			Send();
-		}
-	}
-
 	void OnPress(bool InIsPressed)
 	{
 		if (enabled && ((InIsPressed && trigger == Trigger.OnPress) || (!InIsPressed && trigger == Trigger.OnRelease)))
@@ -45,14 +34,6 @@ public class UIButtonMessage : MonoBehaviour
 	void OnClick()
 	{
 		if (enabled && trigger == Trigger.OnClick)
-		{
-			Send();
-		}
-	}
-
-	void OnDoubleClick()
-	{
-		if (enabled && trigger == Trigger.OnDoubleClick)
 		{
 			Send();
 		}

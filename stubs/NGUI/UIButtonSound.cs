@@ -11,8 +11,6 @@ public class UIButtonSound : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
-		OnMouseOver,
-		OnMouseOut,
 		OnPress,
 		OnRelease,
 	}
@@ -25,14 +23,6 @@ public class UIButtonSound : MonoBehaviour
 	#endregion
 
 	#region Functions
-	void OnHover(bool InIsOver)
-	{
-		if (enabled && ((InIsOver && trigger == Trigger.OnMouseOver) || (!InIsOver && trigger == Trigger.OnMouseOut)))
-		{
-			NGUITools.PlaySound(audioClip, volume, pitch);
-		}
-	}
-
 	void OnPress(bool InIsPressed)
 	{
 		if (enabled && ((InIsPressed && trigger == Trigger.OnPress) || (!InIsPressed && trigger == Trigger.OnRelease)))

@@ -13,7 +13,6 @@ public class UIDraggablePanel : MonoBehaviour
 	public enum DragEffect
 	{
 		None,
-		Momentum,
 		MomentumAndSpring,
 	}
 
@@ -31,10 +30,6 @@ public class UIDraggablePanel : MonoBehaviour
 	/// Drag multiplier per axis; 0 locks an axis.
 	/// </summary>
 	public Vector3		scale = new Vector3(1f, 0f, 0f);
-	/// <summary>
-	/// Where ResetPosition puts the view: 0 is the left/top end of the contents, 1 the right/bottom.
-	/// </summary>
-	public Vector2		relativePositionOnReset = Vector2.zero;
 	public OnDragFinished onDragFinished;
 
 	private Vector3	m_momentum = Vector3.zero;
@@ -187,59 +182,6 @@ public class UIDraggablePanel : MonoBehaviour
 			return true;
 		}
 		return false;
-	}
-
-	/// <summary>
-	/// Puts the view at relativePositionOnReset within the contents.
-	/// </summary>
-	public void ResetPosition()
-	{
-		SetDragAmount(relativePositionOnReset.x, relativePositionOnReset.y);
-	}
-
-	/// <summary>
-	/// Scrolls so the clip rectangle sits at the fraction (InX, InY) of the contents' extent on
-	/// each movable axis.
-	/// </summary>
-	public void SetDragAmount(float InX, float InY)
-	{
-		DisableSpring();
-
-		UIPanel p = panel;
-		Vector3 min;
-		Vector3 max;
-
-		if (p == null || !CalculateBounds(out min, out max) || min.x == max.x || min.y == max.y)
-		{
-			return;
-		}
-
-		Vector4 clip = p.clipRange;
-		float halfX = clip.z * 0.5f;
-		float halfY = clip.w * 0.5f;
-		float left = min.x + halfX;
-		float right = max.x - halfX;
-		float bottom = min.y + halfY;
-		float top = max.y - halfY;
-		float centreX = Mathf.Lerp(left, right, InX);
-		float centreY = Mathf.Lerp(top, bottom, InY);
-
-		Vector3 pos = transform.localPosition;
-
-		if (scale.x != 0f)
-		{
-			pos.x += clip.x - centreX;
-			clip.x = centreX;
-		}
-
-		if (scale.y != 0f)
-		{
-			pos.y += clip.y - centreY;
-			clip.y = centreY;
-		}
-
-		transform.localPosition = pos;
-		p.clipRange = clip;
 	}
 
 	/// <summary>

@@ -14,7 +14,6 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement
 	{
 		Horizontal,
-		Vertical,
 	}
 
 	#region Variables

@@ -39,19 +39,6 @@ public class UIPanel : MonoBehaviour
 
 	#region Functions
 	/// <summary>
-	/// Rebuilds the panel: every changed widget below it is taken as up to date.
-	/// </summary>
-	public void Refresh()
-	{
-		UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
-
-		for (int i = 0; i < widgets.Length; i++)
-		{
-			widgets[i].ClearChanged();
-		}
-	}
-
-	/// <summary>
 	/// The offset that brings the rectangle (InMin, InMax), in the panel's space, inside the clip
 	/// rectangle.
 	/// </summary>

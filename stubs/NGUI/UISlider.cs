@@ -12,7 +12,6 @@ public class UISlider : MonoBehaviour
 	public enum Direction
 	{
 		Horizontal,
-		Vertical,
 	}
 
 	public delegate void OnValueChange(float InValue);

@@ -225,44 +225,9 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays back toward from when it has moved at all, otherwise toward to.
-	/// </summary>
-	public void Toggle()
-	{
-		float speed = Mathf.Abs(amountPerDelta);
-		m_amountPerDelta = (m_factor > 0f) ? -speed : speed;
-		enabled = true;
-	}
-
-	/// <summary>
 	/// Subclasses apply the eased factor to what they animate.
 	/// </summary>
 	protected abstract void OnUpdate(float InFactor, bool InIsFinished);
-
-	/// <summary>
-	/// Gets or adds the tween of type T on the object and starts it forward from the beginning
-	/// over the given duration, with no callbacks.
-	/// </summary>
-	public static T Begin<T>(GameObject InGo, float InDuration) where T : UITweener
-	{
-		T comp = InGo.GetComponent<T>();
-
-		if (comp == null)
-		{
-			comp = InGo.AddComponent<T>();
-		}
-
-		comp.m_started = false;
-		comp.duration = InDuration;
-		comp.m_factor = 0f;
-		comp.m_amountPerDelta = Mathf.Abs(comp.amountPerDelta);
-		comp.style = Style.Once;
-		comp.eventReceiver = null;
-		comp.callWhenFinished = null;
-		comp.onFinished = null;
-		comp.enabled = true;
-		return comp;
-	}
 
 	/// <summary>
 	/// Bounce easing: 0 at 0 and 1 at 1, with three rebounds on the way.

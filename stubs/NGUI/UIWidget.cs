@@ -10,7 +10,6 @@ public abstract class UIWidget : MonoBehaviour
 {
 	#region Variables
 	[SerializeField] private Color	m_color = Color.white;
-	[SerializeField] private int	m_depth = 0;
 	private bool	m_changed = true;
 	#endregion
 
@@ -44,27 +43,6 @@ public abstract class UIWidget : MonoBehaviour
 			color = c;
 		}
 	}
-
-	/// <summary>
-	/// Draw order within the panel; higher is drawn on top.
-	/// </summary>
-	public int depth
-	{
-		get { return m_depth; }
-		set
-		{
-			if (m_depth != value)
-			{
-				m_depth = value;
-				MarkAsChanged();
-			}
-		}
-	}
-
-	/// <summary>
-	/// True from a change until the owning panel is refreshed.
-	/// </summary>
-	public bool IsChanged { get { return m_changed; } }
 	#endregion
 
 	#region Functions
@@ -74,14 +52,6 @@ public abstract class UIWidget : MonoBehaviour
 	public void MarkAsChanged()
 	{
 		m_changed = true;
-	}
-
-	/// <summary>
-	/// Called by UIPanel.Refresh once the panel has taken the change.
-	/// </summary>
-	public void ClearChanged()
-	{
-		m_changed = false;
 	}
 
 	/// <summary>

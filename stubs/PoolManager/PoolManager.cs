@@ -55,41 +55,6 @@ namespace PathologicalGames
 		}
 
 		/// <summary>
-		/// Number of live pools.
-		/// </summary>
-		public int Count
-		{
-			get
-			{
-				RemoveDestroyed();
-				return m_pools.Count;
-			}
-		}
-
-		/// <summary>
-		/// Names of the live pools.
-		/// </summary>
-		public List<string> Keys
-		{
-			get
-			{
-				RemoveDestroyed();
-				List<string> _keys = new List<string>();
-				for (int i = 0; i < m_pools.Count; i++)
-				{
-					_keys.Add(m_pools[i].LookupName);
-				}
-				return _keys;
-			}
-		}
-
-		public bool ContainsKey(string InPoolName)
-		{
-			SpawnPool _pool;
-			return TryGetValue(InPoolName, out _pool);
-		}
-
-		/// <summary>
 		/// Finds a live pool by name without creating one. The name is read at lookup time, so a
 		/// pool named after it was added to its GameObject is still found.
 		/// </summary>
@@ -120,21 +85,6 @@ namespace PathologicalGames
 			_pool.poolName = InPoolName;
 			Add(_pool);
 			return _pool;
-		}
-
-		/// <summary>
-		/// Destroys the pool's GameObject, with every instance it holds.
-		/// </summary>
-		public bool Destroy(string InPoolName)
-		{
-			SpawnPool _pool;
-			if (!TryGetValue(InPoolName, out _pool))
-			{
-				return false;
-			}
-			m_pools.Remove(_pool);
-			Object.Destroy(_pool.gameObject);
-			return true;
 		}
 		#endregion
 

@@ -38,26 +38,6 @@ namespace PathologicalGames
 		{
 			get { return transform; }
 		}
-
-		/// <summary>
-		/// Number of instances currently spawned.
-		/// </summary>
-		public int Count
-		{
-			get
-			{
-				RemoveDestroyed();
-				return m_spawned.Count;
-			}
-		}
-
-		/// <summary>
-		/// The prefabs this pool has spawned so far, by prefab name.
-		/// </summary>
-		public Dictionary<string, Transform> prefabs
-		{
-			get { return m_prefabs; }
-		}
 		#endregion
 
 		#region Unity
@@ -73,16 +53,6 @@ namespace PathologicalGames
 		#endregion
 
 		#region Spawn
-		public Transform Spawn(Transform InPrefab)
-		{
-			return Spawn(InPrefab, InPrefab.position, InPrefab.rotation, null);
-		}
-
-		public Transform Spawn(Transform InPrefab, Transform InParent)
-		{
-			return Spawn(InPrefab, InPrefab.position, InPrefab.rotation, InParent);
-		}
-
 		public Transform Spawn(Transform InPrefab, Vector3 InPosition, Quaternion InRotation)
 		{
 			return Spawn(InPrefab, InPosition, InRotation, null);
@@ -212,35 +182,6 @@ namespace PathologicalGames
 			InInstance.parent = group;
 		}
 
-		/// <summary>
-		/// Despawns the instance after the given seconds of game time, if it is still spawned then.
-		/// </summary>
-		public void Despawn(Transform InInstance, float InSeconds)
-		{
-			StartCoroutine(DespawnAfter(InInstance, InSeconds));
-		}
-
-		private IEnumerator DespawnAfter(Transform InInstance, float InSeconds)
-		{
-			yield return new WaitForSeconds(InSeconds);
-			if (IsSpawned(InInstance))
-			{
-				Despawn(InInstance);
-			}
-		}
-
-		/// <summary>
-		/// Despawns every spawned instance.
-		/// </summary>
-		public void DespawnAll()
-		{
-			List<Transform> _spawned = new List<Transform>(m_spawned);
-			for (int i = 0; i < _spawned.Count; i++)
-			{
-				Despawn(_spawned[i]);
-			}
-		}
-
 		public bool IsSpawned(Transform InInstance)
 		{
 			return InInstance != null && m_spawned.Contains(InInstance);
@@ -265,20 +206,6 @@ namespace PathologicalGames
 					_name = _name.Substring(0, _name.Length - 4);
 				}
 				return _name;
-			}
-		}
-
-		/// <summary>
-		/// Forgets spawned instances that were destroyed instead of despawned.
-		/// </summary>
-		private void RemoveDestroyed()
-		{
-			for (int i = m_spawned.Count - 1; i >= 0; i--)
-			{
-				if (m_spawned[i] == null)
-				{
-					m_spawned.RemoveAt(i);
-				}
 			}
 		}
 		#endregion

@@ -27,16 +27,6 @@ public static class ScreenshotManager
 	public static event Action ScreenshotFinishedSaving;
 	#endregion
 
-	#region Properties
-	/// <summary>
-	/// Paths of the pictures written since the start, oldest first.
-	/// </summary>
-	public static List<string> SavedPaths
-	{
-		get { return s_savedPaths; }
-	}
-	#endregion
-
 	#region Save
 	/// <summary>
 	/// Saves the picture after the current frame. InCallback is kept for the plug-in's call shape;

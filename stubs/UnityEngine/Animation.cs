@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		#region Fields
 		private float m_length = 1f;
-		private float m_frameRate = 30f;
 		private WrapMode m_wrapMode = WrapMode.Default;
 		#endregion
 
@@ -42,12 +41,6 @@ namespace UnityEngine
 			set { m_length = value; }
 		}
 
-		public float frameRate
-		{
-			get { return m_frameRate; }
-			set { m_frameRate = value; }
-		}
-
 		public WrapMode wrapMode
 		{
 			get { return m_wrapMode; }
@@ -71,7 +64,6 @@ namespace UnityEngine
 		internal bool m_enabled;
 		internal WrapMode m_wrapMode = WrapMode.Default;
 		internal int m_layer;
-		internal AnimationBlendMode m_blendMode = AnimationBlendMode.Blend;
 		/// <summary>Weight being faded to (negative: no fade).</summary>
 		internal float m_fadeTarget = -1f;
 		internal float m_fadeSpeed;
@@ -82,11 +74,6 @@ namespace UnityEngine
 		{
 			get { return m_name; }
 			set { m_name = value; }
-		}
-
-		public AnimationClip clip
-		{
-			get { return m_clip; }
 		}
 
 		public float length
@@ -112,43 +99,10 @@ namespace UnityEngine
 			set { m_speed = value; }
 		}
 
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? m_speed / length : 0f; }
-			set { m_speed = value * length; }
-		}
-
-		public float weight
-		{
-			get { return m_weight; }
-			set { m_weight = value; }
-		}
-
-		/// <summary>
-		/// Whether the state plays (Animation.IsPlaying).
-		/// </summary>
-		public bool enabled
-		{
-			get { return m_enabled; }
-			set { m_enabled = value; }
-		}
-
 		public WrapMode wrapMode
 		{
 			get { return m_wrapMode; }
 			set { m_wrapMode = value; }
-		}
-
-		public int layer
-		{
-			get { return m_layer; }
-			set { m_layer = value; }
-		}
-
-		public AnimationBlendMode blendMode
-		{
-			get { return m_blendMode; }
-			set { m_blendMode = value; }
 		}
 		#endregion
 
@@ -206,34 +160,11 @@ namespace UnityEngine
 		private AnimationClip m_clip;
 		private bool m_playAutomatically = true;
 		private WrapMode m_wrapMode = WrapMode.Default;
-		private bool m_animatePhysics;
 		private List<AnimationState> m_states = new List<AnimationState>();
 		private List<QueuedPlay> m_queue = new List<QueuedPlay>();
 		#endregion
 
 		#region Properties
-		/// <summary>
-		/// The default clip (Play() and playAutomatically); setting it adds it to the clips.
-		/// </summary>
-		public AnimationClip clip
-		{
-			get { return m_clip; }
-			set
-			{
-				m_clip = value;
-				if ((object)value != null && GetState(value.name, false) == null)
-				{
-					AddClip(value, value.name);
-				}
-			}
-		}
-
-		public bool playAutomatically
-		{
-			get { return m_playAutomatically; }
-			set { m_playAutomatically = value; }
-		}
-
 		/// <summary>
 		/// Wrap mode of the clips that have none of their own; setting it sets every state's.
 		/// </summary>
@@ -248,12 +179,6 @@ namespace UnityEngine
 					m_states[i].m_wrapMode = value;
 				}
 			}
-		}
-
-		public bool animatePhysics
-		{
-			get { return m_animatePhysics; }
-			set { m_animatePhysics = value; }
 		}
 
 		public bool isPlaying
@@ -282,11 +207,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator()
 		{
 			return m_states.ToArray().GetEnumerator();
-		}
-
-		public int GetClipCount()
-		{
-			return m_states.Count;
 		}
 		#endregion
 
@@ -328,42 +248,6 @@ namespace UnityEngine
 			}
 			state.m_clip = InClip;
 			state.m_wrapMode = InClip.wrapMode != WrapMode.Default ? InClip.wrapMode : m_wrapMode;
-		}
-
-		/// <summary>
-		/// Adds the frames InFirstFrame..InLastFrame of the clip as a clip of its own.
-		/// </summary>
-		public void AddClip(AnimationClip InClip, string InNewName, int InFirstFrame, int InLastFrame, bool InAddLoopFrame)
-		{
-			if ((object)InClip == null)
-			{
-				return;
-			}
-			AnimationClip part = new AnimationClip(InNewName, Math.Max(0, InLastFrame - InFirstFrame) / Math.Max(1f, InClip.frameRate));
-			part.frameRate = InClip.frameRate;
-			part.wrapMode = InClip.wrapMode;
-			AddClip(part, InNewName);
-		}
-
-		public void AddClip(AnimationClip InClip, string InNewName, int InFirstFrame, int InLastFrame)
-		{
-			AddClip(InClip, InNewName, InFirstFrame, InLastFrame, false);
-		}
-
-		public void RemoveClip(string InName)
-		{
-			m_states.RemoveAll(s => s.m_name == InName);
-		}
-
-		public void RemoveClip(AnimationClip InClip)
-		{
-			m_states.RemoveAll(s => (object)s.m_clip == InClip);
-		}
-
-		public AnimationClip GetClip(string InName)
-		{
-			AnimationState state = GetState(InName, false);
-			return state == null ? null : state.m_clip;
 		}
 		#endregion
 
@@ -415,11 +299,6 @@ namespace UnityEngine
 			CrossFade(InName, 0.3f, PlayMode.StopSameLayer);
 		}
 
-		public void CrossFade(string InName, float InFadeLength)
-		{
-			CrossFade(InName, InFadeLength, PlayMode.StopSameLayer);
-		}
-
 		/// <summary>
 		/// Fades the clip in and the others of its layer (or all) out over InFadeLength seconds; those stop
 		/// playing when their fade ends.
@@ -443,24 +322,6 @@ namespace UnityEngine
 				}
 			}
 			FadeIn(state, 1f, InFadeLength);
-		}
-
-		public void Blend(string InName)
-		{
-			Blend(InName, 1f, 0.3f);
-		}
-
-		public void Blend(string InName, float InTargetWeight)
-		{
-			Blend(InName, InTargetWeight, 0.3f);
-		}
-
-		/// <summary>
-		/// Fades the clip's weight toward InTargetWeight without touching the others.
-		/// </summary>
-		public void Blend(string InName, float InTargetWeight, float InFadeLength)
-		{
-			FadeIn(GetState(InName, true), InTargetWeight, InFadeLength);
 		}
 
 		private void FadeIn(AnimationState InState, float InTargetWeight, float InFadeLength)
@@ -494,11 +355,6 @@ namespace UnityEngine
 			return PlayQueued(InName, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 		}
 
-		public AnimationState PlayQueued(string InName, QueueMode InQueue)
-		{
-			return PlayQueued(InName, InQueue, PlayMode.StopSameLayer);
-		}
-
 		/// <summary>
 		/// Plays the clip once every other clip has stopped (CompleteOthers) or now (PlayNow).
 		/// </summary>
@@ -510,16 +366,6 @@ namespace UnityEngine
 		public AnimationState CrossFadeQueued(string InName)
 		{
 			return CrossFadeQueued(InName, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-		}
-
-		public AnimationState CrossFadeQueued(string InName, float InFadeLength)
-		{
-			return CrossFadeQueued(InName, InFadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-		}
-
-		public AnimationState CrossFadeQueued(string InName, float InFadeLength, QueueMode InQueue)
-		{
-			return CrossFadeQueued(InName, InFadeLength, InQueue, PlayMode.StopSameLayer);
 		}
 
 		public AnimationState CrossFadeQueued(string InName, float InFadeLength, QueueMode InQueue, PlayMode InMode)
@@ -557,48 +403,6 @@ namespace UnityEngine
 				Play(InName, InMode);
 			}
 			m_queue = kept;
-		}
-
-		public void Stop()
-		{
-			for (int i = 0; i < m_states.Count; ++i)
-			{
-				m_states[i].StopAndRewind();
-			}
-			m_queue.Clear();
-		}
-
-		public void Stop(string InName)
-		{
-			AnimationState state = GetState(InName, false);
-			if (state != null)
-			{
-				state.StopAndRewind();
-			}
-		}
-
-		public void Rewind()
-		{
-			for (int i = 0; i < m_states.Count; ++i)
-			{
-				m_states[i].m_time = 0f;
-			}
-		}
-
-		public void Rewind(string InName)
-		{
-			AnimationState state = GetState(InName, false);
-			if (state != null)
-			{
-				state.m_time = 0f;
-			}
-		}
-
-		/// <summary>
-		/// Would pose the model at the current times; there is no model headless.
-		/// </summary>
-		public void Sample()
-		{
 		}
 
 		private void StopOthers(AnimationState InState, PlayMode InMode)

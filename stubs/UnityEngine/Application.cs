@@ -31,16 +31,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
 		public static int targetFrameRate { get; set; }
 
 		public static bool runInBackground { get; set; }
@@ -63,19 +53,6 @@ namespace UnityEngine
 		public static string loadedLevelName
 		{
 			get { return m_loadedLevelName; }
-		}
-
-		/// <summary>
-		/// Index of the loaded level in the order levels were first loaded.
-		/// </summary>
-		public static int loadedLevel
-		{
-			get { return m_levelNames.IndexOf(m_loadedLevelName); }
-		}
-
-		public static bool isLoadingLevel
-		{
-			get { return EngineLoop.IsLoadingLevel; }
 		}
 
 		/// <summary>
@@ -132,21 +109,6 @@ namespace UnityEngine
 				return m_saveFolder;
 			}
 		}
-
-		public static string dataPath
-		{
-			get { return persistentDataPath; }
-		}
-
-		public static string temporaryCachePath
-		{
-			get
-			{
-				string folder = Path.Combine(persistentDataPath, "cache");
-				Directory.CreateDirectory(folder);
-				return folder;
-			}
-		}
 		#endregion
 
 		#region Network and links
@@ -161,22 +123,6 @@ namespace UnityEngine
 		public static void SetInternetReachable(bool InReachable)
 		{
 			m_reachability = InReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-		}
-
-		/// <summary>
-		/// Records the link; nothing is opened.
-		/// </summary>
-		public static void OpenURL(string InUrl)
-		{
-			m_openedURL = InUrl;
-		}
-
-		/// <summary>
-		/// The last link given to OpenURL (null when none since Reset).
-		/// </summary>
-		public static string openedURL
-		{
-			get { return m_openedURL; }
 		}
 		#endregion
 
@@ -211,11 +157,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Levels
-		public static string[] names
-		{
-			get { return (string[])m_names.Clone(); }
-		}
-
 		public static int GetQualityLevel()
 		{
 			return m_level;
@@ -224,11 +165,6 @@ namespace UnityEngine
 		public static void SetQualityLevel(int InIndex)
 		{
 			m_level = Mathf.Clamp(InIndex, 0, m_names.Length - 1);
-		}
-
-		public static void SetQualityLevel(int InIndex, bool InApplyExpensiveChanges)
-		{
-			SetQualityLevel(InIndex);
 		}
 
 		internal static void Reset()
@@ -261,21 +197,6 @@ namespace UnityEngine
 				File.WriteAllText(path, created);
 				return created;
 			}
-		}
-
-		public static string deviceModel
-		{
-			get { return "Headless Android"; }
-		}
-
-		public static string deviceName
-		{
-			get { return Environment.MachineName; }
-		}
-
-		public static string operatingSystem
-		{
-			get { return "Android OS"; }
 		}
 		#endregion
 	}

@@ -29,26 +29,6 @@ namespace UnityEngine
 			get { return m_length; }
 			set { m_length = value; }
 		}
-
-		public int frequency
-		{
-			get { return 44100; }
-		}
-
-		public int channels
-		{
-			get { return 2; }
-		}
-
-		public int samples
-		{
-			get { return (int)(m_length * 44100f); }
-		}
-
-		public bool isReadyToPlay
-		{
-			get { return true; }
-		}
 	}
 
 	/// <summary>
@@ -58,13 +38,9 @@ namespace UnityEngine
 	{
 		#region Fields
 		private AudioClip m_clip;
-		private float m_volume = 1f;
 		private float m_pitch = 1f;
 		private bool m_loop;
-		private bool m_mute;
 		private bool m_playOnAwake = true;
-		private bool m_ignoreListenerVolume;
-		private int m_priority = 128;
 		[NonSerialized]
 		private bool m_playing;
 		[NonSerialized]
@@ -73,75 +49,9 @@ namespace UnityEngine
 		private float m_time;
 		[NonSerialized]
 		private float m_delay;
-		[NonSerialized]
-		private float m_oneShotUntil = -1f;
-		#endregion
-
-		#region Settings
-		public AudioClip clip
-		{
-			get { return m_clip; }
-			set { m_clip = value; }
-		}
-
-		public float volume
-		{
-			get { return m_volume; }
-			set { m_volume = Mathf.Clamp01(value); }
-		}
-
-		public float pitch
-		{
-			get { return m_pitch; }
-			set { m_pitch = value; }
-		}
-
-		public bool loop
-		{
-			get { return m_loop; }
-			set { m_loop = value; }
-		}
-
-		public bool mute
-		{
-			get { return m_mute; }
-			set { m_mute = value; }
-		}
-
-		public bool playOnAwake
-		{
-			get { return m_playOnAwake; }
-			set { m_playOnAwake = value; }
-		}
-
-		public bool ignoreListenerVolume
-		{
-			get { return m_ignoreListenerVolume; }
-			set { m_ignoreListenerVolume = value; }
-		}
-
-		public int priority
-		{
-			get { return m_priority; }
-			set { m_priority = value; }
-		}
 		#endregion
 
 		#region State
-		/// <summary>
-		/// Playing its clip (or a one-shot) and not paused.
-		/// </summary>
-		public bool isPlaying
-		{
-			get { return (m_playing && !m_paused) || Time.time < m_oneShotUntil; }
-		}
-
-		public float time
-		{
-			get { return m_time; }
-			set { m_time = value; }
-		}
-
 		public void Play()
 		{
 			Play(0UL);
@@ -160,48 +70,6 @@ namespace UnityEngine
 			m_paused = false;
 			m_time = 0f;
 			m_delay = InDelay / 44100f;
-		}
-
-		public void PlayDelayed(float InDelay)
-		{
-			Play((ulong)(Math.Max(0f, InDelay) * 44100f));
-		}
-
-		public void PlayOneShot(AudioClip InClip)
-		{
-			PlayOneShot(InClip, 1f);
-		}
-
-		public void PlayOneShot(AudioClip InClip, float InVolumeScale)
-		{
-			if ((object)InClip != null)
-			{
-				m_oneShotUntil = Math.Max(m_oneShotUntil, Time.time + InClip.length / Math.Max(0.01f, Math.Abs(m_pitch)));
-			}
-		}
-
-		public void Stop()
-		{
-			m_playing = false;
-			m_paused = false;
-			m_time = 0f;
-			m_oneShotUntil = -1f;
-		}
-
-		public void Pause()
-		{
-			if (m_playing)
-			{
-				m_paused = true;
-			}
-		}
-
-		public static void PlayClipAtPoint(AudioClip InClip, Vector3 InPosition)
-		{
-		}
-
-		public static void PlayClipAtPoint(AudioClip InClip, Vector3 InPosition, float InVolume)
-		{
 		}
 		#endregion
 
@@ -259,8 +127,6 @@ namespace UnityEngine
 	/// </summary>
 	public class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
-
 		public static bool pause { get; set; }
 	}
 }

@@ -18,9 +18,6 @@ namespace UnityEngine
 		private bool m_orthographic;
 		private float m_orthographicSize = 5f;
 		private float m_aspect = -1f;
-		private float m_depth;
-		private int m_cullingMask = -1;
-		private Color m_backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		private Rect m_rect = new Rect(0f, 0f, 1f, 1f);
 		#endregion
 
@@ -53,28 +50,6 @@ namespace UnityEngine
 				return any;
 			}
 		}
-
-		public static Camera current
-		{
-			get { return null; }
-		}
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> found = new List<Camera>();
-				List<Camera> cameras = EngineLoop.Cameras();
-				for (int i = 0; i < cameras.Count; ++i)
-				{
-					if (!cameras[i].m_destroyed && cameras[i].m_enabled && cameras[i].m_gameObject.activeInHierarchy)
-					{
-						found.Add(cameras[i]);
-					}
-				}
-				return found.ToArray();
-			}
-		}
 		#endregion
 
 		#region Settings
@@ -96,18 +71,6 @@ namespace UnityEngine
 			set { m_farClipPlane = value; }
 		}
 
-		public bool orthographic
-		{
-			get { return m_orthographic; }
-			set { m_orthographic = value; }
-		}
-
-		public float orthographicSize
-		{
-			get { return m_orthographicSize; }
-			set { m_orthographicSize = value; }
-		}
-
 		/// <summary>
 		/// Width over height of the camera's part of the screen unless set.
 		/// </summary>
@@ -123,44 +86,6 @@ namespace UnityEngine
 				return h > 0f ? pixelWidth / h : 1f;
 			}
 			set { m_aspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			m_aspect = -1f;
-		}
-
-		public float depth
-		{
-			get { return m_depth; }
-			set { m_depth = value; }
-		}
-
-		public int cullingMask
-		{
-			get { return m_cullingMask; }
-			set { m_cullingMask = value; }
-		}
-
-		public Color backgroundColor
-		{
-			get { return m_backgroundColor; }
-			set { m_backgroundColor = value; }
-		}
-
-		/// <summary>
-		/// The camera's part of the screen in 0..1 units.
-		/// </summary>
-		public Rect rect
-		{
-			get { return m_rect; }
-			set { m_rect = value; }
-		}
-
-		public Rect pixelRect
-		{
-			get { return new Rect(m_rect.x * Screen.width, m_rect.y * Screen.height, m_rect.width * Screen.width, m_rect.height * Screen.height); }
-			set { m_rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
 
 		public float pixelWidth
@@ -204,28 +129,6 @@ namespace UnityEngine
 			Vector3 local = new Vector3((InPosition.x - 0.5f) * 2f * halfWidth, (InPosition.y - 0.5f) * 2f * halfHeight, InPosition.z);
 			Transform t = transform;
 			return t.position + t.rotation * local;
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 InPosition)
-		{
-			Rect pixels = pixelRect;
-			return new Vector3(pixels.x + InPosition.x * pixels.width, pixels.y + InPosition.y * pixels.height, InPosition.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 InPosition)
-		{
-			Rect pixels = pixelRect;
-			return new Vector3(pixels.width == 0f ? 0f : (InPosition.x - pixels.x) / pixels.width, pixels.height == 0f ? 0f : (InPosition.y - pixels.y) / pixels.height, InPosition.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 InPosition)
-		{
-			return ViewportToScreenPoint(WorldToViewportPoint(InPosition));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 InPosition)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(InPosition));
 		}
 		#endregion
 	}

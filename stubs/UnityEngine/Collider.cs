@@ -6,21 +6,6 @@ namespace UnityEngine
 	/// </summary>
 	public class Collider : Component
 	{
-		private bool m_enabled = true;
-		private bool m_isTrigger;
-
-		public bool enabled
-		{
-			get { return m_enabled; }
-			set { m_enabled = value; }
-		}
-
-		public bool isTrigger
-		{
-			get { return m_isTrigger; }
-			set { m_isTrigger = value; }
-		}
-
 		/// <summary>
 		/// World box of the shape; a plain collider is a unit box at the object.
 		/// </summary>
@@ -37,18 +22,6 @@ namespace UnityEngine
 	{
 		private Vector3 m_center = Vector3.zero;
 		private Vector3 m_size = Vector3.one;
-
-		public Vector3 center
-		{
-			get { return m_center; }
-			set { m_center = value; }
-		}
-
-		public Vector3 size
-		{
-			get { return m_size; }
-			set { m_size = value; }
-		}
 
 		public override Bounds bounds
 		{

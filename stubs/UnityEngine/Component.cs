@@ -1,5 +1,3 @@
-// Stand-in for UnityEngine (Unity 4 era): Component and Behaviour, the parts attached to a GameObject.
-using System;
 
 namespace UnityEngine
 {
@@ -29,17 +27,6 @@ namespace UnityEngine
 			get { return (object)m_gameObject == null ? null : m_gameObject.m_transform; }
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
-		public bool CompareTag(string InTag)
-		{
-			return m_gameObject.CompareTag(InTag);
-		}
-
 		internal override string GetObjectName()
 		{
 			return (object)m_gameObject == null ? base.GetObjectName() : m_gameObject.name;
@@ -58,34 +45,10 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Shortcuts (Unity 4)
-		public Animation animation { get { return m_gameObject.animation; } }
-		public Renderer renderer { get { return m_gameObject.renderer; } }
-		public Camera camera { get { return m_gameObject.camera; } }
-		public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
-		public Collider collider { get { return m_gameObject.collider; } }
-		public AudioSource audio { get { return m_gameObject.audio; } }
-		#endregion
-
 		#region Lookups
-		public Component GetComponent(Type InType)
-		{
-			return m_gameObject.GetComponent(InType);
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(string InTypeName)
-		{
-			return m_gameObject.GetComponent(InTypeName);
-		}
-
-		public Component[] GetComponents(Type InType)
-		{
-			return m_gameObject.GetComponents(InType);
 		}
 
 		public T[] GetComponents<T>() where T : Component
@@ -93,24 +56,9 @@ namespace UnityEngine
 			return m_gameObject.GetComponents<T>();
 		}
 
-		public Component GetComponentInChildren(Type InType)
-		{
-			return m_gameObject.GetComponentInChildren(InType);
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return m_gameObject.GetComponentInChildren<T>();
-		}
-
-		public Component[] GetComponentsInChildren(Type InType, bool InIncludeInactive)
-		{
-			return m_gameObject.GetComponentsInChildren(InType, InIncludeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type InType)
-		{
-			return m_gameObject.GetComponentsInChildren(InType, false);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool InIncludeInactive) where T : Component
@@ -121,11 +69,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return m_gameObject.GetComponentsInChildren<T>(false);
-		}
-
-		public T GetComponentInParent<T>() where T : Component
-		{
-			return m_gameObject.GetComponentInParent<T>();
 		}
 		#endregion
 

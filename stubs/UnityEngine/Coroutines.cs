@@ -34,13 +34,6 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Resumes the coroutine in the next frame (there is no separate physics step here).
-	/// </summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	/// <summary>
 	/// An operation that finishes later (a scene load); a coroutine yielding it resumes after it is done.
 	/// </summary>
 	public class AsyncOperation : YieldInstruction
@@ -52,13 +45,6 @@ namespace UnityEngine
 		{
 			get { return m_isDone; }
 		}
-
-		public float progress
-		{
-			get { return m_isDone ? 1f : (m_allowSceneActivation ? 0f : 0.9f); }
-		}
-
-		public int priority { get; set; }
 
 		/// <summary>
 		/// False holds a scene load back until it is set true again.

@@ -1,29 +1,17 @@
 // Stand-in for UnityEngine (Unity 4 era): the headless engine loop that plays Unity's part frame by frame
-// (lifecycle messages, coroutines, Invoke, deferred Destroy, scene loading), driven by the host and the tests.
+// (lifecycle messages, coroutines, deferred Destroy, scene loading), driven by the host and the tests.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// Runs the scene: each Frame is FrameTime of game time in Unity's order (pending Start, Update, Invoke
-	/// and coroutines, animation time, LateUpdate, end-of-frame coroutines, Destroy, scene load).
+	/// Runs the scene: each Frame is FrameTime of game time in Unity's order (pending Start, Update,
+	/// coroutines, animation time, LateUpdate, end-of-frame coroutines, Destroy, scene load).
 	/// </summary>
 	public static class EngineLoop
 	{
 		#region Types
-		/// <summary>
-		/// A pending Invoke / InvokeRepeating call.
-		/// </summary>
-		private sealed class PendingInvoke
-		{
-			public MonoBehaviour m_owner;
-			public string m_methodName;
-			public double m_time;
-			public float m_repeatRate;
-			public bool m_cancelled;
-		}
-
 		/// <summary>
 		/// A Destroy(obj, delay) waiting for its time.
 		/// </summary>
@@ -48,7 +36,6 @@ namespace UnityEngine
 		private static List<Camera> m_cameras = new List<Camera>();
 		private static List<Object> m_destroyQueue = new List<Object>();
 		private static List<ScheduledDestroy> m_scheduledDestroys = new List<ScheduledDestroy>();
-		private static List<PendingInvoke> m_invokes = new List<PendingInvoke>();
 
 		private static string m_pendingLevel;
 		private static AsyncOperation m_pendingLevelOperation;
@@ -105,7 +92,6 @@ namespace UnityEngine
 			m_cameras = new List<Camera>();
 			m_destroyQueue = new List<Object>();
 			m_scheduledDestroys = new List<ScheduledDestroy>();
-			m_invokes = new List<PendingInvoke>();
 			m_pendingLevel = null;
 			m_pendingLevelOperation = null;
 			m_loadingScene = false;
@@ -142,7 +128,6 @@ namespace UnityEngine
 				Input.BeginFrame();
 				StartPass();
 				UpdatePass("Update");
-				RunInvokes();
 				Coroutines.Run(false);
 				TickPass();
 				UpdatePass("LateUpdate");
@@ -603,7 +588,6 @@ namespace UnityEngine
 			m_behaviours.RemoveAll(b => b.m_destroyed);
 			m_ticking.RemoveAll(c => c.m_destroyed);
 			m_cameras.RemoveAll(c => c.m_destroyed);
-			m_invokes.RemoveAll(v => v.m_owner.m_destroyed || v.m_cancelled);
 		}
 
 		private static void CollectTreeComponents(Transform InTransform, List<Component> InComponents)
@@ -643,71 +627,6 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Invoke
-		internal static void AddInvoke(MonoBehaviour InOwner, string InMethodName, float InTime, float InRepeatRate)
-		{
-			PendingInvoke v = new PendingInvoke();
-			v.m_owner = InOwner;
-			v.m_methodName = InMethodName;
-			v.m_time = Time.m_time + InTime;
-			v.m_repeatRate = InRepeatRate;
-			m_invokes.Add(v);
-		}
-
-		internal static void CancelInvoke(MonoBehaviour InOwner, string InMethodName)
-		{
-			for (int i = 0; i < m_invokes.Count; ++i)
-			{
-				PendingInvoke v = m_invokes[i];
-				if (v.m_owner == (object)InOwner && (InMethodName == null || v.m_methodName == InMethodName))
-				{
-					v.m_cancelled = true;
-				}
-			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour InOwner, string InMethodName)
-		{
-			for (int i = 0; i < m_invokes.Count; ++i)
-			{
-				PendingInvoke v = m_invokes[i];
-				if (!v.m_cancelled && v.m_owner == (object)InOwner && (InMethodName == null || v.m_methodName == InMethodName))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		private static void RunInvokes()
-		{
-			PendingInvoke[] snapshot = m_invokes.ToArray();
-			for (int i = 0; i < snapshot.Length; ++i)
-			{
-				PendingInvoke v = snapshot[i];
-				if (v.m_cancelled || v.m_owner.m_destroyed)
-				{
-					v.m_cancelled = true;
-					continue;
-				}
-				if (Time.m_time + 1e-5 < v.m_time)
-				{
-					continue;
-				}
-				if (v.m_repeatRate > 0f)
-				{
-					v.m_time += v.m_repeatRate;
-				}
-				else
-				{
-					v.m_cancelled = true;
-				}
-				Messages.Send(v.m_owner, v.m_methodName, null, false);
-			}
-			m_invokes.RemoveAll(v => v.m_cancelled);
-		}
-		#endregion
-
 		#region Scene loading
 		/// <summary>
 		/// Asks for a scene load at the end of the current frame (the last request wins).
@@ -720,11 +639,6 @@ namespace UnityEngine
 			}
 			m_pendingLevel = InLevelName;
 			m_pendingLevelOperation = InOperation;
-		}
-
-		internal static bool IsLoadingLevel
-		{
-			get { return m_pendingLevel != null || m_loadingScene; }
 		}
 
 		private static void ProcessPendingLoad()

@@ -126,23 +126,6 @@ namespace UnityEngine
 			}
 			EngineLoop.ChangeActivation(m_transform, () => m_activeSelf = InValue);
 		}
-
-		/// <summary>
-		/// Sets the object and every descendant active or inactive (Unity 3 style).
-		/// </summary>
-		public void SetActiveRecursively(bool InValue)
-		{
-			EngineLoop.ChangeActivation(m_transform, () => SetActiveFlags(m_transform, InValue));
-		}
-
-		private static void SetActiveFlags(Transform InTransform, bool InValue)
-		{
-			InTransform.m_gameObject.m_activeSelf = InValue;
-			for (int i = 0; i < InTransform.m_children.Count; ++i)
-			{
-				SetActiveFlags(InTransform.m_children[i], InValue);
-			}
-		}
 		#endregion
 
 		#region Components
@@ -174,36 +157,6 @@ namespace UnityEngine
 			return (T)GetComponent(typeof(T));
 		}
 
-		/// <summary>
-		/// Finds a component by its class name (without namespace).
-		/// </summary>
-		public Component GetComponent(string InTypeName)
-		{
-			for (int i = 0; i < m_components.Count; ++i)
-			{
-				Component c = m_components[i];
-				if (c.m_destroyed)
-				{
-					continue;
-				}
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-				{
-					if (t.Name == InTypeName)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
-		}
-
-		public Component[] GetComponents(Type InType)
-		{
-			List<Component> found = new List<Component>();
-			CollectComponents(InType, found);
-			return found.ToArray();
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			List<Component> found = new List<Component>();
@@ -223,18 +176,6 @@ namespace UnityEngine
 			return (T)GetComponentInChildren(typeof(T));
 		}
 
-		public Component[] GetComponentsInChildren(Type InType, bool InIncludeInactive)
-		{
-			List<Component> found = new List<Component>();
-			CollectInChildren(m_transform, InType, InIncludeInactive, found, false);
-			return found.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type InType)
-		{
-			return GetComponentsInChildren(InType, false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool InIncludeInactive) where T : Component
 		{
 			List<Component> found = new List<Component>();
@@ -245,19 +186,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return GetComponentsInChildren<T>(false);
-		}
-
-		public T GetComponentInParent<T>() where T : Component
-		{
-			for (Transform t = m_transform; (object)t != null; t = t.m_parent)
-			{
-				T c = t.m_gameObject.GetComponent<T>();
-				if ((object)c != null)
-				{
-					return c;
-				}
-			}
-			return null;
 		}
 
 		private void CollectComponents(Type InType, List<Component> InFound)
@@ -307,11 +235,6 @@ namespace UnityEngine
 
 		#region Shortcuts (Unity 4)
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		#endregion
 
 		#region Messages
@@ -462,32 +385,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string InTag)
-		{
-			return FindGameObjectWithTag(InTag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string InTag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(InTag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string InTag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			List<GameObject> objects = EngineLoop.SceneObjects();
-			for (int i = 0; i < objects.Count; ++i)
-			{
-				GameObject go = objects[i];
-				if (!go.m_destroyed && go.activeInHierarchy && go.m_tag == InTag)
-				{
-					found.Add(go);
-				}
-			}
-			return found.ToArray();
 		}
 		#endregion
 	}

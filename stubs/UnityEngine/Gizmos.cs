@@ -12,21 +12,5 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 InFrom, Vector3 InTo)
 		{
 		}
-
-		public static void DrawWireCube(Vector3 InCenter, Vector3 InSize)
-		{
-		}
-
-		public static void DrawCube(Vector3 InCenter, Vector3 InSize)
-		{
-		}
-
-		public static void DrawWireSphere(Vector3 InCenter, float InRadius)
-		{
-		}
-
-		public static void DrawSphere(Vector3 InCenter, float InRadius)
-		{
-		}
 	}
 }

@@ -27,22 +27,6 @@ namespace UnityEngine
 			m_activityIndicatorShown = false;
 		}
 
-		/// <summary>
-		/// How often Vibrate was called since Reset.
-		/// </summary>
-		public static int vibrateCount
-		{
-			get { return m_vibrateCount; }
-		}
-
-		/// <summary>
-		/// Whether the activity indicator is showing (started and not stopped).
-		/// </summary>
-		public static bool activityIndicatorShown
-		{
-			get { return m_activityIndicatorShown; }
-		}
-
 		internal static void Reset()
 		{
 			m_vibrateCount = 0;

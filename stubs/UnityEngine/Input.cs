@@ -15,13 +15,6 @@ namespace UnityEngine
 		internal float m_deltaTime;
 		internal int m_tapCount;
 		internal TouchPhase m_phase;
-
-		public int fingerId { get { return m_fingerId; } }
-		public Vector2 position { get { return m_position; } }
-		public Vector2 deltaPosition { get { return m_deltaPosition; } }
-		public float deltaTime { get { return m_deltaTime; } }
-		public int tapCount { get { return m_tapCount; } }
-		public TouchPhase phase { get { return m_phase; } }
 	}
 
 	/// <summary>
@@ -99,40 +92,6 @@ namespace UnityEngine
 			return m_keysDown.Contains(InKey);
 		}
 
-		public static bool GetKey(KeyCode InKey)
-		{
-			return m_keysDown.Contains(InKey);
-		}
-
-		public static bool GetKeyUp(KeyCode InKey)
-		{
-			return m_keysUp.Contains(InKey);
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return m_keysDown.Count > 0 || (m_hasTouch && m_touch.m_phase == TouchPhase.Began); }
-		}
-
-		public static int touchCount
-		{
-			get { return m_hasTouch ? 1 : 0; }
-		}
-
-		public static Touch[] touches
-		{
-			get { return m_hasTouch ? new Touch[] { m_touch } : new Touch[0]; }
-		}
-
-		public static Touch GetTouch(int InIndex)
-		{
-			if (!m_hasTouch || InIndex != 0)
-			{
-				throw new System.ArgumentException("Index out of bounds.");
-			}
-			return m_touch;
-		}
-
 		public static Vector3 mousePosition
 		{
 			get { return m_mousePosition; }
@@ -141,11 +100,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int InButton)
 		{
 			return InButton == 0 && m_hasTouch && m_touch.m_phase != TouchPhase.Ended && m_touch.m_phase != TouchPhase.Canceled;
-		}
-
-		public static bool GetMouseButtonDown(int InButton)
-		{
-			return InButton == 0 && m_hasTouch && m_touch.m_phase == TouchPhase.Began;
 		}
 
 		public static bool GetMouseButtonUp(int InButton)

@@ -51,11 +51,6 @@ namespace UnityEngine
 			m_name = InName ?? "";
 		}
 
-		public int GetInstanceID()
-		{
-			return m_instanceId;
-		}
-
 		public override int GetHashCode()
 		{
 			return m_instanceId;
@@ -141,21 +136,6 @@ namespace UnityEngine
 			Destroy(InObject, 0f);
 		}
 
-		public static void DestroyImmediate(Object InObject)
-		{
-			if ((object)InObject == null)
-			{
-				return;
-			}
-			EngineLoop.MarkDestroyed(InObject);
-			EngineLoop.FinishDestroyed();
-		}
-
-		public static void DestroyImmediate(Object InObject, bool InAllowDestroyingAssets)
-		{
-			DestroyImmediate(InObject);
-		}
-
 		/// <summary>
 		/// Keeps the object's whole root GameObject through scene loads.
 		/// </summary>
@@ -186,11 +166,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object InOriginal, Vector3 InPosition, Quaternion InRotation)
 		{
 			return Cloning.Instantiate(InOriginal, true, InPosition, InRotation);
-		}
-
-		public static T Instantiate<T>(T InOriginal) where T : Object
-		{
-			return (T)Cloning.Instantiate(InOriginal, false, Vector3.zero, Quaternion.identity);
 		}
 
 		/// <summary>

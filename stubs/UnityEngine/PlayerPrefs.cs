@@ -1,5 +1,3 @@
-// Stand-in for UnityEngine (Unity 4 era): PlayerPrefs, small typed key/value settings kept in a file in the save folder.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -71,11 +69,6 @@ namespace UnityEngine
 		public static bool HasKey(string InKey)
 		{
 			return Values().ContainsKey(InKey);
-		}
-
-		public static void DeleteKey(string InKey)
-		{
-			Values().Remove(InKey);
 		}
 
 		public static void DeleteAll()

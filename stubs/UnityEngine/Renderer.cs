@@ -29,11 +29,6 @@ namespace UnityEngine
 			}
 			return shader;
 		}
-
-		public bool isSupported
-		{
-			get { return true; }
-		}
 	}
 
 	/// <summary>
@@ -87,74 +82,9 @@ namespace UnityEngine
 			set { m_shader = value; }
 		}
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
-		public int renderQueue
-		{
-			get { return m_renderQueue; }
-			set { m_renderQueue = value; }
-		}
-
 		public void SetColor(string InName, Color InColor)
 		{
 			m_colors[InName] = InColor;
-		}
-
-		/// <summary>
-		/// The colour set under the name; white when none was (a blank material).
-		/// </summary>
-		public Color GetColor(string InName)
-		{
-			Color value;
-			return m_colors.TryGetValue(InName, out value) ? value : Color.white;
-		}
-
-		public void SetFloat(string InName, float InValue)
-		{
-			m_floats[InName] = InValue;
-		}
-
-		public float GetFloat(string InName)
-		{
-			float value;
-			return m_floats.TryGetValue(InName, out value) ? value : 0f;
-		}
-
-		public void SetTexture(string InName, Texture InTexture)
-		{
-			m_textures[InName] = InTexture;
-		}
-
-		public Texture GetTexture(string InName)
-		{
-			Texture value;
-			return m_textures.TryGetValue(InName, out value) ? value : null;
-		}
-
-		/// <summary>
-		/// Placeholder shaders declare whatever the scripts use: a property counts once set, and the
-		/// common ones always do.
-		/// </summary>
-		public bool HasProperty(string InName)
-		{
-			return m_colors.ContainsKey(InName) || m_floats.ContainsKey(InName) || m_textures.ContainsKey(InName) || InName == "_Color" || InName == "_MainTex";
-		}
-
-		public void CopyPropertiesFromMaterial(Material InSource)
-		{
-			m_colors = new Dictionary<string, Color>(InSource.m_colors);
-			m_floats = new Dictionary<string, float>(InSource.m_floats);
-			m_textures = new Dictionary<string, Texture>(InSource.m_textures);
 		}
 		#endregion
 	}
@@ -168,9 +98,6 @@ namespace UnityEngine
 		#region Fields
 		private bool m_enabled = true;
 		private Material[] m_sharedMaterials = new Material[0];
-		private bool m_castShadows = true;
-		private bool m_receiveShadows = true;
-		private int m_sortingOrder;
 		[NonSerialized]
 		private bool m_materialInstanced;
 		#endregion
@@ -202,32 +129,6 @@ namespace UnityEngine
 				return v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
 			}
 		}
-
-		public bool castShadows
-		{
-			get { return m_castShadows; }
-			set { m_castShadows = value; }
-		}
-
-		public bool receiveShadows
-		{
-			get { return m_receiveShadows; }
-			set { m_receiveShadows = value; }
-		}
-
-		public int sortingOrder
-		{
-			get { return m_sortingOrder; }
-			set { m_sortingOrder = value; }
-		}
-
-		/// <summary>
-		/// A box at the object's position the size of its world scale.
-		/// </summary>
-		public Bounds bounds
-		{
-			get { return new Bounds(transform.position, transform.lossyScale); }
-		}
 		#endregion
 
 		#region Materials
@@ -246,16 +147,6 @@ namespace UnityEngine
 			set
 			{
 				SetFirst(value);
-				m_materialInstanced = false;
-			}
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_sharedMaterials.Clone(); }
-			set
-			{
-				m_sharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
 				m_materialInstanced = false;
 			}
 		}
@@ -283,20 +174,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] materials
-		{
-			get
-			{
-				Material first = material;
-				return (Material[])m_sharedMaterials.Clone();
-			}
-			set
-			{
-				m_sharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
-				m_materialInstanced = true;
-			}
-		}
-
 		private void SetFirst(Material InMaterial)
 		{
 			if (m_sharedMaterials.Length == 0)
@@ -316,14 +193,6 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Renders a skinned (animated) mesh.
-	/// </summary>
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh { get; set; }
-	}
-
-	/// <summary>
 	/// Mesh data: a name and a placeholder shape.
 	/// </summary>
 	public class Mesh : Object
@@ -335,33 +204,6 @@ namespace UnityEngine
 		{
 			vertices = new Vector3[0];
 			triangles = new int[0];
-		}
-	}
-
-	/// <summary>
-	/// Holds the mesh a MeshRenderer draws.
-	/// </summary>
-	public class MeshFilter : Component
-	{
-		private Mesh m_sharedMesh;
-
-		public Mesh sharedMesh
-		{
-			get { return m_sharedMesh; }
-			set { m_sharedMesh = value; }
-		}
-
-		public Mesh mesh
-		{
-			get
-			{
-				if ((object)m_sharedMesh == null)
-				{
-					m_sharedMesh = new Mesh();
-				}
-				return m_sharedMesh;
-			}
-			set { m_sharedMesh = value; }
 		}
 	}
 }

@@ -17,11 +17,6 @@ namespace UnityEngine
 			get { return m_text; }
 			set { m_text = value ?? ""; }
 		}
-
-		public byte[] bytes
-		{
-			get { return System.Text.Encoding.UTF8.GetBytes(m_text); }
-		}
 	}
 
 	/// <summary>
@@ -61,36 +56,11 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static T Load<T>(string InPath) where T : Object
-		{
-			return Load(InPath, typeof(T)) as T;
-		}
-
-		public static Object[] LoadAll(string InPath, Type InType)
-		{
-			Object asset = Load(InPath, InType);
-			Array result = Array.CreateInstance(InType, (object)asset == null ? 0 : 1);
-			if ((object)asset != null)
-			{
-				result.SetValue(asset, 0);
-			}
-			return (Object[])result;
-		}
-
-		public static Object[] LoadAll(string InPath)
-		{
-			return LoadAll(InPath, typeof(Object));
-		}
-
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation operation = new AsyncOperation();
 			operation.m_isDone = true;
 			return operation;
-		}
-
-		public static void UnloadAsset(Object InAsset)
-		{
 		}
 
 		private static Object CreatePlaceholder(Type InType, string InPath)

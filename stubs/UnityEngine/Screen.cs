@@ -22,28 +22,11 @@ namespace UnityEngine
 			get { return m_height; }
 		}
 
-		public static float dpi
-		{
-			get { return 326f; }
-		}
-
 		public static int sleepTimeout { get; set; }
 
 		public static ScreenOrientation orientation { get; set; }
 
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-
 		public static bool fullScreen { get; set; }
-
-		public static void SetResolution(int InWidth, int InHeight, bool InFullScreen)
-		{
-			m_width = InWidth;
-			m_height = InHeight;
-			fullScreen = InFullScreen;
-		}
 		#endregion
 
 		#region Engine

@@ -33,51 +33,9 @@ namespace UnityEngine
 			get { return m_deltaTime; }
 		}
 
-		public static float unscaledDeltaTime
-		{
-			get { return m_frameCount > 0 ? EngineLoop.FrameTime : 0f; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)m_realTime; }
-		}
-
-		public static float realtimeSinceStartup
-		{
-			get { return (float)m_realTime; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return (float)(m_time - m_levelLoadTime); }
-		}
-
 		public static int frameCount
 		{
 			get { return m_frameCount; }
-		}
-
-		public static int renderedFrameCount
-		{
-			get { return m_frameCount; }
-		}
-
-		public static float timeScale
-		{
-			get { return m_timeScale; }
-			set { m_timeScale = value < 0f ? 0f : value; }
-		}
-
-		public static float fixedDeltaTime
-		{
-			get { return m_fixedDeltaTime; }
-			set { m_fixedDeltaTime = value; }
-		}
-
-		public static float fixedTime
-		{
-			get { return (float)m_time; }
 		}
 
 		public static float maximumDeltaTime { get; set; }

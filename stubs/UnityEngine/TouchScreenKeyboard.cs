@@ -55,13 +55,6 @@ namespace UnityEngine
 
 		public static bool hideInput { get; set; }
 
-		public static bool autorotateToPortrait { get; set; }
-
-		public static Rect area
-		{
-			get { return visible ? new Rect(0f, 0f, Screen.width, Screen.height * 0.4f) : new Rect(0f, 0f, 0f, 0f); }
-		}
-
 		internal static void Reset()
 		{
 			m_current = null;

@@ -1,5 +1,3 @@
-// Stand-in for UnityEngine (Unity 4 era): Transform, an object's place in the tree and in the world.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -64,30 +62,12 @@ namespace UnityEngine
 			set { m_localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		/// <summary>
 		/// World scale, taken as the product of the local scales up the tree.
 		/// </summary>
 		public Vector3 lossyScale
 		{
 			get { return (object)m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		}
 
 		public Vector3 forward
@@ -105,11 +85,6 @@ namespace UnityEngine
 		{
 			get { return m_parent; }
 			set { SetParent(value, true); }
-		}
-
-		public void SetParent(Transform InParent)
-		{
-			SetParent(InParent, true);
 		}
 
 		public void SetParent(Transform InParent, bool InWorldPositionStays)
@@ -192,11 +167,6 @@ namespace UnityEngine
 			return m_children[InIndex];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-		}
-
 		/// <summary>
 		/// The descendant at a path of child names separated by '/'.
 		/// </summary>
@@ -235,32 +205,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform FindChild(string InName)
-		{
-			return Find(InName);
-		}
-
-		public bool IsChildOf(Transform InParent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_parent)
-			{
-				if ((object)t == InParent)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			Transform[] children = m_children.ToArray();
-			for (int i = 0; i < children.Length; ++i)
-			{
-				children[i].parent = null;
-			}
-		}
-
 		/// <summary>
 		/// The children, as a snapshot so the loop survives re-parenting.
 		/// </summary>
@@ -277,11 +221,6 @@ namespace UnityEngine
 			return (object)m_parent == null ? p : m_parent.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float InX, float InY, float InZ)
-		{
-			return TransformPoint(new Vector3(InX, InY, InZ));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 InPoint)
 		{
 			Vector3 p = (object)m_parent == null ? InPoint : m_parent.InverseTransformPoint(InPoint);
@@ -289,29 +228,9 @@ namespace UnityEngine
 			return new Vector3(Divide(q.x, m_localScale.x), Divide(q.y, m_localScale.y), Divide(q.z, m_localScale.z));
 		}
 
-		public Vector3 InverseTransformPoint(float InX, float InY, float InZ)
-		{
-			return InverseTransformPoint(new Vector3(InX, InY, InZ));
-		}
-
 		public Vector3 TransformDirection(Vector3 InDirection)
 		{
 			return rotation * InDirection;
-		}
-
-		public Vector3 TransformDirection(float InX, float InY, float InZ)
-		{
-			return TransformDirection(new Vector3(InX, InY, InZ));
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 InDirection)
-		{
-			return Quaternion.Inverse(rotation) * InDirection;
-		}
-
-		public Vector3 InverseTransformDirection(float InX, float InY, float InZ)
-		{
-			return InverseTransformDirection(new Vector3(InX, InY, InZ));
 		}
 
 		private static float Divide(float InValue, float InBy)
@@ -338,21 +257,6 @@ namespace UnityEngine
 			Translate(InTranslation, Space.Self);
 		}
 
-		public void Translate(float InX, float InY, float InZ)
-		{
-			Translate(new Vector3(InX, InY, InZ), Space.Self);
-		}
-
-		public void Translate(float InX, float InY, float InZ, Space InRelativeTo)
-		{
-			Translate(new Vector3(InX, InY, InZ), InRelativeTo);
-		}
-
-		public void Translate(Vector3 InTranslation, Transform InRelativeTo)
-		{
-			position = position + ((object)InRelativeTo == null ? InTranslation : InRelativeTo.TransformDirection(InTranslation));
-		}
-
 		public void Rotate(Vector3 InEulerAngles, Space InRelativeTo)
 		{
 			Quaternion q = Quaternion.Euler(InEulerAngles);
@@ -371,41 +275,6 @@ namespace UnityEngine
 			Rotate(InEulerAngles, Space.Self);
 		}
 
-		public void Rotate(float InX, float InY, float InZ)
-		{
-			Rotate(new Vector3(InX, InY, InZ), Space.Self);
-		}
-
-		public void Rotate(float InX, float InY, float InZ, Space InRelativeTo)
-		{
-			Rotate(new Vector3(InX, InY, InZ), InRelativeTo);
-		}
-
-		public void Rotate(Vector3 InAxis, float InAngle, Space InRelativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(InAngle, InAxis);
-			if (InRelativeTo == Space.Self)
-			{
-				m_localRotation = m_localRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(Vector3 InAxis, float InAngle)
-		{
-			Rotate(InAxis, InAngle, Space.Self);
-		}
-
-		public void RotateAround(Vector3 InPoint, Vector3 InAxis, float InAngle)
-		{
-			Quaternion q = Quaternion.AngleAxis(InAngle, InAxis);
-			position = InPoint + q * (position - InPoint);
-			rotation = q * rotation;
-		}
-
 		public void LookAt(Vector3 InWorldPosition, Vector3 InWorldUp)
 		{
 			Vector3 direction = InWorldPosition - position;
@@ -418,19 +287,6 @@ namespace UnityEngine
 		public void LookAt(Vector3 InWorldPosition)
 		{
 			LookAt(InWorldPosition, Vector3.up);
-		}
-
-		public void LookAt(Transform InTarget, Vector3 InWorldUp)
-		{
-			if ((object)InTarget != null)
-			{
-				LookAt(InTarget.position, InWorldUp);
-			}
-		}
-
-		public void LookAt(Transform InTarget)
-		{
-			LookAt(InTarget, Vector3.up);
 		}
 		#endregion
 	}

@@ -29,13 +29,6 @@ namespace UnityEngine
 			m_menuName = InMenuName;
 		}
 		#endregion
-
-		#region Properties
-		public string componentMenu
-		{
-			get { return m_menuName; }
-		}
-		#endregion
 	}
 
 	/// <summary>Asks for the named components to be present on the same GameObject.</summary>
@@ -67,11 +60,5 @@ namespace UnityEngine
 			m_Type2 = InRequiredComponent3;
 		}
 		#endregion
-	}
-
-	/// <summary>Runs the script's messages in the editor too; no effect headless.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
-	public sealed class ExecuteInEditMode : Attribute
-	{
 	}
 }

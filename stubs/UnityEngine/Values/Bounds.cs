@@ -24,55 +24,7 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Properties
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set { m_Center = value; }
-		}
-
-		public Vector3 size
-		{
-			get { return m_Extents * 2f; }
-			set { m_Extents = value * 0.5f; }
-		}
-
-		public Vector3 extents
-		{
-			get { return m_Extents; }
-			set { m_Extents = value; }
-		}
-
-		public Vector3 min
-		{
-			get { return m_Center - m_Extents; }
-			set { SetMinMax(value, max); }
-		}
-
-		public Vector3 max
-		{
-			get { return m_Center + m_Extents; }
-			set { SetMinMax(min, value); }
-		}
-		#endregion
-
 		#region Methods
-		public void SetMinMax(Vector3 InMin, Vector3 InMax)
-		{
-			m_Extents = (InMax - InMin) * 0.5f;
-			m_Center = InMin + m_Extents;
-		}
-
-		/// <summary>True when InPoint lies inside or on the box.</summary>
-		public bool Contains(Vector3 InPoint)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			return InPoint.x >= lo.x && InPoint.x <= hi.x
-				&& InPoint.y >= lo.y && InPoint.y <= hi.y
-				&& InPoint.z >= lo.z && InPoint.z <= hi.z;
-		}
-
 		public override bool Equals(object InOther)
 		{
 			if (!(InOther is Bounds))
@@ -92,18 +44,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
-		}
-		#endregion
-
-		#region Operators
-		public static bool operator ==(Bounds InA, Bounds InB)
-		{
-			return InA.center == InB.center && InA.extents == InB.extents;
-		}
-
-		public static bool operator !=(Bounds InA, Bounds InB)
-		{
-			return !(InA == InB);
 		}
 		#endregion
 	}

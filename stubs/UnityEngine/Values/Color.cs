@@ -45,7 +45,6 @@ namespace UnityEngine
 		/// <summary>Unity's yellow (1, 0.92, 0.016).</summary>
 		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
 		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 		#endregion
 
 		#region Properties
@@ -75,12 +74,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		/// <summary>Luminance (0.299 r + 0.587 g + 0.114 b).</summary>
-		public float grayscale
-		{
-			get { return 0.299f * r + 0.587f * g + 0.114f * b; }
-		}
 		#endregion
 
 		#region Methods
@@ -106,50 +99,7 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Static methods
-		/// <summary>Linear blend of every channel, InT clamped to 0..1.</summary>
-		public static Color Lerp(Color InFrom, Color InTo, float InT)
-		{
-			InT = Mathf.Clamp01(InT);
-			return new Color(
-				InFrom.r + (InTo.r - InFrom.r) * InT,
-				InFrom.g + (InTo.g - InFrom.g) * InT,
-				InFrom.b + (InTo.b - InFrom.b) * InT,
-				InFrom.a + (InTo.a - InFrom.a) * InT);
-		}
-		#endregion
-
 		#region Operators
-		public static Color operator +(Color InA, Color InB)
-		{
-			return new Color(InA.r + InB.r, InA.g + InB.g, InA.b + InB.b, InA.a + InB.a);
-		}
-
-		public static Color operator -(Color InA, Color InB)
-		{
-			return new Color(InA.r - InB.r, InA.g - InB.g, InA.b - InB.b, InA.a - InB.a);
-		}
-
-		public static Color operator *(Color InA, Color InB)
-		{
-			return new Color(InA.r * InB.r, InA.g * InB.g, InA.b * InB.b, InA.a * InB.a);
-		}
-
-		public static Color operator *(Color InA, float InD)
-		{
-			return new Color(InA.r * InD, InA.g * InD, InA.b * InD, InA.a * InD);
-		}
-
-		public static Color operator *(float InD, Color InA)
-		{
-			return new Color(InA.r * InD, InA.g * InD, InA.b * InD, InA.a * InD);
-		}
-
-		public static Color operator /(Color InA, float InD)
-		{
-			return new Color(InA.r / InD, InA.g / InD, InA.b / InD, InA.a / InD);
-		}
-
 		/// <summary>Unity's approximate equality, as Vector4 (channels within about 1e-5).</summary>
 		public static bool operator ==(Color InA, Color InB)
 		{
@@ -164,11 +114,6 @@ namespace UnityEngine
 		public static implicit operator Vector4(Color InColor)
 		{
 			return new Vector4(InColor.r, InColor.g, InColor.b, InColor.a);
-		}
-
-		public static implicit operator Color(Vector4 InValue)
-		{
-			return new Color(InValue.x, InValue.y, InValue.z, InValue.w);
 		}
 		#endregion
 	}

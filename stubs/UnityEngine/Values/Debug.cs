@@ -16,13 +16,6 @@ namespace UnityEngine
 		private static readonly object m_lock = new object();
 		#endregion
 
-		#region Properties
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
-		#endregion
-
 		#region Logging
 		public static void Log(object InMessage)
 		{
@@ -44,12 +37,6 @@ namespace UnityEngine
 			Write("Exception", InException);
 		}
 
-		/// <summary>Stops in the editor; headless it only logs the request.</summary>
-		public static void Break()
-		{
-			Write("Break", "Debug.Break");
-		}
-
 		private static void Write(string InKind, object InMessage)
 		{
 			if (!m_enabled)
@@ -62,21 +49,6 @@ namespace UnityEngine
 				Console.Error.WriteLine("[" + InKind + "] " + text);
 			}
 		}
-		#endregion
-
-		#region Drawing
-		public static void DrawLine(Vector3 InStart, Vector3 InEnd)
-		{
-		}
-
-		public static void DrawLine(Vector3 InStart, Vector3 InEnd, Color InColor)
-		{
-		}
-
-		public static void DrawLine(Vector3 InStart, Vector3 InEnd, Color InColor, float InDuration)
-		{
-		}
-
 		#endregion
 	}
 }

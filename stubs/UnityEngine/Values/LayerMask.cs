@@ -33,16 +33,7 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Fields
-		private int m_Mask;
-		#endregion
-
 		#region Properties
-		public int value
-		{
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
 		#endregion
 
 		#region Static methods
@@ -54,21 +45,6 @@ namespace UnityEngine
 				return -1;
 			}
 			return Array.IndexOf(m_names, InLayerName);
-		}
-
-		#endregion
-
-		#region Operators
-		public static implicit operator int(LayerMask InMask)
-		{
-			return InMask.m_Mask;
-		}
-
-		public static implicit operator LayerMask(int InMask)
-		{
-			LayerMask mask = new LayerMask();
-			mask.m_Mask = InMask;
-			return mask;
 		}
 		#endregion
 	}

@@ -32,14 +32,6 @@ namespace UnityEngine
 			w = InW;
 		}
 
-		public void Set(float InX, float InY, float InZ, float InW)
-		{
-			x = InX;
-			y = InY;
-			z = InZ;
-			w = InW;
-		}
-
 		public static Quaternion identity
 		{
 			get { return new Quaternion(0f, 0f, 0f, 1f); }
@@ -47,33 +39,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Properties
-		/// <summary>Component by index: 0 x, 1 y, 2 z, 3 w.</summary>
-		public float this[int InIndex]
-		{
-			get
-			{
-				switch (InIndex)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (InIndex)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		/// <summary>
 		/// The rotation as Euler angles in degrees, each in 0..360 (Unity's ZXY order). Setting it
 		/// replaces the rotation with Euler(value).
@@ -86,7 +51,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Methods
-
 		public override bool Equals(object InOther)
 		{
 			if (!(InOther is Quaternion))
@@ -113,19 +77,6 @@ namespace UnityEngine
 		public static float Dot(Quaternion InA, Quaternion InB)
 		{
 			return InA.x * InB.x + InA.y * InB.y + InA.z * InB.z + InA.w * InB.w;
-		}
-
-		/// <summary>Rotation of InAngle degrees about InAxis (any length).</summary>
-		public static Quaternion AngleAxis(float InAngle, Vector3 InAxis)
-		{
-			Vector3 axis = InAxis.normalized;
-			if (axis.sqrMagnitude < 0.5f)
-			{
-				return identity;
-			}
-			double half = InAngle * Mathf.Deg2Rad * 0.5;
-			float s = (float)Math.Sin(half);
-			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
 		}
 
 		/// <summary>Rotation by InZ degrees about z, then InX about x, then InY about y.</summary>
@@ -173,25 +124,6 @@ namespace UnityEngine
 		public static Quaternion LookRotation(Vector3 InForward)
 		{
 			return LookRotation(InForward, Vector3.up);
-		}
-
-		/// <summary>The shortest rotation that turns direction InFrom onto direction InTo.</summary>
-		public static Quaternion FromToRotation(Vector3 InFrom, Vector3 InTo)
-		{
-			Vector3 from = InFrom.normalized;
-			Vector3 to = InTo.normalized;
-			float dot = Vector3.Dot(from, to);
-			if (dot > 1f - 1e-6f)
-			{
-				return identity;
-			}
-			if (dot < -1f + 1e-6f)
-			{
-				Vector3 axis = Vector3.Cross(Math.Abs(from.x) < 0.9f ? Vector3.right : Vector3.up, from);
-				return AngleAxis(180f, axis);
-			}
-			Vector3 c = Vector3.Cross(from, to);
-			return Normalized(new Quaternion(c.x, c.y, c.z, 1f + dot));
 		}
 
 		public static Quaternion Inverse(Quaternion InRotation)
@@ -261,7 +193,6 @@ namespace UnityEngine
 				InFrom.z * a + InTo.z * b,
 				InFrom.w * a + InTo.w * b);
 		}
-
 		#endregion
 
 		#region Internals

@@ -31,53 +31,6 @@ namespace UnityEngine
 		{
 			get { return (float)(m_random.Next(0, 16777217) / 16777216.0); }
 		}
-
-		/// <summary>A point inside the circle of radius 1.</summary>
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double angle = m_random.NextDouble() * Math.PI * 2.0;
-				double radius = Math.Sqrt(m_random.NextDouble());
-				return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-			}
-		}
-
-		/// <summary>A point inside the sphere of radius 1.</summary>
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				double radius = Math.Pow(m_random.NextDouble(), 1.0 / 3.0);
-				return onUnitSphere * (float)radius;
-			}
-		}
-
-		/// <summary>A point on the surface of the sphere of radius 1.</summary>
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				double z = m_random.NextDouble() * 2.0 - 1.0;
-				double angle = m_random.NextDouble() * Math.PI * 2.0;
-				double r = Math.Sqrt(1.0 - z * z);
-				return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-			}
-		}
-
-		/// <summary>A uniformly random rotation.</summary>
-		public static Quaternion rotation
-		{
-			get
-			{
-				double u1 = m_random.NextDouble();
-				double u2 = m_random.NextDouble() * Math.PI * 2.0;
-				double u3 = m_random.NextDouble() * Math.PI * 2.0;
-				double a = Math.Sqrt(1.0 - u1);
-				double b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
-			}
-		}
 		#endregion
 
 		#region Methods

@@ -34,14 +34,6 @@ namespace UnityEngine
 			m_Width = InSource.m_Width;
 			m_Height = InSource.m_Height;
 		}
-
-		public void Set(float InX, float InY, float InWidth, float InHeight)
-		{
-			m_XMin = InX;
-			m_YMin = InY;
-			m_Width = InWidth;
-			m_Height = InHeight;
-		}
 		#endregion
 
 		#region Properties
@@ -69,18 +61,6 @@ namespace UnityEngine
 			set { m_Height = value; }
 		}
 
-		public Vector2 position
-		{
-			get { return new Vector2(m_XMin, m_YMin); }
-			set { m_XMin = value.x; m_YMin = value.y; }
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(m_Width, m_Height); }
-			set { m_Width = value.x; m_Height = value.y; }
-		}
-
 		/// <summary>Centre point; setting it moves the rectangle and keeps its size.</summary>
 		public Vector2 center
 		{
@@ -91,56 +71,9 @@ namespace UnityEngine
 				m_YMin = value.y - m_Height * 0.5f;
 			}
 		}
-
-		/// <summary>Left edge; setting it keeps the right edge.</summary>
-		public float xMin
-		{
-			get { return m_XMin; }
-			set
-			{
-				float oldMax = xMax;
-				m_XMin = value;
-				m_Width = oldMax - m_XMin;
-			}
-		}
-
-		/// <summary>Bottom edge (smaller y); setting it keeps the top edge.</summary>
-		public float yMin
-		{
-			get { return m_YMin; }
-			set
-			{
-				float oldMax = yMax;
-				m_YMin = value;
-				m_Height = oldMax - m_YMin;
-			}
-		}
-
-		public float xMax
-		{
-			get { return m_Width + m_XMin; }
-			set { m_Width = value - m_XMin; }
-		}
-
-		public float yMax
-		{
-			get { return m_Height + m_YMin; }
-			set { m_Height = value - m_YMin; }
-		}
 		#endregion
 
 		#region Methods
-		/// <summary>True when the point is inside; the min edges count as inside, the max edges do not.</summary>
-		public bool Contains(Vector2 InPoint)
-		{
-			return InPoint.x >= xMin && InPoint.x < xMax && InPoint.y >= yMin && InPoint.y < yMax;
-		}
-
-		public bool Contains(Vector3 InPoint)
-		{
-			return Contains(new Vector2(InPoint.x, InPoint.y));
-		}
-
 		public override bool Equals(object InOther)
 		{
 			if (!(InOther is Rect))
@@ -160,18 +93,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
-		#endregion
-
-		#region Operators
-		public static bool operator ==(Rect InA, Rect InB)
-		{
-			return InA.x == InB.x && InA.y == InB.y && InA.width == InB.width && InA.height == InB.height;
-		}
-
-		public static bool operator !=(Rect InA, Rect InB)
-		{
-			return !(InA == InB);
 		}
 		#endregion
 	}
