@@ -503,12 +503,14 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// The bounce of a badge when tapped (its tween reports back to it).
+	/// The bounce of a badge when tapped (its tween reports back to it). The tween plays in once
+	/// when the badge first shows and rests at its end until a tap plays it back and forth.
 	/// </summary>
 	private static void AddBounce(GameObject InBadge)
 	{
 		UIEquipped_Hit_Pat bounce = InBadge.AddComponent<UIEquipped_Hit_Pat>();
 		bounce.m_tween = NewTween<TweenPosition>("m_tween", InBadge.transform, InBadge);
+		bounce.m_tween.enabled = true;
 	}
 
 	/// <summary>

@@ -44,9 +44,9 @@ public static class SharedData
 	/// <summary>
 	/// Seconds the caret of a selected input stays shown, then hidden.
 	/// </summary>
-	public const float CaratBlinkTime = 0.5f;
+	private const float CaratBlinkTime = 0.5f;
 
-	public const string CaratChar = "|";
+	private const string CaratChar = "|";
 	#endregion
 
 	#region Variables
@@ -268,11 +268,6 @@ public static class SharedData
 	/// </summary>
 	public static bool IsVisible(Renderer[] InRenderers)
 	{
-		if (InRenderers == null)
-		{
-			return false;
-		}
-
 		for (int i = 0; i < InRenderers.Length; i++)
 		{
 			if (InRenderers[i] != null && InRenderers[i].isVisible)
@@ -327,11 +322,6 @@ public static class SharedData
 	/// </summary>
 	public static void BlinkCarat(UIInput InInput)
 	{
-		if (InInput == null)
-		{
-			return;
-		}
-
 		bool shown = ((int)(Time.time / CaratBlinkTime)) % 2 == 0;
 		string carat = shown ? CaratChar : string.Empty;
 		if (InInput.caratChar != carat)
@@ -384,9 +374,6 @@ public static class SharedData
 	#endregion
 
 	#region Audio
-	/// <summary>
-	/// Plays the audio item and returns the playing object (null when none played).
-	/// </summary>
 	public static AudioObject PlayAudio(string InAudioId)
 	{
 		return AudioController.Play(InAudioId);
@@ -410,20 +397,9 @@ public static class SharedData
 		return AudioController.IsPlaying(InAudioId);
 	}
 
-	/// <summary>
-	/// Plays a menu sound: "Menu Toast" or "Menu Unlock".
-	/// </summary>
 	public static void PlayMenuAudio(EMenuAudio InAudio)
 	{
-		switch (InAudio)
-		{
-		case EMenuAudio.TOAST:
-			PlayAudio("Menu Toast");
-			break;
-		case EMenuAudio.UNLOCK:
-			PlayAudio("Menu Unlock");
-			break;
-		}
+		PlayAudio(InAudio == EMenuAudio.TOAST ? "Menu Toast" : "Menu Unlock");
 	}
 	#endregion
 

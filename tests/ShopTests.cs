@@ -110,7 +110,7 @@ public class ShopTests
 		Press("Btn_Clothing", "Btn_Head", "250.BtnClicked_Purchase");
 		Assert.Contains("m_popupGemsNotEnough", TestGame.Run("show"));
 		Assert.False(Owned("item_crown"));
-		Press("PopupCloseButtons.BtnClicked_ClosePopup", AddGems, "500.BtnClicked_Purchase");
+		Press("m_popupGemsNotEnough/Btn_Close.OnClick", AddGems, "500.BtnClicked_Purchase");
 		Assert.Equal(1000, Gems);
 		Assert.False(Owned("item_helmet"));
 		Assert.Equal(0, EngineLoop.ExceptionCount);

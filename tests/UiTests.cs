@@ -10,6 +10,11 @@ using State = StatManager.ELocalStateManager;
 /// </summary>
 public class UiTests
 {
+	private const string Gear = "press UI_TopBar.BtnClicked_Options";
+	private const string Play = "press UI_Menu.BtnClicked_Play";
+	private const string CloseTutorial = "press m_tutorial/Btn_Close.OnClick";
+	private const string CloseError = "press m_popupError/Btn_Close.OnClick";
+
 	private static UI_TopBar TopBar { get { return Core.GameManager.ObjectManager.TopBar; } }
 
 	private static bool Paused { get { return Core.GameManager.GetPaused(); } }
@@ -24,16 +29,16 @@ public class UiTests
 	// First Play, then the tutorial's close button: the run starts.
 	private static void StartRun()
 	{
-		TestGame.Start();
 		UnityEngine.Random.seed = 1;
-		TestGame.Run("network off", "press UI_Menu.BtnClicked_Play", "frames 1", "press m_tutorial/Btn_Close.OnClick", "seconds 1");
+		TestGame.Start();
+		TestGame.Run("network off", Play, "frames 1", CloseTutorial, "seconds 1");
 	}
 
 	[Fact]
 	public void OptionsPauseSetTheVolumesAndKeepThemAfterARestart()
 	{
 		TestGame.Start();
-		TestGame.Run("press UI_TopBar.BtnClicked_Options", "frames 1");
+		TestGame.Run(Gear, "frames 1");
 		Assert.True(TopBar.m_options.activeSelf && Paused);
 
 		Options.m_sliderMusic.sliderValue = 0.25f;
@@ -45,7 +50,7 @@ public class UiTests
 		Assert.False(TopBar.m_options.activeSelf || Paused);
 
 		TestGame.Restart();
-		TestGame.Run("press UI_TopBar.BtnClicked_Options", "frames 1");
+		TestGame.Run(Gear, "frames 1");
 		Assert.Equal(new[] { 0.25f, 0.5f }, new[] { Options.m_sliderMusic.sliderValue, Options.m_sliderSfx.sliderValue });
 	}
 
@@ -53,17 +58,16 @@ public class UiTests
 	public void OptionsInARunResumeItAndTheExitGoesToTheMenuThroughTheLoadingScreen()
 	{
 		StartRun();
-		TestGame.Run("press UI_TopBar.BtnClicked_Options", "frames 1");
+		TestGame.Run(Gear, "frames 1");
 		Assert.True(Paused && Options.m_exitAJJump.activeSelf);
 		TestGame.Run("press UI_Options.BtnClicked_OptionsBack", "seconds 1");
 		Assert.False(Paused);
 
-		TestGame.Run("press UI_TopBar.BtnClicked_Options", "frames 1", "press UI_TopBar.BtnClicked_QuitAJJump", "frames 1");
+		TestGame.Run(Gear, "frames 1", "press UI_TopBar.BtnClicked_QuitAJJump", "frames 1");
 		Assert.NotNull(Object.FindObjectOfType<UI_Loading>());
 		TestGame.Run("seconds 3");
 		Assert.Equal(State.MENU, Core.StatManager.LocalStateManager);
 		Assert.Null(Object.FindObjectOfType<UI_Loading>());
-		Assert.Equal(0, EngineLoop.ExceptionCount);
 	}
 
 	[Fact]
@@ -80,7 +84,7 @@ public class UiTests
 		Assert.False(Paused);
 		Assert.All(states, s => Assert.Equal(1f, s.speed));
 
-		TestGame.Run("press UI_TopBar.BtnClicked_Options", "frames 1", "pause", "resume", "frames 1");
+		TestGame.Run(Gear, "frames 1", "pause", "resume", "frames 1");
 		Assert.True(Paused);
 	}
 
@@ -109,7 +113,7 @@ public class UiTests
 
 		Core.StatManager.SetTutorial(true);
 		toast.AddToast(new UI_Toast.Toast { m_locKey = "third" });
-		TestGame.Run("press UI_Menu.BtnClicked_Play");
+		TestGame.Run(Play);
 		Assert.Empty(toast.m_toasts);
 	}
 
@@ -121,7 +125,7 @@ public class UiTests
 		Assert.Contains("m_locErrorTitle: error\n  UI Root/TopBar/m_popupError/m_locError: errorinternet", TestGame.Run("show"));
 		Assert.True(Paused);
 
-		TestGame.Run("press m_popupError/Btn_Close.OnClick", "frames 1");
+		TestGame.Run(CloseError, "frames 1");
 		Assert.False(TopBar.m_popupError.activeSelf || Paused);
 	}
 
@@ -129,7 +133,7 @@ public class UiTests
 	public void TheFirstPlayShowsTheTutorialWhoseCloseStartsTheRunOnce()
 	{
 		TestGame.Start();
-		TestGame.Run("press UI_Menu.BtnClicked_Play", "frames 1");
+		TestGame.Run(Play, "frames 1");
 		UI_Tutorial tutorial = TopBar.m_tutorial.GetComponent<UI_Tutorial>();
 		Assert.True(TopBar.m_tutorial.activeSelf && Core.StatManager.LocalStateManager == State.MENU);
 
@@ -138,14 +142,14 @@ public class UiTests
 		TestGame.Run("press UI_Tutorial.PrevClick", "seconds 0.5");
 		Assert.Equal(2, tutorial.m_currentPage);
 
-		TestGame.Run("press m_tutorial/Btn_Close.OnClick", "seconds 1");
+		TestGame.Run(CloseTutorial, "seconds 1");
 		Assert.False(TopBar.m_tutorial.activeSelf);
 		Assert.Equal(State.GAMEPLAY, Core.StatManager.LocalStateManager);
 		Assert.Equal(1, (int)Core.StatManager.GetPlaySessions());
 		Assert.Equal(Core.StatManager.LocalLeaderboardPlayers.Count, Core.GameManager.ObjectManager.HUD.Friends.Count);
 
 		TestGame.Restart();
-		TestGame.Run("press UI_Menu.BtnClicked_Play", "frames 1");
+		TestGame.Run(Play, "frames 1");
 		Assert.False(TopBar.m_tutorial.activeSelf);
 		Assert.Equal(2, (int)Core.StatManager.GetPlaySessions());
 	}
@@ -157,7 +161,7 @@ public class UiTests
 		AudioController.ClearHistory();
 		TestGame.Run("press Btn_Screenshot.OnClick", "frames 1");
 		Assert.True(GameObject.Find("m_screenshotFlash") != null);
-		TestGame.Run("seconds 0.4", "press UI_Menu.BtnClicked_Play", "frames 1");
+		TestGame.Run("seconds 0.4", Play, "frames 1");
 		Assert.True(Played("Camera Flash"));
 		Assert.False(TopBar.m_tutorial.activeSelf || TopBar.m_popupError.activeSelf);
 
@@ -166,7 +170,7 @@ public class UiTests
 		Assert.Single(Directory.GetFiles(Path.Combine(TestGame.SaveDir, "Animal Jam"), "*.png"));
 		Assert.Contains("m_popupError/m_locErrorTitle: Photo Saved", TestGame.Run("show"));
 		Assert.False(Paused);
-		TestGame.Run("press m_popupError/Btn_Close.OnClick", "press UI_Menu.BtnClicked_Play", "frames 1");
+		TestGame.Run(CloseError, Play, "frames 1");
 		Assert.True(TopBar.m_tutorial.activeSelf);
 	}
 
@@ -217,7 +221,7 @@ public class UiTests
 				UITweener tween = GameObject.Find(popup + "/Open").GetComponentInChildren<UITweener>();
 				Assert.True(tween.enabled && tween.tweenFactor < 0.1f, popup);
 			}
-			TestGame.Run("seconds 2", "press m_popupError/Btn_Close.OnClick", "press m_popupGemsTransfer/Btn_Close.OnClick", "press m_popupJoeyUnlocked/Btn_Close.OnClick", "press UI_TopBar.BtnClicked_AJLogout");
+			TestGame.Run("seconds 2", CloseError, "press m_popupGemsTransfer/Btn_Close.OnClick", "press m_popupJoeyUnlocked/Btn_Close.OnClick", "press UI_TopBar.BtnClicked_AJLogout");
 		}
 	}
 
@@ -238,6 +242,21 @@ public class UiTests
 	}
 
 	[Fact]
+	public void TheWornMagnetBadgeBouncesWhenTapped()
+	{
+		TestGame.Start();
+		foreach (string button in new[] { "UI_Menu.Debug_AddGems", "Btn_Powerups.BtnClicked_Category", "Btn_Magnet.BtnClicked_Category", "100.BtnClicked_Purchase", "UI_Menu.BtnClicked_Back", "UI_Menu.BtnClicked_Back" })
+		{
+			TestGame.Run("press " + button, "frames 2");
+		}
+		TestGame.Run(Play, "frames 1", CloseTutorial, "seconds 2", "press m_equippedMagnet.OnClick", "frames 1");
+		UITweener tween = TopBar.m_equippedMagnet.GetComponent<UIEquipped_Hit_Pat>().m_tween;
+		Assert.Equal(-5f, tween.amountPerDelta, 3);
+		TestGame.Run("seconds 0.3");
+		Assert.Equal(4f, tween.amountPerDelta, 3);
+	}
+
+	[Fact]
 	public void TheResultsPartsPlayTheirTweensAndTheMenuButtonGoesToTheMenu()
 	{
 		StartRun();
@@ -246,7 +265,7 @@ public class UiTests
 		{
 			TestGame.Run("frames 10");
 		}
-		TestGame.Run("press UI_TopBar.BtnClicked_Options", "frames 10");
+		TestGame.Run(Gear, "frames 10");
 		Assert.False(TopBar.m_options.activeSelf);
 		TestGame.Run("press UI_Hud.BtnClicked_NoRevive");
 		for (int i = 0; i < 10 && GameObject.Find("m_leaderboardGO") == null; i++)

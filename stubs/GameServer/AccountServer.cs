@@ -5,11 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.Json;
-using System.Threading;
 
 namespace GameServer
 {
@@ -25,7 +21,7 @@ namespace GameServer
 	/// Accounts file: one account a line, fields split by spaces or tabs, '#' starts a comment:
 	///   name password user-id gem-allowance-per-day joey(0/1) buddies(comma-separated names or -)
 	/// </summary>
-	public class AccountServer
+	public class AccountServer : LineServer
 	{
 		#region Types
 		private class Account
@@ -74,12 +70,6 @@ namespace GameServer
 		/// </summary>
 		public TimeSpan												ClockOffset = TimeSpan.Zero;
 		
-		private TcpListener											m_listener;
-		private Thread												m_acceptThread;
-		private volatile bool										m_running;
-		private List<TcpClient>										m_clients = new List<TcpClient>();
-		private object												m_lock = new object();
-		
 		private List<Account>										m_accounts = new List<Account>();
 		private Dictionary<string,Account>							m_tokens = new Dictionary<string, Account>();
 		/// <summary>
@@ -94,28 +84,7 @@ namespace GameServer
 		private string												m_metricsFile;
 		
 		#region Properties
-		/// <summary>
-		/// The port listened on (the real one when Start was given 0).
-		/// </summary>
-		public int Port { get; private set; }
-		
 		public string AccountsFile { get; private set; }
-		
-		public string MetricsFile
-		{
-			get
-			{
-				return m_metricsFile;
-			}
-		}
-		
-		public bool Running
-		{
-			get
-			{
-				return m_running;
-			}
-		}
 		
 		/// <summary>
 		/// The metrics sessions received so far, one JSON line each, oldest first.
@@ -193,36 +162,7 @@ namespace GameServer
 				m_metrics.Clear();
 			}
 			
-			m_listener = new TcpListener(IPAddress.Loopback, InPort);
-			m_listener.Start();
-			Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
-			m_running = true;
-			m_acceptThread = new Thread(AcceptLoop);
-			m_acceptThread.IsBackground = true;
-			m_acceptThread.Name = "GameServer accept";
-			m_acceptThread.Start();
-		}
-		
-		/// <summary>
-		/// Stops listening and closes every open connection. What it holds stays readable.
-		/// </summary>
-		public void Stop()
-		{
-			if(!m_running)
-			{
-				return;
-			}
-			m_running = false;
-			m_listener.Stop();
-			lock(m_lock)
-			{
-				foreach(TcpClient client in m_clients)
-				{
-					client.Close();
-				}
-				m_clients.Clear();
-			}
-			m_acceptThread.Join(2000);
+			Listen(InPort);
 		}
 		
 		private static List<Account> LoadAccounts(string InFile)
@@ -263,66 +203,9 @@ namespace GameServer
 		#endregion
 		
 		#region Connections
-		private void AcceptLoop()
+		protected override string OnLine(string InLine)
 		{
-			while(m_running)
-			{
-				TcpClient client;
-				try
-				{
-					client = m_listener.AcceptTcpClient();
-				}
-				catch(Exception)
-				{
-					break;
-				}
-				lock(m_lock)
-				{
-					m_clients.Add(client);
-				}
-				Thread thread = new Thread(delegate() { Serve(client); });
-				thread.IsBackground = true;
-				thread.Start();
-			}
-		}
-		
-		/// <summary>
-		/// Answers each request line with one reply line until the client closes, goes quiet for a
-		/// minute or the server stops.
-		/// </summary>
-		private void Serve(TcpClient InClient)
-		{
-			try
-			{
-				InClient.ReceiveTimeout = 60000;
-				NetworkStream stream = InClient.GetStream();
-				StreamReader reader = new StreamReader(stream, new UTF8Encoding(false));
-				while(m_running)
-				{
-					string line = reader.ReadLine();
-					if(line == null)
-					{
-						break;
-					}
-					if(line.Trim().Length == 0)
-					{
-						continue;
-					}
-					byte[] bytes = Encoding.UTF8.GetBytes(HandleLine(line) + "\n");
-					stream.Write(bytes, 0, bytes.Length);
-				}
-			}
-			catch(Exception)
-			{
-			}
-			finally
-			{
-				lock(m_lock)
-				{
-					m_clients.Remove(InClient);
-				}
-				InClient.Close();
-			}
+			return InLine.Trim().Length == 0 ? null : HandleLine(InLine);
 		}
 		
 		/// <summary>

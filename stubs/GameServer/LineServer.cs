@@ -34,24 +34,6 @@ namespace GameServer
 
 		#region Start Stop
 		/// <summary>
-		/// The port of InAddress, "host:port" or "port" (the host part is ignored: it always listens
-		/// on 127.0.0.1); InDefault when InAddress is empty.
-		/// </summary>
-		protected static int ParsePort(string InAddress, int InDefault, string InWhat)
-		{
-			int port = InDefault;
-			if(!string.IsNullOrEmpty(InAddress))
-			{
-				string portText = InAddress.Substring(InAddress.LastIndexOf(':') + 1);
-				if(!int.TryParse(portText, out port))
-				{
-					throw new FormatException(InWhat + " address needs a port: " + InAddress);
-				}
-			}
-			return port;
-		}
-
-		/// <summary>
 		/// Starts listening on 127.0.0.1:InPort (0 picks a free port, see Port).
 		/// </summary>
 		protected void Listen(int InPort)

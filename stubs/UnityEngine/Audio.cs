@@ -121,12 +121,4 @@ namespace UnityEngine
 		}
 		#endregion
 	}
-
-	/// <summary>
-	/// The ears of the scene; AudioListener.volume is the master volume (remembered only).
-	/// </summary>
-	public class AudioListener : Behaviour
-	{
-		public static bool pause { get; set; }
-	}
 }

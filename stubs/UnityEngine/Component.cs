@@ -72,68 +72,6 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Messages
-		public void SendMessage(string InMethodName, object InValue, SendMessageOptions InOptions)
-		{
-			m_gameObject.SendMessage(InMethodName, InValue, InOptions);
-		}
-
-		public void SendMessage(string InMethodName)
-		{
-			m_gameObject.SendMessage(InMethodName);
-		}
-
-		public void SendMessage(string InMethodName, object InValue)
-		{
-			m_gameObject.SendMessage(InMethodName, InValue);
-		}
-
-		public void SendMessage(string InMethodName, SendMessageOptions InOptions)
-		{
-			m_gameObject.SendMessage(InMethodName, InOptions);
-		}
-
-		public void BroadcastMessage(string InMethodName, object InValue, SendMessageOptions InOptions)
-		{
-			m_gameObject.BroadcastMessage(InMethodName, InValue, InOptions);
-		}
-
-		public void BroadcastMessage(string InMethodName)
-		{
-			m_gameObject.BroadcastMessage(InMethodName);
-		}
-
-		public void BroadcastMessage(string InMethodName, object InValue)
-		{
-			m_gameObject.BroadcastMessage(InMethodName, InValue);
-		}
-
-		public void BroadcastMessage(string InMethodName, SendMessageOptions InOptions)
-		{
-			m_gameObject.BroadcastMessage(InMethodName, InOptions);
-		}
-
-		public void SendMessageUpwards(string InMethodName, object InValue, SendMessageOptions InOptions)
-		{
-			m_gameObject.SendMessageUpwards(InMethodName, InValue, InOptions);
-		}
-
-		public void SendMessageUpwards(string InMethodName)
-		{
-			m_gameObject.SendMessageUpwards(InMethodName);
-		}
-
-		public void SendMessageUpwards(string InMethodName, object InValue)
-		{
-			m_gameObject.SendMessageUpwards(InMethodName, InValue);
-		}
-
-		public void SendMessageUpwards(string InMethodName, SendMessageOptions InOptions)
-		{
-			m_gameObject.SendMessageUpwards(InMethodName, InOptions);
-		}
-		#endregion
-
 		#region Engine hooks
 		/// <summary>
 		/// Whether the component takes part in OnEnable/OnDisable and Update (Behaviour: its enabled flag).

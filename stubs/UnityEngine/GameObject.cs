@@ -105,15 +105,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Unity 4's obsolete flag: reads activeInHierarchy, writes SetActive.
-		/// </summary>
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public bool isStatic { get; set; }
 		#endregion
 
@@ -244,108 +235,24 @@ namespace UnityEngine
 		/// </summary>
 		public void SendMessage(string InMethodName, object InValue, SendMessageOptions InOptions)
 		{
-			Deliver(InMethodName, InValue, true, InOptions, "SendMessage", 0);
-		}
-
-		public void SendMessage(string InMethodName)
-		{
-			Deliver(InMethodName, null, false, SendMessageOptions.RequireReceiver, "SendMessage", 0);
-		}
-
-		public void SendMessage(string InMethodName, object InValue)
-		{
-			Deliver(InMethodName, InValue, true, SendMessageOptions.RequireReceiver, "SendMessage", 0);
+			Deliver(InMethodName, InValue, true, InOptions);
 		}
 
 		public void SendMessage(string InMethodName, SendMessageOptions InOptions)
 		{
-			Deliver(InMethodName, null, false, InOptions, "SendMessage", 0);
+			Deliver(InMethodName, null, false, InOptions);
 		}
 
 		/// <summary>
-		/// SendMessage to this object and every active descendant.
+		/// Logs like Unity when a receiver is required and none had the method.
 		/// </summary>
-		public void BroadcastMessage(string InMethodName, object InValue, SendMessageOptions InOptions)
+		private void Deliver(string InMethodName, object InValue, bool InHasValue, SendMessageOptions InOptions)
 		{
-			Deliver(InMethodName, InValue, true, InOptions, "BroadcastMessage", 1);
-		}
-
-		public void BroadcastMessage(string InMethodName)
-		{
-			Deliver(InMethodName, null, false, SendMessageOptions.RequireReceiver, "BroadcastMessage", 1);
-		}
-
-		public void BroadcastMessage(string InMethodName, object InValue)
-		{
-			Deliver(InMethodName, InValue, true, SendMessageOptions.RequireReceiver, "BroadcastMessage", 1);
-		}
-
-		public void BroadcastMessage(string InMethodName, SendMessageOptions InOptions)
-		{
-			Deliver(InMethodName, null, false, InOptions, "BroadcastMessage", 1);
-		}
-
-		/// <summary>
-		/// SendMessage to this object and then each of its parents.
-		/// </summary>
-		public void SendMessageUpwards(string InMethodName, object InValue, SendMessageOptions InOptions)
-		{
-			Deliver(InMethodName, InValue, true, InOptions, "SendMessageUpwards", 2);
-		}
-
-		public void SendMessageUpwards(string InMethodName)
-		{
-			Deliver(InMethodName, null, false, SendMessageOptions.RequireReceiver, "SendMessageUpwards", 2);
-		}
-
-		public void SendMessageUpwards(string InMethodName, object InValue)
-		{
-			Deliver(InMethodName, InValue, true, SendMessageOptions.RequireReceiver, "SendMessageUpwards", 2);
-		}
-
-		public void SendMessageUpwards(string InMethodName, SendMessageOptions InOptions)
-		{
-			Deliver(InMethodName, null, false, InOptions, "SendMessageUpwards", 2);
-		}
-
-		/// <summary>
-		/// InReach 0: this object; 1: and its descendants; 2: and its parents. Logs like Unity when a
-		/// receiver is required and none had the method.
-		/// </summary>
-		private void Deliver(string InMethodName, object InValue, bool InHasValue, SendMessageOptions InOptions, string InKind, int InReach)
-		{
-			bool received;
-			if (InReach == 1)
-			{
-				received = Broadcast(m_transform, InMethodName, InValue, InHasValue);
-			}
-			else if (InReach == 2)
-			{
-				received = false;
-				for (Transform t = m_transform; (object)t != null; t = t.m_parent)
-				{
-					received |= Messages.SendToObject(t.m_gameObject, InMethodName, InValue, InHasValue);
-				}
-			}
-			else
-			{
-				received = Messages.SendToObject(this, InMethodName, InValue, InHasValue);
-			}
+			bool received = Messages.SendToObject(this, InMethodName, InValue, InHasValue);
 			if (!received && InOptions == SendMessageOptions.RequireReceiver && activeInHierarchy)
 			{
-				Debug.LogError(InKind + " " + InMethodName + " has no receiver!");
+				Debug.LogError("SendMessage " + InMethodName + " has no receiver!");
 			}
-		}
-
-		private static bool Broadcast(Transform InTransform, string InMethodName, object InValue, bool InHasValue)
-		{
-			bool received = Messages.SendToObject(InTransform.m_gameObject, InMethodName, InValue, InHasValue);
-			Transform[] children = InTransform.m_children.ToArray();
-			for (int i = 0; i < children.Length; ++i)
-			{
-				received |= Broadcast(children[i], InMethodName, InValue, InHasValue);
-			}
-			return received;
 		}
 		#endregion
 

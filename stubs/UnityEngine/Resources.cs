@@ -6,20 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A text file asset; placeholders are empty.
-	/// </summary>
-	public class TextAsset : Object
-	{
-		private string m_text = "";
-
-		public string text
-		{
-			get { return m_text; }
-			set { m_text = value ?? ""; }
-		}
-	}
-
-	/// <summary>
 	/// Loads placeholders: the same path and type give the same asset until Reset. A GameObject asset is
 	/// kept out of the scene, like a prefab, so Instantiate makes scene copies of it.
 	/// </summary>

@@ -5,17 +5,7 @@ namespace UnityEngine
 	/// <summary>Keyboard keys and buttons (the subset the game and the host use; Unity's values).</summary>
 	public enum KeyCode
 	{
-		None = 0,
-		Return = 13,
-		Escape = 27,
-		D = 100,
-		F = 102,
-		N = 110,
-		R = 114,
-		W = 119,
-		X = 120,
-		Y = 121,
-		Menu = 319
+		Escape = 27
 	}
 
 	/// <summary>The platform the player runs on (Unity 4 values).</summary>
