@@ -6,26 +6,12 @@ using UnityEngine;
 /// <summary>
 /// Plays audio items by id. Each play makes an AudioObject (a component on its own GameObject under
 /// an "AudioController" object of the scene) that counts its clip length down in game time and then
-/// stops. An item's category, clip length and looping come from a small registry the host fills with
-/// AddItem; an id not registered plays once in category "SFX" for 1 s (music: in "Music", looping).
+/// stops: an item plays once in category "SFX" for 1 s (music: in "Music", looping).
 /// Category volumes scale the volume of every object in the category. History lists every
 /// AudioObject played (until ClearHistory), so the host and tests can see what played.
 /// </summary>
 public static class AudioController
 {
-	#region Types
-	/// <summary>
-	/// A registered audio item.
-	/// </summary>
-	private class AudioItem
-	{
-		public string m_category;
-		public float m_clipLength;
-		public bool m_loop;
-		public float m_volume;
-	}
-	#endregion
-
 	#region Fields
 	public const string DEFAULT_CATEGORY = "SFX";
 	public const string MUSIC_CATEGORY = "Music";
@@ -35,7 +21,6 @@ public static class AudioController
 	/// </summary>
 	public const int HISTORY_LIMIT = 1000;
 
-	private static readonly Dictionary<string, AudioItem> s_items = new Dictionary<string, AudioItem>();
 	private static readonly Dictionary<string, float> s_categoryVolumes = new Dictionary<string, float>();
 	private static readonly List<AudioObject> s_live = new List<AudioObject>();
 	private static readonly List<AudioObject> s_history = new List<AudioObject>();
@@ -50,21 +35,11 @@ public static class AudioController
 	}
 
 	/// <summary>
-	/// Plays the item once (or looping, if registered so) at the given volume, scaled by its own
-	/// volume and its category's volume. Never returns null.
+	/// Plays the item once at the given volume, scaled by its category's volume. Never returns null.
 	/// </summary>
 	public static AudioObject Play(string InAudioID, float InVolume)
 	{
-		AudioItem _item;
-		if (!s_items.TryGetValue(InAudioID ?? string.Empty, out _item))
-		{
-			_item = new AudioItem();
-			_item.m_category = DEFAULT_CATEGORY;
-			_item.m_clipLength = DEFAULT_CLIP_LENGTH;
-			_item.m_loop = false;
-			_item.m_volume = 1f;
-		}
-		return Create(InAudioID, _item.m_category, _item.m_clipLength, _item.m_loop, _item.m_volume * InVolume);
+		return Create(InAudioID, DEFAULT_CATEGORY, DEFAULT_CLIP_LENGTH, false, InVolume);
 	}
 
 	public static AudioObject PlayMusic(string InAudioID)
@@ -73,24 +48,12 @@ public static class AudioController
 	}
 
 	/// <summary>
-	/// Stops the music playing now and plays this item as the music, looping. An unregistered id
-	/// plays in category "Music".
+	/// Stops the music playing now and plays this item as the music, looping, in category "Music".
 	/// </summary>
 	public static AudioObject PlayMusic(string InAudioID, float InVolume)
 	{
 		StopMusic();
-
-		AudioItem _item;
-		string _category = MUSIC_CATEGORY;
-		float _clipLength = DEFAULT_CLIP_LENGTH;
-		float _volume = 1f;
-		if (s_items.TryGetValue(InAudioID ?? string.Empty, out _item))
-		{
-			_category = _item.m_category;
-			_clipLength = _item.m_clipLength;
-			_volume = _item.m_volume;
-		}
-		s_currentMusic = Create(InAudioID, _category, _clipLength, true, _volume * InVolume);
+		s_currentMusic = Create(InAudioID, MUSIC_CATEGORY, DEFAULT_CLIP_LENGTH, true, InVolume);
 		return s_currentMusic;
 	}
 

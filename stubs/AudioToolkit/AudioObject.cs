@@ -20,7 +20,6 @@ public class AudioObject : MonoBehaviour
 	private string m_category = AudioController.DEFAULT_CATEGORY;
 	private float m_clipLength;
 	private bool m_loop;
-	private float m_volumeItem = 1f;
 	private float m_playTime;
 	private bool m_playing;
 	private bool m_paused;
@@ -31,7 +30,6 @@ public class AudioObject : MonoBehaviour
 	private bool m_fading;
 	private bool m_stopAfterThisFade;
 	private bool m_pauseAfterThisFade;
-	private float m_fadeFactor = 1f;
 	#endregion
 
 	#region Properties
@@ -69,7 +67,6 @@ public class AudioObject : MonoBehaviour
 		m_category = InCategory;
 		m_clipLength = InClipLength;
 		m_loop = InLoop;
-		m_volumeItem = InVolume;
 		m_playTime = 0f;
 		m_playing = true;
 		m_paused = false;
@@ -144,12 +141,10 @@ public class AudioObject : MonoBehaviour
 		{
 			m_fading = false;
 			m_pauseAfterThisFade = false;
-			m_fadeFactor = 1f;
 		}
 		if (m_paused)
 		{
 			m_paused = false;
-			m_fadeFactor = 1f;
 		}
 	}
 
@@ -169,7 +164,6 @@ public class AudioObject : MonoBehaviour
 	private void EndFade()
 	{
 		m_fading = false;
-		m_fadeFactor = 0f;
 		if (m_stopAfterThisFade)
 		{
 			m_stopAfterThisFade = false;
@@ -200,7 +194,6 @@ public class AudioObject : MonoBehaviour
 		if (m_fading)
 		{
 			m_fadeTime += _deltaTime;
-			m_fadeFactor = Mathf.Clamp01(1f - m_fadeTime / m_fadeLength);
 			if (m_fadeTime >= m_fadeLength)
 			{
 				EndFade();

@@ -12,9 +12,6 @@ public static class AGSClient
 {
 	#region Fields
 	private static bool s_ready = false;
-	private static bool s_initialized = false;
-	private static GameCirclePopupLocation s_popUpLocation = GameCirclePopupLocation.BOTTOM_CENTER;
-	private static bool s_showPopups = false;
 	private static int s_overlayShownCount = 0;
 	#endregion
 
@@ -39,8 +36,6 @@ public static class AGSClient
 	/// </summary>
 	public static void Init(bool InEnableLogging, bool InProcessCallbacksOnGameThread, bool InShowPopups)
 	{
-		s_initialized = true;
-		s_showPopups = InShowPopups;
 		s_ready = true;
 		if (InEnableLogging)
 		{
@@ -63,7 +58,6 @@ public static class AGSClient
 	public static void Shutdown()
 	{
 		s_ready = false;
-		s_initialized = false;
 		if (ServiceNotReadyEvent != null)
 		{
 			ServiceNotReadyEvent("Service shut down");
@@ -72,7 +66,6 @@ public static class AGSClient
 
 	public static void SetPopUpLocation(GameCirclePopupLocation InLocation)
 	{
-		s_popUpLocation = InLocation;
 	}
 
 	/// <summary>

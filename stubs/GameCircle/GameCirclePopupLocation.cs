@@ -5,6 +5,5 @@
 /// </summary>
 public enum GameCirclePopupLocation
 {
-	TOP_CENTER,
-	BOTTOM_CENTER
+	TOP_CENTER
 }

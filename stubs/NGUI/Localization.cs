@@ -1,5 +1,5 @@
 // Stand-in for NGUI 2.x (Localization): the key-to-text table of the current language, headless:
-// the host fills it (Set or Load); a missing key reads as the key itself.
+// the host fills it (Set); a missing key reads as the key itself.
 using System.Collections.Generic;
 using UnityEngine;
 

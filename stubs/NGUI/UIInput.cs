@@ -16,7 +16,6 @@ public class UIInput : MonoBehaviour
 	/// <summary>
 	/// The input being submitted, during the submit message.
 	/// </summary>
-	public static UIInput current;
 
 	public UILabel		label;
 	/// <summary>
@@ -116,7 +115,6 @@ public class UIInput : MonoBehaviour
 	public void Submit()
 	{
 		Init();
-		current = this;
 
 		if (onSubmit != null)
 		{
@@ -133,7 +131,6 @@ public class UIInput : MonoBehaviour
 			eventReceiver.SendMessage(functionName, m_text, SendMessageOptions.DontRequireReceiver);
 		}
 
-		current = null;
 		selected = false;
 	}
 

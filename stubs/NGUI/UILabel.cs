@@ -24,16 +24,7 @@ public class UILabel : UIWidget
 	public string text
 	{
 		get { return m_text; }
-		set
-		{
-			string newText = (value == null) ? "" : value;
-
-			if (m_text != newText)
-			{
-				m_text = newText;
-				MarkAsChanged();
-			}
-		}
+		set { m_text = (value == null) ? "" : value; }
 	}
 
 	/// <summary>

@@ -20,7 +20,6 @@ public class UISlider : MonoBehaviour
 	/// <summary>
 	/// The slider reporting a change, during its message.
 	/// </summary>
-	public static UISlider current;
 
 	/// <summary>
 	/// The filled bar; its scale at start is the full size.
@@ -111,9 +110,7 @@ public class UISlider : MonoBehaviour
 
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 		{
-			current = this;
 			eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
-			current = null;
 		}
 
 		if (onValueChange != null)

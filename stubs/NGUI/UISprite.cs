@@ -15,16 +15,7 @@ public class UISprite : UIWidget
 	public string spriteName
 	{
 		get { return m_spriteName; }
-		set
-		{
-			string newName = (value == null) ? "" : value;
-
-			if (m_spriteName != newName)
-			{
-				m_spriteName = newName;
-				MarkAsChanged();
-			}
-		}
+		set { m_spriteName = (value == null) ? "" : value; }
 	}
 	#endregion
 }

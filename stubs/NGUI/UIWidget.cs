@@ -3,31 +3,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of every UI element. Nothing is rendered: MarkAsChanged only records that the widget would
-/// need rebuilding, and UIPanel.Refresh clears that record again.
+/// Base of every UI element. Nothing is rendered.
 /// </summary>
 public abstract class UIWidget : MonoBehaviour
 {
 	#region Variables
 	[SerializeField] private Color	m_color = Color.white;
-	private bool	m_changed = true;
 	#endregion
 
 	#region Properties
-	/// <summary>
-	/// Tint of the widget. Setting a different colour marks the widget as changed.
-	/// </summary>
 	public Color color
 	{
 		get { return m_color; }
-		set
-		{
-			if (m_color != value)
-			{
-				m_color = value;
-				MarkAsChanged();
-			}
-		}
+		set { m_color = value; }
 	}
 
 	/// <summary>
@@ -46,14 +34,6 @@ public abstract class UIWidget : MonoBehaviour
 	#endregion
 
 	#region Functions
-	/// <summary>
-	/// Flags the widget for a rebuild of its geometry.
-	/// </summary>
-	public void MarkAsChanged()
-	{
-		m_changed = true;
-	}
-
 	/// <summary>
 	/// Snaps the widget to whole pixels: its local x and y are rounded.
 	/// </summary>

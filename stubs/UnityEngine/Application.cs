@@ -17,7 +17,6 @@ namespace UnityEngine
 		private static readonly List<string> m_levelNames = new List<string>();
 		private static NetworkReachability m_reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		private static string m_saveFolder;
-		private static string m_openedURL;
 		#endregion
 
 		#region Platform
@@ -136,7 +135,6 @@ namespace UnityEngine
 			m_loadedLevelName = "";
 			m_levelNames.Clear();
 			m_saveFolder = null;
-			m_openedURL = null;
 			targetFrameRate = -1;
 			runInBackground = false;
 			string offline = Environment.GetEnvironmentVariable("GAME_OFFLINE");

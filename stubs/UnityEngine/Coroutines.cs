@@ -63,8 +63,6 @@ namespace UnityEngine
 	{
 		#region Fields
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_routine;
-		internal string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		/// <summary>What the coroutine last yielded (null: the next frame).</summary>
@@ -104,8 +102,6 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c.m_owner = InOwner;
-			c.m_routine = InRoutine;
-			c.m_methodName = InMethodName;
 			c.m_stack.Push(InRoutine);
 			m_running.Add(c);
 			Step(c);

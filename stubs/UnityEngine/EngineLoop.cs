@@ -109,7 +109,6 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Resources.Reset();
 			TouchScreenKeyboard.Reset();
-			Handheld.Reset();
 		}
 
 		/// <summary>
@@ -345,7 +344,7 @@ namespace UnityEngine
 		#region Components and activation
 		/// <summary>
 		/// Adds a component: Unity's serializer defaults for scripts, then Awake and OnEnable if the object is
-		/// active (components named by RequireComponent are added first).
+		/// active.
 		/// </summary>
 		internal static Component AddComponent(GameObject InObject, Type InType)
 		{
@@ -353,19 +352,6 @@ namespace UnityEngine
 			{
 				Debug.LogError("AddComponent asking for invalid type " + InType);
 				return null;
-			}
-			object[] required = InType.GetCustomAttributes(typeof(RequireComponent), true);
-			for (int i = 0; i < required.Length; ++i)
-			{
-				RequireComponent r = (RequireComponent)required[i];
-				Type[] types = new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 };
-				for (int t = 0; t < types.Length; ++t)
-				{
-					if (types[t] != null && types[t] != InType && (object)InObject.GetComponent(types[t]) == null && !types[t].IsAbstract)
-					{
-						AddComponent(InObject, types[t]);
-					}
-				}
 			}
 			Component component = CreateComponent(InObject, InType);
 			if (component is MonoBehaviour)
@@ -679,7 +665,6 @@ namespace UnityEngine
 			}
 			FinishDestroyed();
 			Application.SetLoadedLevel(InLevelName);
-			Time.m_levelLoadTime = Time.m_time;
 			m_loadingScene = true;
 			try
 			{

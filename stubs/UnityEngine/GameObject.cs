@@ -29,17 +29,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string InName, params Type[] InComponents) : this(InName, true)
-		{
-			if (InComponents != null)
-			{
-				for (int i = 0; i < InComponents.Length; ++i)
-				{
-					AddComponent(InComponents[i]);
-				}
-			}
-		}
-
 		/// <summary>
 		/// InRegister false makes an object that is not yet (clones) or never (assets) in the scene list.
 		/// </summary>

@@ -9,11 +9,7 @@ namespace UnityEngine
 	/// </summary>
 	public struct Touch
 	{
-		internal int m_fingerId;
 		internal Vector2 m_position;
-		internal Vector2 m_deltaPosition;
-		internal float m_deltaTime;
-		internal int m_tapCount;
 		internal TouchPhase m_phase;
 	}
 
@@ -28,11 +24,9 @@ namespace UnityEngine
 		private static Vector3 m_acceleration;
 		private static readonly List<KeyCode> m_pendingKeys = new List<KeyCode>();
 		private static readonly List<KeyCode> m_keysDown = new List<KeyCode>();
-		private static readonly List<KeyCode> m_keysUp = new List<KeyCode>();
 		private static bool m_hasTouch;
 		private static Touch m_touch;
 		private static bool m_touchChanged;
-		private static double m_touchTime;
 		private static Vector3 m_mousePosition;
 		#endregion
 
@@ -46,7 +40,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A key press: GetKeyDown and GetKey are true during the next frame, GetKeyUp in the one after.
+		/// A key press: GetKeyDown is true during the next frame.
 		/// </summary>
 		public static void PressKey(KeyCode InKey)
 		{
@@ -54,16 +48,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The finger's state for the next frame: Began puts it down, Moved moves it (deltaPosition is the
-		/// move), Stationary holds it, Ended / Canceled lifts it.
+		/// The finger's state for the next frame: Began puts it down, Moved moves it, Stationary holds it,
+		/// Ended / Canceled lifts it.
 		/// </summary>
 		public static void SetTouch(TouchPhase InPhase, Vector2 InPosition)
 		{
-			Vector2 previous = m_hasTouch ? m_touch.m_position : InPosition;
-			m_touch.m_fingerId = 0;
-			m_touch.m_tapCount = 1;
 			m_touch.m_phase = InPhase;
-			m_touch.m_deltaPosition = InPhase == TouchPhase.Began ? Vector2.zero : InPosition - previous;
 			m_touch.m_position = InPosition;
 			m_hasTouch = true;
 			m_touchChanged = true;
@@ -114,10 +104,8 @@ namespace UnityEngine
 			m_acceleration = new Vector3(0f, 0f, -1f);
 			m_pendingKeys.Clear();
 			m_keysDown.Clear();
-			m_keysUp.Clear();
 			m_hasTouch = false;
 			m_touchChanged = false;
-			m_touchTime = 0.0;
 			m_mousePosition = Vector3.zero;
 			multiTouchEnabled = true;
 		}
@@ -128,8 +116,6 @@ namespace UnityEngine
 		/// </summary>
 		internal static void BeginFrame()
 		{
-			m_keysUp.Clear();
-			m_keysUp.AddRange(m_keysDown);
 			m_keysDown.Clear();
 			m_keysDown.AddRange(m_pendingKeys);
 			m_pendingKeys.Clear();
@@ -139,8 +125,6 @@ namespace UnityEngine
 			}
 			if (m_touchChanged)
 			{
-				m_touch.m_deltaTime = (float)(Time.m_realTime - m_touchTime);
-				m_touchTime = Time.m_realTime;
 				m_touchChanged = false;
 			}
 			else if (m_touch.m_phase == TouchPhase.Ended || m_touch.m_phase == TouchPhase.Canceled)
@@ -151,7 +135,6 @@ namespace UnityEngine
 			else
 			{
 				m_touch.m_phase = TouchPhase.Stationary;
-				m_touch.m_deltaPosition = Vector2.zero;
 			}
 			m_mousePosition = new Vector3(m_touch.m_position.x, m_touch.m_position.y, 0f);
 		}

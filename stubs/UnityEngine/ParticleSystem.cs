@@ -1,34 +1,22 @@
 // Stand-in for UnityEngine (Unity 4 era): ParticleSystem (Shuriken). No particles are drawn; its play state and
-// time advance each frame, so it finishes after its duration (and its particles' lifetime) unless it loops.
+// time advance each frame, so it finishes after its duration unless it loops.
 using System;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// A particle effect: plays on activation when playOnAwake, runs duration seconds (forever if loop),
-	/// and counts as alive until its last particles would have faded (startLifetime after emission ends).
+	/// A particle effect: plays on activation, runs duration seconds (forever if loop).
 	/// </summary>
 	public class ParticleSystem : Component
 	{
 		#region Fields
 		private float m_duration = 5f;
 		private bool m_loop = true;
-		private bool m_playOnAwake = true;
 		private bool m_enableEmission = true;
-		private float m_emissionRate = 10f;
-		private float m_startLifetime = 5f;
-		private float m_startDelay;
-		private float m_playbackSpeed = 1f;
 		[NonSerialized]
 		private bool m_playing;
 		[NonSerialized]
-		private bool m_paused;
-		[NonSerialized]
 		private float m_time;
-		[NonSerialized]
-		private float m_aliveUntil = -1f;
-		[NonSerialized]
-		private int m_particleCount;
 		#endregion
 
 		#region Settings
@@ -59,22 +47,12 @@ namespace UnityEngine
 				m_time = 0f;
 			}
 			m_playing = true;
-			m_paused = false;
-			m_particleCount = m_enableEmission ? (int)(m_emissionRate * m_startLifetime) : 0;
 			ForChildren(InWithChildren, p => p.Play(false));
 		}
 
-		/// <summary>
-		/// Stops emitting; particles already out fade over their lifetime.
-		/// </summary>
 		public void Stop(bool InWithChildren)
 		{
-			if (m_playing)
-			{
-				m_aliveUntil = Time.time + m_startLifetime;
-			}
 			m_playing = false;
-			m_paused = false;
 			ForChildren(InWithChildren, p => p.Stop(false));
 		}
 
@@ -103,29 +81,24 @@ namespace UnityEngine
 
 		internal override void EngineEnable()
 		{
-			if (m_playOnAwake)
-			{
-				Play(false);
-			}
+			Play(false);
 		}
 
 		internal override void EngineDisable()
 		{
 			m_playing = false;
-			m_paused = false;
-			m_aliveUntil = -1f;
 		}
 
 		internal override void EngineTick(float InDeltaTime)
 		{
-			if (!m_playing || m_paused)
+			if (!m_playing)
 			{
 				return;
 			}
-			m_time += InDeltaTime * m_playbackSpeed;
-			if (!m_loop && m_time >= m_startDelay + m_duration)
+			m_time += InDeltaTime;
+			if (!m_loop && m_time >= m_duration)
 			{
-				m_time = m_startDelay + m_duration;
+				m_time = m_duration;
 				Stop(false);
 			}
 		}

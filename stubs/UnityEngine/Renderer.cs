@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity 4 era): Renderer (MeshRenderer, SkinnedMeshRenderer), Material and Shader. Nothing
+// Stand-in for UnityEngine (Unity 4 era): Renderer (MeshRenderer), Material and Shader. Nothing
 // is drawn; materials hold their named properties and a renderer is visible when its position is in Camera.main's view.
 using System;
 using System.Collections.Generic;
@@ -32,17 +32,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A material: a shader and named colours, numbers and textures ("_Color" is color, "_MainTex" is
-	/// mainTexture).
+	/// A material: a shader and named colours.
 	/// </summary>
 	public class Material : Object
 	{
 		#region Fields
 		private Shader m_shader;
 		private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-		private Dictionary<string, float> m_floats = new Dictionary<string, float>();
-		private Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
-		private int m_renderQueue = 2000;
 		#endregion
 
 		#region Construction
@@ -59,14 +55,7 @@ namespace UnityEngine
 		{
 			m_shader = InSource.m_shader;
 			m_colors = new Dictionary<string, Color>(InSource.m_colors);
-			m_floats = new Dictionary<string, float>(InSource.m_floats);
-			m_textures = new Dictionary<string, Texture>(InSource.m_textures);
-			m_renderQueue = InSource.m_renderQueue;
 			name = InSource.name;
-		}
-
-		public Material(string InContents) : this(Shader.Find("Diffuse"))
-		{
 		}
 
 		internal override Object CloneAsset()
@@ -190,20 +179,5 @@ namespace UnityEngine
 	/// </summary>
 	public class MeshRenderer : Renderer
 	{
-	}
-
-	/// <summary>
-	/// Mesh data: a name and a placeholder shape.
-	/// </summary>
-	public class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; }
-		public int[] triangles { get; set; }
-
-		public Mesh()
-		{
-			vertices = new Vector3[0];
-			triangles = new int[0];
-		}
 	}
 }

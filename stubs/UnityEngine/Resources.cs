@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Unity 4 era): Resources, which loads assets by path; here every path gives a blank
-// placeholder of the asked type (missing art), and TextAsset.
+// placeholder of the asked type (missing art).
 using System;
 using System.Collections.Generic;
 

@@ -1,17 +1,8 @@
-// Stand-in for UnityEngine (Unity 4 era): Texture and Texture2D, blank placeholder pictures that can be painted,
-// read from the (blank) screen and encoded as PNG.
+// Stand-in for UnityEngine (Unity 4 era): Texture and Texture2D, blank placeholder pictures with a size.
 using System;
 
 namespace UnityEngine
 {
-	/// <summary>
-	/// Format of a texture's pixels (only remembered).
-	/// </summary>
-	public enum TextureFormat
-	{
-		ARGB32 = 5
-	}
-
 	/// <summary>
 	/// A picture with a size.
 	/// </summary>
@@ -22,16 +13,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A picture held as pixels; a new one is blank (transparent black is Unity's "uninitialised"; here it
-	/// is clear). ReadPixels copies the screen, which is blank headless.
+	/// A blank picture (nothing is drawn headless).
 	/// </summary>
 	public class Texture2D : Texture
 	{
-		#region Fields
-		private Color[] m_pixels;
-		private TextureFormat m_format;
-		#endregion
-
 		#region Construction
 		/// <summary>
 		/// A blank placeholder (Resources).
@@ -40,23 +25,15 @@ namespace UnityEngine
 		{
 		}
 
-		public Texture2D(int InWidth, int InHeight) : this(InWidth, InHeight, TextureFormat.ARGB32, true)
-		{
-		}
-
-		public Texture2D(int InWidth, int InHeight, TextureFormat InFormat, bool InMipmap)
+		public Texture2D(int InWidth, int InHeight)
 		{
 			m_width = Math.Max(1, InWidth);
 			m_height = Math.Max(1, InHeight);
-			m_format = InFormat;
-			m_pixels = new Color[m_width * m_height];
 		}
 
 		internal override Object CloneAsset()
 		{
-			Texture2D copy = new Texture2D(m_width, m_height, m_format, false);
-			Array.Copy(m_pixels, copy.m_pixels, m_pixels.Length);
-			return copy;
+			return new Texture2D(m_width, m_height);
 		}
 		#endregion
 	}

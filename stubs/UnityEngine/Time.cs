@@ -9,12 +9,9 @@ namespace UnityEngine
 	{
 		#region Fields
 		internal static double m_time;
-		internal static double m_realTime;
-		internal static double m_levelLoadTime;
 		internal static float m_deltaTime;
 		internal static int m_frameCount;
 		private static float m_timeScale = 1f;
-		private static float m_fixedDeltaTime = 0.02f;
 		#endregion
 
 		#region Properties
@@ -45,12 +42,9 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			m_time = 0.0;
-			m_realTime = 0.0;
-			m_levelLoadTime = 0.0;
 			m_deltaTime = 0f;
 			m_frameCount = 0;
 			m_timeScale = 1f;
-			m_fixedDeltaTime = 0.02f;
 			maximumDeltaTime = 0.3333333f;
 		}
 
@@ -62,7 +56,6 @@ namespace UnityEngine
 			++m_frameCount;
 			m_deltaTime = EngineLoop.FrameTime * m_timeScale;
 			m_time += m_deltaTime;
-			m_realTime += EngineLoop.FrameTime;
 		}
 		#endregion
 	}

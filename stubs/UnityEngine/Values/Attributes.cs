@@ -30,35 +30,4 @@ namespace UnityEngine
 		}
 		#endregion
 	}
-
-	/// <summary>Asks for the named components to be present on the same GameObject.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		#region Fields
-		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
-		#endregion
-
-		#region Construction
-		public RequireComponent(Type InRequiredComponent)
-		{
-			m_Type0 = InRequiredComponent;
-		}
-
-		public RequireComponent(Type InRequiredComponent, Type InRequiredComponent2)
-		{
-			m_Type0 = InRequiredComponent;
-			m_Type1 = InRequiredComponent2;
-		}
-
-		public RequireComponent(Type InRequiredComponent, Type InRequiredComponent2, Type InRequiredComponent3)
-		{
-			m_Type0 = InRequiredComponent;
-			m_Type1 = InRequiredComponent2;
-			m_Type2 = InRequiredComponent3;
-		}
-		#endregion
-	}
 }

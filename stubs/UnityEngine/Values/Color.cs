@@ -25,15 +25,6 @@ namespace UnityEngine
 			b = InB;
 			a = InA;
 		}
-
-		/// <summary>Opaque colour (alpha 1).</summary>
-		public Color(float InR, float InG, float InB)
-		{
-			r = InR;
-			g = InG;
-			b = InB;
-			a = 1f;
-		}
 		#endregion
 
 		#region Static values

@@ -26,14 +26,6 @@ namespace UnityEngine
 			m_Width = InWidth;
 			m_Height = InHeight;
 		}
-
-		public Rect(Rect InSource)
-		{
-			m_XMin = InSource.m_XMin;
-			m_YMin = InSource.m_YMin;
-			m_Width = InSource.m_Width;
-			m_Height = InSource.m_Height;
-		}
 		#endregion
 
 		#region Properties

@@ -28,13 +28,6 @@ namespace UnityEngine
 			y = InY;
 			z = InZ;
 		}
-
-		public Vector3(float InX, float InY)
-		{
-			x = InX;
-			y = InY;
-			z = 0f;
-		}
 		#endregion
 
 		#region Static values

@@ -29,22 +29,6 @@ namespace UnityEngine
 			z = InZ;
 			w = InW;
 		}
-
-		public Vector4(float InX, float InY, float InZ)
-		{
-			x = InX;
-			y = InY;
-			z = InZ;
-			w = 0f;
-		}
-
-		public Vector4(float InX, float InY)
-		{
-			x = InX;
-			y = InY;
-			z = 0f;
-			w = 0f;
-		}
 		#endregion
 
 		#region Static values
