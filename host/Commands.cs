@@ -18,6 +18,7 @@ using UnityEngine;
 ///   touch X Y / drag X Y   put a finger down / move it (screen pixels), one frame
 ///   release                lift the finger, one frame
 ///   swipe Target DX DY     a finger goes down on the target's object, moves DX DY, lifts (3 frames)
+///   slide Target V         drags the slider on the target's object to V (0 to 1), one frame
 ///   type Type.field text   tap the UIInput in Type's field, type text and press Done, one frame
 ///   keyboard text          type text into the open on-screen keyboard and press Done, one frame
 ///   escape                 the Escape (Android back) key, one frame
@@ -100,6 +101,8 @@ public static class HostCommands
 					return Touch(TouchPhase.Moved, rest);
 				case "swipe":
 					return Swipe(rest);
+				case "slide":
+					return Slide(rest);
 				case "release":
 					Input.SetTouch(TouchPhase.Ended, m_touchPosition);
 					EngineLoop.Frame();
@@ -225,6 +228,27 @@ public static class HostCommands
 	}
 
 	/// <summary>
+	/// "Target V": the finger drags the target's slider until it reads V.
+	/// </summary>
+	private static string Slide(string InArgument)
+	{
+		string[] parts = Split(InArgument);
+		if (parts.Length != 2)
+		{
+			throw new FormatException("slide needs Target V");
+		}
+		GameObject target = FindTarget(parts[0]);
+		UISlider slider = target != null ? target.GetComponent<UISlider>() : null;
+		if (slider == null)
+		{
+			return "error: no active slider called " + parts[0] + "\n";
+		}
+		slider.sliderValue = ParseFloat(parts[1]);
+		EngineLoop.Frame();
+		return "";
+	}
+
+	/// <summary>
 	/// "Type.field text": taps the UIInput held in the field (it takes the focus and opens the
 	/// on-screen keyboard), types the text and presses Done.
 	/// </summary>
@@ -299,7 +323,7 @@ public static class HostCommands
 	#region Show
 	/// <summary>
 	/// What the screen shows: the game state, height, score and gems, the open popups and panels,
-	/// the toasts, and the text of every label on screen.
+	/// the toasts, the sliders, the volumes, and the text of every label on screen.
 	/// </summary>
 	public static string Show()
 	{
@@ -331,6 +355,18 @@ public static class HostCommands
 		}
 		text.Append("panels: ").Append(Join(OpenPanels())).Append('\n');
 		text.Append("toasts: ").Append(Join(Toasts(objects))).Append('\n');
+		List<string> values = new List<string>();
+		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
+		{
+			values.Add(PathOf(slider.transform) + " " + slider.sliderValue.ToString("0.00", m_culture));
+		}
+		text.Append("sliders: ").Append(Join(values)).Append('\n');
+		values.Clear();
+		foreach (string category in new string[] { "SFX", "Ambience", "Music" })
+		{
+			values.Add(category + " " + AudioController.GetCategoryVolume(category).ToString("0.00", m_culture));
+		}
+		text.Append("volumes: ").Append(Join(values)).Append('\n');
 		text.Append("labels:\n");
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 		{

@@ -84,16 +84,15 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// The "none" shop tile, the shop tile, the colour swatch, the leaderboard row and the friend
-	/// markers of the HUD.
+	/// The "none" shop tile, the shop tile, the colour swatch and the leaderboard row.
 	/// </summary>
 	private static void BuildUITemplates()
 	{
 		m_nonePrefab = NewPrefab("None", false);
 		m_nonePrefab.AddComponent<UI_None>();
 
-		// The shop tile: icon, price group, lock group with the unlock height, owned and worn
-		// marks, preview highlight and uses left.
+		// The shop tile: icon, price group with its label, lock group, owned and worn marks and
+		// preview highlight.
 		m_purchaseablePrefab = NewPrefab("Purchaseable", false);
 		UI_ShopPurchaseable tile = m_purchaseablePrefab.AddComponent<UI_ShopPurchaseable>();
 		Transform t = m_purchaseablePrefab.transform;

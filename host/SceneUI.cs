@@ -295,6 +295,9 @@ public static partial class GameScene
 
 		menu.m_buttonPlay = NewChild("m_buttonPlay", r);
 		menu.m_buttonPlay.AddComponent<UI_ButtonSound>();
+		UIButtonMessage playMessage = menu.m_buttonPlay.AddComponent<UIButtonMessage>();
+		playMessage.target = menuGO;
+		playMessage.functionName = "BtnClicked_Play";
 
 		// The camera button: it turns, then asks the menu for the photo.
 		UI_Button_Click_Pat photoButton = NewChild<UI_Button_Click_Pat>("Btn_Screenshot", r);

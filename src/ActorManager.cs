@@ -6,7 +6,8 @@ using UnityEngine;
 /// once, then Heartbeat every frame while its object is active and the component enabled. All
 /// pending actors are initialised before any actor ticks (LevelManager must be set up before the
 /// camera rig's first heartbeat). The tick walks a copy of the list, so actors added, despawned or
-/// destroyed during it are safe; destroyed actors are dropped at the next tick.
+/// destroyed during it are safe; destroyed actors are dropped at the next tick. While the game is
+/// paused no actor ticks, so play stands still until it resumes.
 /// </summary>
 public class ActorManager
 {
@@ -69,6 +70,11 @@ public class ActorManager
 				m_actors.Add(actor);
 				actor.Initialize();
 			}
+		}
+
+		if (Core.GameManager != null && Core.GameManager.GetPaused())
+		{
+			return;
 		}
 
 		m_snapshot.Clear();

@@ -139,8 +139,9 @@ public class AnalyticsTests
 	public void ASessionRecordedOfflineIsKeptAndSentOnceAtTheNextStart()
 	{
 		Fall();
-		TestGame.Run("network off", "frames 2", "press UI_Summary.BtnClicked_SummaryFinish", "seconds 2", "quit");
+		TestGame.Run("network off", "frames 2", "press UI_Summary.BtnClicked_SummaryFinish", "seconds 2");
 		Assert.Equal(1, MetricsControl.instance.UnsentSessions);
+		TestGame.Run("quit");
 		Assert.Empty(Sessions());
 
 		TestGame.Restart();

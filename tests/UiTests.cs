@@ -11,7 +11,7 @@ using State = StatManager.ELocalStateManager;
 public class UiTests
 {
 	private const string Gear = "press UI_TopBar.BtnClicked_Options";
-	private const string Play = "press UI_Menu.BtnClicked_Play";
+	private const string Play = "press m_buttonPlay.OnClick";
 	private const string CloseTutorial = "press m_tutorial/Btn_Close.OnClick";
 	private const string CloseError = "press m_popupError/Btn_Close.OnClick";
 
@@ -35,33 +35,42 @@ public class UiTests
 	}
 
 	[Fact]
-	public void OptionsPauseSetTheVolumesAndKeepThemAfterARestart()
+	public void OptionsPauseTheSlidersSetTheVolumesAndTheyAreKeptAfterABackOrAQuit()
 	{
 		TestGame.Start();
 		TestGame.Run(Gear, "frames 1");
 		Assert.True(TopBar.m_options.activeSelf && Paused);
 
-		Options.m_sliderMusic.sliderValue = 0.25f;
-		Options.m_sliderSfx.sliderValue = 0.5f;
-		TestGame.Run("frames 1");
-		Assert.Equal(new[] { 0.25f, 0.5f, 0.5f }, new[] { "Music", "SFX", "Ambience" }.Select(AudioController.GetCategoryVolume));
+		string shown = TestGame.Run("slide m_sliderMusic 0.25", "slide m_options/m_sliderSfx 0.5", "show");
+		Assert.Contains("sliders: UI Root/TopBar/m_options/m_sliderMusic 0.25, UI Root/TopBar/m_options/m_sliderSfx 0.50\n", shown);
+		Assert.Contains("volumes: SFX 0.50, Ambience 0.50, Music 0.25\n", shown);
 
 		TestGame.Run("press UI_Options.BtnClicked_OptionsBack", "seconds 1");
 		Assert.False(TopBar.m_options.activeSelf || Paused);
 
+		// The app is closed with the options open: the volumes are saved as it quits.
+		TestGame.Run(Gear, "frames 1", "slide m_sliderMusic 0.75", "quit");
 		TestGame.Restart();
 		TestGame.Run(Gear, "frames 1");
-		Assert.Equal(new[] { 0.25f, 0.5f }, new[] { Options.m_sliderMusic.sliderValue, Options.m_sliderSfx.sliderValue });
+		Assert.Equal(new[] { 0.75f, 0.5f }, new[] { Options.m_sliderMusic.sliderValue, Options.m_sliderSfx.sliderValue });
 	}
 
 	[Fact]
-	public void OptionsInARunResumeItAndTheExitGoesToTheMenuThroughTheLoadingScreen()
+	public void OptionsInARunHoldItStillBackResumesItAndTheExitGoesToTheMenuThroughTheLoadingScreen()
 	{
 		StartRun();
-		TestGame.Run(Gear, "frames 1");
+		Transform player = Core.GameManager.ObjectManager.Player.transform;
+		LevelManager level = Core.GameManager.ObjectManager.LevelManager;
+		Vector3 at = player.position;
+		int height = level.HeightGainedInt;
+		TestGame.Run(Gear, "seconds 3");
 		Assert.True(Paused && Options.m_exitAJJump.activeSelf);
+		Assert.Equal(at, player.position);
+		Assert.Equal(height, (int)level.HeightGainedInt);
+
 		TestGame.Run("press UI_Options.BtnClicked_OptionsBack", "seconds 1");
 		Assert.False(Paused);
+		Assert.NotEqual(at, player.position);
 
 		TestGame.Run(Gear, "frames 1", "press UI_TopBar.BtnClicked_QuitAJJump", "frames 1");
 		Assert.NotNull(Object.FindObjectOfType<UI_Loading>());

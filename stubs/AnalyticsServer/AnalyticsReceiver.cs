@@ -1,6 +1,6 @@
 // Stand-in for the analytics server that AnalyticsControl's AsyncSocket sends its batches to: a
-// raw TCP port that takes newline-separated text and keeps it. The client writes and never closes
-// or reads, so each line is kept as soon as it arrives.
+// raw TCP port that takes newline-separated text and keeps it. The client writes each batch at
+// once and never closes or reads, so each batch is kept as it arrives, whole.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +8,9 @@ using System.IO;
 namespace AnalyticsServer
 {
 	/// <summary>
-	/// Accepts TCP connections on 127.0.0.1 and appends every line it receives to a file (by
-	/// default "analytics_received.txt" in the save folder) and to Lines. A connection quiet for
-	/// IdleSeconds is closed.
+	/// Accepts TCP connections on 127.0.0.1 and appends each batch of lines it receives to a file
+	/// (by default "analytics_received.txt" in the save folder) and to Lines, batches not mixed. A
+	/// connection quiet for IdleSeconds is closed.
 	/// </summary>
 	public class AnalyticsReceiver : GameServer.LineServer
 	{
@@ -22,7 +22,7 @@ namespace AnalyticsServer
 		public string OutputFile { get; private set; }
 		
 		/// <summary>
-		/// Every line received so far, in arrival order (per connection).
+		/// Every line received so far, batch after batch.
 		/// </summary>
 		public List<string> Lines
 		{
@@ -56,22 +56,22 @@ namespace AnalyticsServer
 		
 		#region Connections
 		/// <summary>
-		/// Keeps each complete line as it comes.
+		/// Keeps the lines a connection sent together (a batch), after what came before them.
 		/// </summary>
-		protected override string OnLine(string InLine)
+		protected override List<string> OnLines(List<string> InLines)
 		{
 			lock(m_lock)
 			{
-				m_lines.Add(InLine);
+				m_lines.AddRange(InLines);
 				try
 				{
-					File.AppendAllText(OutputFile, InLine + "\n");
+					File.AppendAllText(OutputFile, string.Join("\n", InLines) + "\n");
 				}
 				catch(IOException)
 				{
 				}
 			}
-			return null;
+			return new List<string>();
 		}
 		#endregion
 	}

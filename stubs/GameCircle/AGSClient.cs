@@ -4,9 +4,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The service client. Init reports at once: ServiceReadyEvent when the device can reach the
-/// internet, else ServiceNotReadyEvent with the reason. The pop-up location and every overlay
-/// opening are recorded for the host and tests.
+/// The service client. Init makes it ready at once and raises ServiceReadyEvent; the pop-up
+/// location is ignored, and every overlay opening is counted for the host and tests.
 /// </summary>
 public static class AGSClient
 {

@@ -11,9 +11,9 @@ using System.Threading;
 namespace GameServer
 {
 	/// <summary>
-	/// Listens on 127.0.0.1 and serves each connection on its own background thread: every line
-	/// goes to OnLine, and what OnLine returns (unless null) is written back as a line. A connection
-	/// quiet for IdleSeconds is closed.
+	/// Listens on 127.0.0.1 and serves each connection on its own background thread: the lines that
+	/// arrive together go to OnLines, and each reply is written back as a line. A connection quiet
+	/// for IdleSeconds is closed.
 	/// </summary>
 	public abstract class LineServer
 	{
@@ -75,7 +75,28 @@ namespace GameServer
 		/// <summary>
 		/// One line received (called on the connection's thread); returns the reply line or null.
 		/// </summary>
-		protected abstract string OnLine(string InLine);
+		protected virtual string OnLine(string InLine)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// The lines that arrived together on one connection; returns the reply lines (by default
+		/// OnLine's reply to each).
+		/// </summary>
+		protected virtual List<string> OnLines(List<string> InLines)
+		{
+			List<string> replies = new List<string>();
+			foreach(string line in InLines)
+			{
+				string reply = OnLine(line);
+				if(reply != null)
+				{
+					replies.Add(reply);
+				}
+			}
+			return replies;
+		}
 
 		private void AcceptLoop()
 		{
@@ -106,20 +127,35 @@ namespace GameServer
 			{
 				InClient.ReceiveTimeout = IdleSeconds * 1000;
 				NetworkStream stream = InClient.GetStream();
-				StreamReader reader = new StreamReader(stream, new UTF8Encoding(false));
+				Decoder decoder = new UTF8Encoding(false).GetDecoder();
+				byte[] bytes = new byte[8192];
+				char[] chars = new char[8192];
+				StringBuilder text = new StringBuilder();
+				List<string> lines = new List<string>();
 				while(m_running)
 				{
-					string line = reader.ReadLine();
-					if(line == null)
+					int read = stream.Read(bytes, 0, bytes.Length);
+					if(read == 0)
 					{
 						break;
 					}
-					string reply = OnLine(line);
-					if(reply != null)
+					text.Append(chars, 0, decoder.GetChars(bytes, 0, read, chars, 0));
+					for(int end = text.ToString().IndexOf('\n'); end >= 0; end = text.ToString().IndexOf('\n'))
 					{
-						byte[] bytes = Encoding.UTF8.GetBytes(reply + "\n");
-						stream.Write(bytes, 0, bytes.Length);
+						lines.Add(text.ToString(0, end).TrimEnd('\r'));
+						text.Remove(0, end + 1);
 					}
+					// What was sent together (ending with a whole line) is handled together.
+					if(lines.Count == 0 || text.Length > 0 || stream.DataAvailable)
+					{
+						continue;
+					}
+					foreach(string reply in OnLines(lines))
+					{
+						byte[] replyBytes = Encoding.UTF8.GetBytes(reply + "\n");
+						stream.Write(replyBytes, 0, replyBytes.Length);
+					}
+					lines.Clear();
 				}
 			}
 			catch(Exception)

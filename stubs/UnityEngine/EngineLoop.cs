@@ -174,7 +174,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// OnApplicationQuit to every script (once), PlayerPrefs written, then QuitRequested.
+		/// Once, as Unity quits: OnApplicationQuit to every script, then every object is destroyed
+		/// (OnDisable, OnDestroy) and PlayerPrefs are written; then QuitRequested.
 		/// </summary>
 		public static void ApplicationQuit()
 		{
@@ -182,6 +183,15 @@ namespace UnityEngine
 			{
 				m_quitSent = true;
 				BroadcastToScripts("OnApplicationQuit", null, false);
+				GameObject[] snapshot = m_gameObjects.ToArray();
+				for (int i = 0; i < snapshot.Length; ++i)
+				{
+					if ((object)snapshot[i].m_transform.m_parent == null)
+					{
+						MarkDestroyed(snapshot[i]);
+					}
+				}
+				FinishDestroyed();
 				PlayerPrefs.Save();
 			}
 			m_quitRequested = true;
