@@ -6,7 +6,7 @@ using UnityEngine;
 /// once, then Heartbeat every frame while its object is active and the component enabled. All
 /// pending actors are initialised before any actor ticks (LevelManager must be set up before the
 /// camera rig's first heartbeat). The tick walks a copy of the list, so actors added, despawned or
-/// destroyed during it are safe; destroyed actors are dropped at the next tick. While the game is
+/// destroyed during it are safe; destroyed actors are dropped at the next tick. While a run is
 /// paused no actor ticks, so play stands still until it resumes.
 /// </summary>
 public class ActorManager
@@ -72,7 +72,9 @@ public class ActorManager
 			}
 		}
 
-		if (Core.GameManager != null && Core.GameManager.GetPaused())
+		// As with the scene's animations (GameManager.SetPaused), a pause holds a run still.
+		ObjectManager objects = Core.GameManager != null ? Core.GameManager.ObjectManager : null;
+		if (objects != null && objects.Player != null && objects.Player.InGamePlay && Core.GameManager.GetPaused())
 		{
 			return;
 		}
