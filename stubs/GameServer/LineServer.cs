@@ -140,9 +140,14 @@ namespace GameServer
 						break;
 					}
 					text.Append(chars, 0, decoder.GetChars(bytes, 0, read, chars, 0));
-					for(int end = text.ToString().IndexOf('\n'); end >= 0; end = text.ToString().IndexOf('\n'))
+					string received = text.ToString();
+					int end = received.LastIndexOf('\n');
+					if(end >= 0)
 					{
-						lines.Add(text.ToString(0, end).TrimEnd('\r'));
+						foreach(string line in received.Substring(0, end).Split('\n'))
+						{
+							lines.Add(line.TrimEnd('\r'));
+						}
 						text.Remove(0, end + 1);
 					}
 					// What was sent together (ending with a whole line) is handled together.

@@ -183,15 +183,7 @@ namespace UnityEngine
 			{
 				m_quitSent = true;
 				BroadcastToScripts("OnApplicationQuit", null, false);
-				GameObject[] snapshot = m_gameObjects.ToArray();
-				for (int i = 0; i < snapshot.Length; ++i)
-				{
-					if ((object)snapshot[i].m_transform.m_parent == null)
-					{
-						MarkDestroyed(snapshot[i]);
-					}
-				}
-				FinishDestroyed();
+				DestroyRoots(false);
 				PlayerPrefs.Save();
 			}
 			m_quitRequested = true;
@@ -621,6 +613,24 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		/// <summary>
+		/// Destroys every root object with its tree now, with messages (InKeepDontDestroyOnLoad: not
+		/// the roots kept with DontDestroyOnLoad).
+		/// </summary>
+		private static void DestroyRoots(bool InKeepDontDestroyOnLoad)
+		{
+			GameObject[] snapshot = m_gameObjects.ToArray();
+			for (int i = 0; i < snapshot.Length; ++i)
+			{
+				GameObject go = snapshot[i];
+				if (!go.m_destroyed && (object)go.m_transform.m_parent == null && !(InKeepDontDestroyOnLoad && go.m_dontDestroyOnLoad))
+				{
+					MarkDestroyed(go);
+				}
+			}
+			FinishDestroyed();
+		}
 		#endregion
 
 		#region Scene loading
@@ -664,16 +674,7 @@ namespace UnityEngine
 		/// </summary>
 		private static void LoadScene(string InLevelName)
 		{
-			GameObject[] snapshot = m_gameObjects.ToArray();
-			for (int i = 0; i < snapshot.Length; ++i)
-			{
-				GameObject go = snapshot[i];
-				if (!go.m_destroyed && (object)go.m_transform.m_parent == null && !go.m_dontDestroyOnLoad)
-				{
-					MarkDestroyed(go);
-				}
-			}
-			FinishDestroyed();
+			DestroyRoots(true);
 			Application.SetLoadedLevel(InLevelName);
 			m_loadingScene = true;
 			try
@@ -691,7 +692,7 @@ namespace UnityEngine
 			{
 				m_loadingScene = false;
 			}
-			snapshot = m_gameObjects.ToArray();
+			GameObject[] snapshot = m_gameObjects.ToArray();
 			for (int i = 0; i < snapshot.Length; ++i)
 			{
 				if ((object)snapshot[i].m_transform.m_parent == null)
