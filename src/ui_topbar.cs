@@ -364,6 +364,7 @@ public class UI_TopBar : UI
     if (ajm.IsLoggedIn && m_popupLogin.activeInHierarchy)
     {
       SharedData.SetActiveUI(m_popupLogin, false);
+      LoginPopupClosed();
       // When the login came from the automatic prompt, move on to the pet transfer if it is still
       // due; otherwise go to the leaderboard after a finished run with height above zero.
       if (ss == Actor_Player.EScreenProgress.LOGIN)
@@ -748,6 +749,7 @@ public class UI_TopBar : UI
 
   public void BtnClicked_LoginClose()
   {
+    LoginPopupClosed();
     bool ajInternet = Core.AnimalJamManager.InternetConnected;
     // Logged in counts only while the internet is connected.
     bool ajLoggedIn = ajInternet && Core.AnimalJamManager.IsLoggedIn;
@@ -767,6 +769,26 @@ public class UI_TopBar : UI
         Debug.Log("BtnClicked_LoginClose: LEADERBOARD");
         Core.GameManager.ObjectManager.Player.ScreenProgress = Actor_Player.EScreenProgress.LEADERBOARD;
       }
+    }
+  }
+
+  /// <summary>
+  /// Undoes the pause that the login popup holds when the app resumes under it (GameManager.AppPausing), as
+  /// BtnClicked_CloseError does; while the options panel is still open the game stays paused.
+  /// </summary>
+  private void LoginPopupClosed()
+  {
+    if (m_options.activeInHierarchy)
+    {
+      return;
+    }
+    if (Core.StatManager.LocalStateManager == StatManager.ELocalStateManager.GAMEPLAY)
+    {
+      Core.GameManager.ObjectManager.HUD.ResumeGameplay();
+    }
+    else
+    {
+      Core.GameManager.SetPaused(false);
     }
   }
 

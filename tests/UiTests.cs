@@ -98,6 +98,33 @@ public class UiTests
 	}
 
 	[Fact]
+	public void ClosingOrLoggingInFromTheLoginPopupUndoesItsPauseOnResumeButNotUnderTheOptions()
+	{
+		UnityEngine.Random.seed = 1;
+		TestGame.Start();
+		string[] resumeUnderLogin = { "seconds 1", "press UI_TopBar.BtnClicked_AJLogin", "frames 1", "pause", "resume", "frames 1" };
+		TestGame.Run(resumeUnderLogin);
+		Assert.True(Paused);
+		TestGame.Run("press m_popupLogin/Btn_Close.OnClick", "frames 1");
+		Assert.False(Paused);
+
+		// With the pet already sent from this device, the login leaves the popup to the top bar.
+		Core.StatManager.SetJoeyTransfered(true);
+		TestGame.Run(resumeUnderLogin);
+		TestGame.Run("type UI_TopBar.m_animalJamName wildfox", "type UI_TopBar.m_animalJamPassword jump123",
+			"press UI_TopBar.BtnClicked_AJLoginServer", "seconds 1");
+		Assert.False(TopBar.m_popupLogin.activeSelf || Paused);
+
+		TestGame.Run(Play, "frames 1", CloseTutorial, "seconds 1");
+		Vector3 at = Core.GameManager.ObjectManager.Player.transform.position;
+		TestGame.Run("seconds 1");
+		Assert.NotEqual(at, Core.GameManager.ObjectManager.Player.transform.position);
+
+		TestGame.Run(Gear, "frames 1", "press UI_TopBar.BtnClicked_AJLogin", "frames 1", "press m_popupLogin/Btn_Close.OnClick", "frames 1");
+		Assert.True(Paused);
+	}
+
+	[Fact]
 	public void ToastsShowOneAtATimeDropARepeatedKeyAndPlayClearsThem()
 	{
 		TestGame.Start();
