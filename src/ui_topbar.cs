@@ -773,8 +773,9 @@ public class UI_TopBar : UI
   }
 
   /// <summary>
-  /// Undoes the pause that the login popup holds when the app resumes under it (GameManager.AppPausing), as
-  /// BtnClicked_CloseError does; while the options panel is still open the game stays paused.
+  /// Undoes the pause that the login popup holds when the app resumes under it
+  /// (GameManager.AppPausing), as BtnClicked_CloseError does; while the options panel is still
+  /// open the game stays paused.
   /// </summary>
   private void LoginPopupClosed()
   {
