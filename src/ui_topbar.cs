@@ -672,15 +672,7 @@ public class UI_TopBar : UI
     Actor_Player.EScreenProgress ss = Core.GameManager.ObjectManager.Player.ScreenProgress;
     StatManager.ELocalStateManager lm = Core.StatManager.LocalStateManager;
 
-    // In gameplay the HUD resumes play; elsewhere only the pause flag is cleared.
-    if (lm == StatManager.ELocalStateManager.GAMEPLAY)
-    {
-      Core.GameManager.ObjectManager.HUD.ResumeGameplay();
-    }
-    else
-    {
-      Core.GameManager.SetPaused(false);
-    }
+    ResumeFromPopup();
 
     if (ss == Actor_Player.EScreenProgress.JOEY_TRANSFERED)
     {
@@ -779,10 +771,17 @@ public class UI_TopBar : UI
   /// </summary>
   private void LoginPopupClosed()
   {
-    if (m_options.activeInHierarchy)
+    if (!m_options.activeInHierarchy)
     {
-      return;
+      ResumeFromPopup();
     }
+  }
+
+  /// <summary>
+  /// In gameplay the HUD resumes play; elsewhere only the pause flag is cleared.
+  /// </summary>
+  private void ResumeFromPopup()
+  {
     if (Core.StatManager.LocalStateManager == StatManager.ELocalStateManager.GAMEPLAY)
     {
       Core.GameManager.ObjectManager.HUD.ResumeGameplay();
