@@ -754,7 +754,7 @@ public class Actor_Player : CollidingActor
     m_accelMultiplier = InAccelMultiplier;
     m_jumpHeight = InJumpHeight;
     m_jumpType = InJumpType;
-    SetJumpType();
+    SetJumpType(InPlayAnim);
     SetJumpAccel();
   }
 
@@ -1104,7 +1104,6 @@ public class Actor_Player : CollidingActor
     if (InDamageType != EDamageType.FALLING)
     {
       length = SharedData.PlayAudio("Player Impact").clipLength;
-      yield return new WaitForSeconds(length);
     }
     yield return new WaitForSeconds(length);
     AudioController.PauseCategory("SFX", 0.0f);

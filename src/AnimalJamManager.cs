@@ -236,13 +236,18 @@ public class AnimalJamManager
 		if(m_autoLogin)
 		{
 			// Wait until the scene objects and the menu state exist. Login touches the top bar,
-			// and the flag stays set until then, so the attempt is only delayed, not lost.
+			// and the flag stays set until then, so the attempt is only delayed, not lost. Saved
+			// credentials also wait for the network, since Login does nothing without it.
 			if(Core.GameManager.ObjectManager != null)
 			{
 				if(Core.StatManager.LocalStateManager == StatManager.ELocalStateManager.MENU)
 				{
 					if(m_loginName.Length > 0 && m_loginPassword.Length > 0)
 					{
+						if(m_internetConnected == false)
+						{
+							return;
+						}
 						Login(m_loginName,m_loginPassword);
 					}
 					else

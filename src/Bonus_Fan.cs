@@ -61,6 +61,8 @@ public class Bonus_Fan : Bonus
 		if (m_movingAudio != null)
 		{
 			m_movingAudio.FadeOut(1f);
+			// Cleared so the fan, spawned again from its pool, starts its sound again.
+			m_movingAudio = null;
 		}
 	}
 }

@@ -359,6 +359,8 @@ public class LevelManager : Actor
 			{
 				m_platforms.RemoveAt(i);
 				Debug.Log("Removed Null Platform: " + i);
+				// The next entry has moved into this index, so it is checked next.
+				i--;
 			}
 		}
 

@@ -26,6 +26,13 @@ public class Monkey_Gem : CollidingActor
     {
         base.Heartbeat();
 
+        // A holder whose gem is gone or back in its pool goes before it touches the gem again.
+        if (m_gemAttached == null || !m_gemAttached.gameObject.activeInHierarchy)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         if (!m_renderersSet && m_gemAttached != null)
         {
             m_renderers = gameObject.GetComponentsInChildren<Renderer>();

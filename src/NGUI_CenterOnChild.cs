@@ -233,8 +233,9 @@ public class NGUI_CenterOnChild : MonoBehaviour
 
 
 				// Recorded only when a change was handled, so re-centring the same index does
-				// nothing.
-				m_centeredObjectIdx = i;
+				// nothing. A preview that saved nothing records no index, so a later save of the
+				// same swatch still runs.
+				m_centeredObjectIdx = InUpdate ? i : -1;
 				break;
 			}
 		}

@@ -1017,7 +1017,8 @@ public class StatManager
         UI_Menu.EModeType _modeIdx = Core.GameManager.ObjectManager.Menu.ModeIdx;
         if (_modeIdx == UI_Menu.EModeType.GEMS)
         {
-            ObscuredInt _gemsCurrent = GetGameModeGems();
+            // The best is read back from the key it is saved under just below.
+            ObscuredInt _gemsCurrent = LoadInt(GetModeAdd() + m_sGameModeGems, 0);
 
             if (InGems > _gemsCurrent)
             {
@@ -1100,7 +1101,8 @@ public class StatManager
 					_lowestScore = m_localLeaderboardPlayers[_i].m_gameModeTime;
 					_indexToRemove = _i;
 				}
-				else if (m_localLeaderboardPlayers[_i].m_gameModeTime > _topScore)
+				// The slowest time, which speed mode removes, is looked for on every entry.
+				if (m_localLeaderboardPlayers[_i].m_gameModeTime > _topScore)
 				{
 					_topScore = m_localLeaderboardPlayers[_i].m_gameModeTime;
 					_indexToRemoveTimeMode = _i;

@@ -350,7 +350,8 @@ public class UI_LeaderboardFriend : UI
                 {                                           
                     //If the user has pressed Done on the keyboard or closed it manually
                     //then its time to destroy it and save their input
-                    if (m_keyboard.done || !m_keyboard.active)
+                    //A cancel ends it too, but restores the name below
+                    if ((m_keyboard.done || !m_keyboard.active) && !m_keyboard.wasCanceled)
                     {
                         SaveLeaderboard();
                         m_keyboard = null;

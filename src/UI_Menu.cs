@@ -1346,7 +1346,7 @@ public class UI_Menu : UI
                 enabled++;
             }
 
-            if (Core.StatManager.ExternalGetShopDataIsUnlocked(shopData))
+            if (shopData.m_enabled == true && Core.StatManager.ExternalGetShopDataIsUnlocked(shopData))
             {
                 unlocked++;
             }
@@ -1355,9 +1355,8 @@ public class UI_Menu : UI
                 Debug.Log("not unlocked: " + shopData.m_locName + " id: " + shopData.m_id);
             }
         }
-        // Counts all items toward unlocked but only enabled ones toward enabled, so the percentage
-        // can go above 100. With zero enabled items the float division gives infinity or NaN
-        // rather than throwing.
+        // Only enabled items count, toward both unlocked and enabled. With zero enabled items the
+        // float division gives NaN rather than throwing.
         float per = ((float)unlocked / (float)enabled) * 100;
         Core.GCManager.SubmitAchievement(per, "AJ_Keymaster");
     }

@@ -408,7 +408,7 @@ public class UI_Results : UI
                     totalItems++;
                 }
                 
-                if(Core.StatManager.ExternalGetShopDataIsUnlocked(data)){
+                if(data.m_enabled && Core.StatManager.ExternalGetShopDataIsUnlocked(data)){
                     itemsUnlocked++;
                 }
                 else{
@@ -416,8 +416,7 @@ public class UI_Results : UI
                 }
             }
 
-            // Percent of enabled items that are unlocked, e.g. 30 of 40 gives 75; unlocked counts
-            // every item, enabled or not.
+            // Percent of enabled items that are unlocked, e.g. 30 of 40 gives 75.
             float percentComplete = (itemsUnlocked / totalItems)*100f;
             
             Debug.Log("unlocked: "+itemsUnlocked+" total: "+totalItems+" %: "+percentComplete);

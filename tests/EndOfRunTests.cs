@@ -216,6 +216,14 @@ public class EndOfRunTests
 		int extreme = Level.GetScore();
 		Assert.NotEqual(jump, extreme);
 		Assert.Equal(SharedData.FormatNumber(extreme), Results.m_labelRecord.text);
+
+		// A name typed and then cancelled is not kept: the saved name comes back.
+		Run(Done, "frames 2");
+		TouchScreenKeyboard.Current.text = "Zed";
+		TouchScreenKeyboard.Current.wasCanceled = true;
+		Run("frames 2");
+		Assert.Equal("Bob", Stats.GetName());
+		Assert.Contains(Stats.LocalLeaderboardPlayers, p => p.m_score == extreme && p.m_name == "Bob");
 	}
 
 	static string Run(params string[] InLines)

@@ -157,6 +157,12 @@ public class ShopTests
 		Assert.True(centred.GetComponent<TweenScale>().enabled);
 		TestGame.Run("seconds 1");
 		Assert.Equal(0f, centred.transform.position.x, 1);
+		// A preview of a swatch does not keep that swatch from being saved afterwards.
+		Transform fifth = centred.transform.parent.GetChild(5);
+		Menu.m_uiAvatarCenterOnChildL.CenterOn(fifth, false);
+		Menu.m_uiAvatarCenterOnChildL.CenterOn(fifth, true);
+		Assert.Equal(5, Core.StatManager.GetColor(null, StatManager.EColors.MAIN));
+		Menu.m_uiAvatarCenterOnChildL.CenterOn(centred.transform, true);
 		Press("UI_ColorPicker#10.BtnClicked_Color", Back, "Btn_Clothing", "Btn_Head", "0.BtnClicked_Select", "UI_ColorPicker#2.BtnClicked_Color");
 		QuitAndRestart();
 		Assert.Equal(Colors.m_avatarColors1[3], Avatar.GetBodyColor(0));
