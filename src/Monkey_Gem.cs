@@ -33,7 +33,7 @@ public class Monkey_Gem : CollidingActor
             return;
         }
 
-        if (!m_renderersSet && m_gemAttached != null)
+        if (!m_renderersSet)
         {
             m_renderers = gameObject.GetComponentsInChildren<Renderer>();
             m_renderersSet = true;
