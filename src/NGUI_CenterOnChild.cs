@@ -91,7 +91,7 @@ public class NGUI_CenterOnChild : MonoBehaviour
 		dragablePanelPosition = dragablePanelTransform.parent.TransformPoint(dragablePanelPosition);
 
 		// Calculate the panel's current position, adjusting for momentum
-		Vector3 panelCenter = dragablePanelPosition - draggablePanel.currentMomentum * ((float)draggablePanel.momentumAmount * 0.1f);
+		Vector3 panelCenter = dragablePanelPosition - draggablePanel.currentMomentum * (draggablePanel.momentumAmount * 0.1f);
 		// Dampen the movement
 		draggablePanel.currentMomentum = Vector3.zero;
 		
