@@ -635,8 +635,7 @@ public class UI_Menu : UI
 
     private Transform GetChild(UIGrid InGrid, int InIdx)
     {
-        Transform t = InGrid.transform.GetChild(InIdx);
-        return t;
+        return InGrid.transform.GetChild(InIdx);
     }
 
     /// <summary>
@@ -1417,8 +1416,7 @@ public class UI_Menu : UI
             Core.GameManager.ObjectManager.HUD.AddFriend(lbPlayer.m_name, lbPlayer.m_score, false);
         }
 
-        bool isLoggedIn = Core.AnimalJamManager.IsLoggedIn;
-        if (isLoggedIn)
+        if (Core.AnimalJamManager.IsLoggedIn)
         {
             for (int i = 0; i < Core.AnimalJamManager.m_ajBuddies.Count; i++)
             {
@@ -1698,8 +1696,7 @@ public class UI_Menu : UI
         for (int i = 0; i < Core.GameManager.ObjectManager.DataHolderShop.m_shopData.Count; i++)
         {
             DataHolder_Shop.ShopData shopData = Core.GameManager.ObjectManager.DataHolderShop.m_shopData[i];
-            bool state = Core.StatManager.ExternalGetShopDataIsUnlocked(shopData);
-            if (state == false)
+            if (Core.StatManager.ExternalGetShopDataIsUnlocked(shopData) == false)
             {
                 Core.StatManager.SetShopDataIsUnlocked(shopData);
             }
@@ -1787,20 +1784,17 @@ public class UI_Menu : UI
 
     private bool IsEquipped()
     {
-        bool result = m_itemPreviewed != null && m_itemPreviewed.Equipped;
-        return result;
+        return m_itemPreviewed != null && m_itemPreviewed.Equipped;
     }
 
     private bool IsUnlocked()
     {
-        bool result = m_itemPreviewed != null && m_itemPreviewed.Unlocked;
-        return result;
+        return m_itemPreviewed != null && m_itemPreviewed.Unlocked;
     }
 
     private bool IsPurchased()
     {
-        bool result = m_itemPreviewed != null && m_itemPreviewed.Purchased;
-        return result;
+        return m_itemPreviewed != null && m_itemPreviewed.Purchased;
     }
 
     private bool IsUnlockedAndPurchased()
