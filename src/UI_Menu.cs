@@ -496,8 +496,8 @@ public class UI_Menu : UI
                 // Only powerups that are purchased, equipped and have uses left are put on the
                 // player. A slot already filled is left as it is, so the first match in shop order
                 // wins.
-                bool equippedAndUnlocked = purchasedAndEquipped && uses > 0;
-                if (equippedAndUnlocked)
+                bool equippedWithUses = purchasedAndEquipped && uses > 0;
+                if (equippedWithUses)
                 {
                     switch (shopData.m_powerupType)
                     {
@@ -870,34 +870,34 @@ public class UI_Menu : UI
             if (m_currentCustomize == DataHolder_Shop.EShopCustomize.EYES)
             {
                 int eyeID = Core.StatManager.ExternalGetEyeID();
-                UI_ShopPurchaseable s = null;
+                UI_ShopPurchaseable savedItem = null;
                 for (int i = 0; i < m_gridEyes.transform.childCount; i++)
                 {
                     Transform t = m_gridEyes.transform.GetChild(i);
-                    UI_ShopPurchaseable x = t.GetComponent<UI_ShopPurchaseable>();
-                    if (x != null && x.ShopData != null && x.ShopData.m_index == eyeID)
+                    UI_ShopPurchaseable purchaseable = t.GetComponent<UI_ShopPurchaseable>();
+                    if (purchaseable != null && purchaseable.ShopData != null && purchaseable.ShopData.m_index == eyeID)
                     {
-                        s = x;
+                        savedItem = purchaseable;
                         break;
                     }
                 }
-                SetSelectedItem(s);
+                SetSelectedItem(savedItem);
             }
             else if (m_currentCustomize == DataHolder_Shop.EShopCustomize.PATTERN)
             {
                 int patternID = Core.StatManager.GetPatternID();
-                UI_ShopPurchaseable s = null;
+                UI_ShopPurchaseable savedItem = null;
                 for (int i = 0; i < m_gridPattern.transform.childCount; i++)
                 {
                     Transform t = m_gridPattern.transform.GetChild(i);
-                    UI_ShopPurchaseable x = t.GetComponent<UI_ShopPurchaseable>();
-                    if (x != null && x.ShopData != null && x.ShopData.m_index == patternID)
+                    UI_ShopPurchaseable purchaseable = t.GetComponent<UI_ShopPurchaseable>();
+                    if (purchaseable != null && purchaseable.ShopData != null && purchaseable.ShopData.m_index == patternID)
                     {
-                        s = x;
+                        savedItem = purchaseable;
                         break;
                     }
                 }
-                SetSelectedItem(s);
+                SetSelectedItem(savedItem);
             }
             m_currentCustomize = m_desiredCustomize;
         }
