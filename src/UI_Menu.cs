@@ -1330,8 +1330,8 @@ public class UI_Menu : UI
     }
 
     /// <summary>
-    /// Reports what share of the enabled shop items are unlocked, e.g. 30 of 40 gives 75, as
-    /// progress on the AJ_Keymaster achievement.
+    /// Reports the percentage of enabled shop items that are unlocked as progress on the
+    /// AJ_Keymaster achievement.
     /// </summary>
     private void Achievement_AllItemsUnlocked()
     {
@@ -1829,15 +1829,14 @@ public class UI_Menu : UI
     /// </summary>
     private void ChangeMode()
     {
-        // Wraps forward: with 5 modes, stepping past index 4 returns to JUMP (0) instead of
-        // clamping at the end.
+        // Wraps forward: stepping past the last mode returns to JUMP instead of clamping at the
+        // end.
         if ((int)m_modeIdx >= m_modeSelect.m_modes.Count)
         {
             m_modeIdx = EModeType.JUMP;
         }
 
-        // Wraps backward: stepping below 0 lands on the last configured mode, e.g. index 4 when
-        // there are 5 modes.
+        // Wraps backward: stepping below 0 lands on the last configured mode.
         if ((int)m_modeIdx < 0)
         {
             m_modeIdx = (EModeType)(m_modeSelect.m_modes.Count - 1);
