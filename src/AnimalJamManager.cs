@@ -832,8 +832,8 @@ public class AnimalJamManager
 		{
 			if(data.ContainsKey("ajJU"))
 			{
-				bool jU = ((bool)data["ajJU"]);
-				if(jU == true)
+				bool deviceStatus = ((bool)data["ajJU"]);
+				if(deviceStatus == true)
 				{
 					Core.StatManager.SetJoeyTransfered(true);
 					// If the device flag is set but "tlS" is missing, only the local flag is
@@ -1202,9 +1202,9 @@ public class AnimalJamManager
 			return;
 		}
 
-		string joeyTransferTime =string.Empty;
+		string gemTransferTime =string.Empty;
 		string timeLeft = data["tlS"].ToString();
-		joeyTransferTime += GetTime(timeLeft);
+		gemTransferTime += GetTime(timeLeft);
 		
 		int gemsRemain = System.Convert.ToInt32(data["trG"].ToString());
 		int gemsTransfered = System.Convert.ToInt32(data["tdG"].ToString());
@@ -1212,7 +1212,7 @@ public class AnimalJamManager
 		// Only the amount the server confirms is removed locally.
 		Core.StatManager.ExternalAddGems(-gemsTransfered);
 		Core.GameManager.ObjectManager.TopBar.Success("successgems");
-		Core.GameManager.ObjectManager.TopBar.Error("Transferred [2d87e3]" + gemsTransfered.ToString() + "[-] Gems.\n[ffea00]" + gemsRemain.ToString() + "[-] more Gems can be transferred. \n" + joeyTransferTime + "until transfer reset.","Success");
+		Core.GameManager.ObjectManager.TopBar.Error("Transferred [2d87e3]" + gemsTransfered.ToString() + "[-] Gems.\n[ffea00]" + gemsRemain.ToString() + "[-] more Gems can be transferred. \n" + gemTransferTime + "until transfer reset.","Success");
 		// A remaining allowance of 0 means the cap is reached, which earns the achievement.
 		if(gemsRemain == 0)
 		{
@@ -1229,10 +1229,10 @@ public class AnimalJamManager
 		
 		// -1 marks the "tdG" key as absent. The wait message needs "tdG" present and zero, plus
 		// "tlS".
-		int gemsRemain = -1;
+		int gemsTransfered = -1;
 		if(data.ContainsKey("tdG"))
 		{
-			gemsRemain = System.Convert.ToInt32(data["tdG"].ToString());
+			gemsTransfered = System.Convert.ToInt32(data["tdG"].ToString());
 		}
 		string timeLeft = string.Empty;
 		if(data.ContainsKey("tlS"))
@@ -1240,12 +1240,12 @@ public class AnimalJamManager
 			timeLeft = data["tlS"].ToString();
 		}
 		
-		if(gemsRemain == 0 && data.ContainsKey("tlS"))
+		if(gemsTransfered == 0 && data.ContainsKey("tlS"))
 		{
-			string joeyTransferTime = "Next Gem transfer available in ";
-			joeyTransferTime += GetTime(timeLeft);
+			string gemTransferTime = "Next Gem transfer available in ";
+			gemTransferTime += GetTime(timeLeft);
 		
-			Core.GameManager.ObjectManager.TopBar.Error(joeyTransferTime,"Please Wait");
+			Core.GameManager.ObjectManager.TopBar.Error(gemTransferTime,"Please Wait");
 			Core.GCManager.SubmitAchievement(100f, "AJ_ChaChing");
 		}
 		else
