@@ -84,9 +84,7 @@ public class UI_LeaderboardFriend : UI
         }
 
         //Ignore the click while the on-screen keyboard is shown
-        bool keyboardVisible = TouchScreenKeyboard.visible;
-
-        if (!keyboardVisible)
+        if (!TouchScreenKeyboard.visible)
         {
             // Local rows look the player up by index, so m_actualID must still be valid for the
             // current list.
