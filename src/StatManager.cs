@@ -49,8 +49,8 @@ public class StatManager
 				}
 			}
 			
-			int _xPrice = (int)x.m_price;
-			int _yPrice = (int)y.m_price;
+			int _xPrice = x.m_price;
+			int _yPrice = y.m_price;
 
 			int _retVal = _xPrice.CompareTo(_yPrice);
 			
@@ -897,8 +897,7 @@ public class StatManager
 
 	public void ExternalSaveEyeID(int InID)
 	{
-		int _intID = InID;
-		SaveInt(m_sEye, _intID);
+		SaveInt(m_sEye, InID);
 	}
 
 	public int GetPatternID()
