@@ -25,7 +25,7 @@ public class AnalyticsControl : FENSANORMonoSingleton<AnalyticsControl> {
 	private int port;
 
 	/// <summary>
-	/// With 50, 120 queued entries go out as batches of 50, 50 and 20, each on its own socket.
+	/// Entries per batch; each batch goes out on its own socket.
 	/// </summary>
 	public int batchSize = 50;
 	public string cacheRelativeFilePath = "Analytics";
@@ -223,8 +223,6 @@ public class URIObj
 		if( string.IsNullOrEmpty( uriOrParam ) ) {
 			return string.Empty;
 		}
-		// Example: "a b,c'd" becomes "abxcd": the quote and space are removed and the comma turns
-		// into x.
 		uriOrParam = uriOrParam.Replace("'", string.Empty);  //remove single quote
 		uriOrParam = uriOrParam.Replace(" ", string.Empty);  //remove spaces
 		uriOrParam = uriOrParam.Replace(",", "x" );  //replace commans with an x
