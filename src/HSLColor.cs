@@ -49,8 +49,7 @@ public struct HSLColor
 			h = 0;
 		} else {
 			float diff = max - min;
-			// Saturation divides by a different term on each side of l = 0.5; for example
-			// r=1,g=0,b=0 gives l=0.5, s=1, h=0.
+			// Saturation divides by a different term on each side of l = 0.5.
 			s = l <= .5f ? diff / (max + min) : diff / (2 - max - min);
 
 			h = 0;
@@ -61,8 +60,7 @@ public struct HSLColor
 			} else if (c.b == max) {
 				h = 4 + (c.r - c.g) / diff;
 			}
-			// Each sector is 60 degrees wide; Repeat folds negative hues such as -0.5 sextant
-			// (-30) to 330.
+			// Each sector is 60 degrees wide; Repeat folds negative hues into 0..360.
 			h = Mathf.Repeat (h * 60, 360);
 		}
 		return new HSLColor (h, s, l, a);	
