@@ -631,7 +631,7 @@ public class Actor_Player : CollidingActor
         }
       }
 
-      bool inViewPortTest = m_viewportPosition.y < 0.0f;
+      bool belowViewportTest = m_viewportPosition.y < 0.0f;
       bool healthTest = m_health > 0.0f;
       bool visibilityTest = !m_isVisible;
       // In Speed mode, reaching the target height clamps the height and ends the run with
@@ -641,7 +641,7 @@ public class Actor_Player : CollidingActor
         Core.GameManager.ObjectManager.LevelManager.HeightGainedInt = Core.StatManager.SpeedHeight;
         SustainDamage(this.m_health, EDamageType.GAMEMODE);
       }
-      else if (inViewPortTest && healthTest && visibilityTest && m_jumpFlag)
+      else if (belowViewportTest && healthTest && visibilityTest && m_jumpFlag)
       {
         SustainDamage(m_health, EDamageType.FALLING);
       }
@@ -912,17 +912,17 @@ public class Actor_Player : CollidingActor
   /// </summary>
   void ResetPosition()
   {
-    bool test0 = false;
+    bool atEdge = false;
     if (m_viewportPosition.x > 0.99f)
     {
-      test0 = true;
+      atEdge = true;
     }
     else if (m_viewportPosition.x < 0.01f)
     {
-      test0 = true;
+      atEdge = true;
     }
 
-    if (test0)
+    if (atEdge)
     {
       this.m_positionX *= -0.89f;
     }
@@ -969,11 +969,11 @@ public class Actor_Player : CollidingActor
   /// </summary>
   void Controls()
   {
-    float InValue = 0.0f;
+    float tilt = 0.0f;
 
-    InValue = Input.acceleration.x;
+    tilt = Input.acceleration.x;
 
-    m_accelX = InValue * m_moveHorizontalSpeed * Time.smoothDeltaTime;
+    m_accelX = tilt * m_moveHorizontalSpeed * Time.smoothDeltaTime;
     m_positionX += m_accelX;
   }
 
