@@ -36,8 +36,8 @@ public class Moveable : Actor
         }
         
         // Randomize a movement direction.
-        float moveRight = SharedData.Randomize(100.0f);
-        m_moveRight = (moveRight <= 50.0f);                 // Does the random number allow the object to start by moving right.
+        float roll = SharedData.Randomize(100.0f);
+        m_moveRight = (roll <= 50.0f);                      // Does the random number allow the object to start by moving right.
 
         m_valuesInit = true;
     }
