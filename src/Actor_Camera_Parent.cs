@@ -264,8 +264,7 @@ public class Actor_Camera_Parent : Actor
 				float pAbs = Mathf.Abs(delta.x);
 				//Rotate camera... With acceleration!!
 				float mult = -15.0f;//Amplification of rotation amount...
-				// Yaw change is proportional to finger travel this frame; a 20 px move at 1/60 s
-				// gives 20 * (1/60) * -15 = -5 degrees.
+				// Yaw change is proportional to finger travel this frame.
 				m_euler.y += delta.x * Time.smoothDeltaTime * mult;
 				// The reference point is reset each frame so delta is per-frame movement, not
 				// total drag distance.

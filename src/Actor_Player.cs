@@ -571,8 +571,7 @@ public class Actor_Player : CollidingActor
       {
         // Once the player rises past m_jumpMove, the level scrolls down instead of the player
         // moving up, and Y is pinned there. Height is the scrolled distance times the multiplier,
-        // floored. For example, MoveLevelY -5.4 with a multiplier of 2 gives 10.8, which is stored
-        // as 10.
+        // floored.
         if (m_positionY >= m_jumpMove)
         {
           Core.GameManager.ObjectManager.LevelManager.MoveLevelY -= (m_accelY * Time.smoothDeltaTime);
@@ -965,7 +964,7 @@ public class Actor_Player : CollidingActor
   }
 
   /// <summary>
-  /// Tilt maps to speed. A sideways reading of 0.5 times 12 gives 6 units per second.
+  /// Tilt maps to sideways speed, scaled by m_moveHorizontalSpeed.
   /// </summary>
   void Controls()
   {
@@ -1110,8 +1109,8 @@ public class Actor_Player : CollidingActor
   }
 
   /// <summary>
-  /// The score is height plus gems. For example, 1200 height and 35 gems give 1235. Survive time is
-  /// rounded to whole seconds only for the session log.
+  /// The score is height plus gems. Survive time is rounded to whole seconds only for the session
+  /// log.
   /// </summary>
   public void SaveStats()
   {

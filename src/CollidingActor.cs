@@ -75,8 +75,7 @@ public class CollidingActor : Actor
 
 			if (m_isPlayer)
 			{
-				// The player's offset is mirrored by facing, e.g. offset 0.2 becomes -0.2 when
-				// facing is -1.
+				// The player's offset is mirrored by facing.
 				offset.x = m_offset.x * Core.GameManager.ObjectManager.Player.Facing;
 			}
 

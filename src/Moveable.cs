@@ -66,8 +66,6 @@ public class Moveable : Actor
         GameManager GM = Core.GameManager;
 
         m_position.x = m_coordX;
-        // For example, CoordY 2 with a recorded scroll of 10 and a current scroll of 13 gives y =
-        // 5.
         m_position.y = m_coordY + ((float)GM.ObjectManager.LevelManager.MoveLevelY - m_MoveLevelDiffY);
         m_position.z = gameObject.transform.localPosition.z;
 

@@ -63,7 +63,7 @@ public class Wall : Actor
 	
 	/// <summary>
 	/// The first call after spawning only records the baseline and does not move the wall. Later
-	/// calls give y = start y + (move level - baseline), for example 10 + (30 - 20) = 20.
+	/// calls give y = start y + (move level - baseline).
 	/// </summary>
 	public void SetPosition (Vector3 InPosition, float InMoveLevelY)
 	{
