@@ -91,10 +91,7 @@ public class Bonus_Gem : Bonus
 		base.CollidingEnter();
 
 		SharedData.PlayAudio(m_audio);
-        LevelManager LM = Core.GameManager.ObjectManager.LevelManager;
-        // Counted in the level and in stats, so both totals rise by the same m_value, e.g. 5 and
-        // 5.
-        LM.GemsGained += m_value;
+        Core.GameManager.ObjectManager.LevelManager.GemsGained += m_value;
 
         Core.StatManager.ExternalAddGems(m_value);
         Despawn();
