@@ -31,12 +31,8 @@ public class Bonus_Rocket : Bonus
 
 		if (m_playerAttached)
 		{
-            float _a = 0f;
-
-            _a = Input.acceleration.x;
-
             // Device tilt maps to roll: full tilt of 1 gives -45 degrees around z.
-            m_desiredEuler.z = (-_a * 45f);
+            m_desiredEuler.z = (-Input.acceleration.x * 45f);
             Quaternion toQuat = Quaternion.Euler(m_desiredEuler);
             // Eases toward the target at five times frame time so tilt changes smooth out.
             gameObject.transform.rotation = Quaternion.Lerp(gameObject.transform.rotation, toQuat, Time.deltaTime * 5f);
