@@ -43,8 +43,7 @@ public class Bonus_Magnet : Bonus
 				Bonus_Gem gem = Core.GameManager.ObjectManager.LevelManager.GemsOnScreen[i];
 				float distance = Vector3.Distance(this.gameObject.transform.position, gem.transform.position);
 
-				// Range is a 3D distance from the magnet, e.g. a gem 2 units away is pulled with
-				// the default 3.
+				// Range is a 3D distance from the magnet.
 				if (distance <= m_range)
 				{
 					// Skipping already moving gems keeps their speed from being overwritten each
