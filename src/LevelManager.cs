@@ -169,8 +169,7 @@ public class LevelManager : Actor
 		SpawnWall();
 		SpawnWall();
 
-        GameObject go = m_tileInfo.m_prefabGround;
-        GameObject groundGO = SharedData.Instance(go) as GameObject;
+        GameObject groundGO = SharedData.Instance(m_tileInfo.m_prefabGround) as GameObject;
 		groundGO.transform.SetLayer( LayerMask.NameToLayer("Background") );
 		groundGO.transform.parent = this.gameObject.transform;
 	}
@@ -742,8 +741,7 @@ public class LevelManager : Actor
                         return GetBonus2();
                     }
 
-                    int height = currentHeight + (int)m_regionInfoPlatform.m_pickup2HeightIncrement;
-                    m_lastPickup2Height = (int)height;
+                    m_lastPickup2Height = currentHeight + (int)m_regionInfoPlatform.m_pickup2HeightIncrement;
                     
                     break;
                 }
