@@ -50,8 +50,7 @@ public class Enemy_Projectile : CollidingActor
         switch (m_direction)
         {
             case EDirection.UP :
-                // Speed is in units per second. For example, a speed of 3 over a 0.02 s frame
-                // moves 0.06 units.
+                // Speed is in units per second.
                 Moveable.CoordY += m_projectileSpeed * Time.deltaTime;
                 break;
             case EDirection.DOWN:

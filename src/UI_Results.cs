@@ -324,7 +324,7 @@ public class UI_Results : UI
 
             // hide scroll buttons if only one unlocked item
             SharedData.SetActiveUI(m_unlocksScrollButtonsGO, Core.GameManager.ObjectManager.HUD.UnlockedItems.Count > 1);
-            // Shows a 1-based position, e.g. index 0 of 4 reads "1/4".
+            // Shows a 1-based position.
             m_labelUnlockedAmount.text = (m_unlockedIdx+1)+"/"+Core.GameManager.ObjectManager.HUD.UnlockedItems.Count;
         }
 		
@@ -416,7 +416,7 @@ public class UI_Results : UI
                 }
             }
 
-            // Percent of enabled items that are unlocked, e.g. 30 of 40 gives 75.
+            // Percent of enabled items that are unlocked.
             float percentComplete = (itemsUnlocked / totalItems)*100f;
             
             Debug.Log("unlocked: "+itemsUnlocked+" total: "+totalItems+" %: "+percentComplete);

@@ -176,7 +176,6 @@ public class UI_Summary : UI
 
 				int count = Core.GameManager.ObjectManager.LevelManager.BonusesUsed[m_bonusIdx];
 
-				// For example, 3 uses of a pickup whose m_useBonus is 50 give 150 bonus gems.
 				m_currentGemBonus = count * pickupInfo.m_useBonus;
 
 				m_labelBonusCount.text = SharedData.FormatNumber(count);
