@@ -309,7 +309,7 @@ public class UI_Results : UI
                 if(unlockedData.m_type == DataHolder_Shop.EType.POWERUP){
                     // Powerup items are tinted by their index into the boost colour table; other
                     // items stay white.
-                    spriteColor = Core.GameManager.ObjectManager.DataHolderColor.m_boostColors[(int)unlockedData.m_index];
+                    spriteColor = Core.GameManager.ObjectManager.DataHolderColor.m_boostColors[unlockedData.m_index];
                 }
                     m_unlockedSprite.color = spriteColor;
                 m_unlockedSprite.MakePixelPerfect();
@@ -650,11 +650,7 @@ public class UI_Results : UI
 	}
 	
 	bool KeyboardOnScreen(){
-		bool isOnScreen = false;
-		
-		isOnScreen = TouchScreenKeyboard.visible;
-		
-		return isOnScreen;
+		return TouchScreenKeyboard.visible;
 	}
 	
 	public void BtnClicked_BackNotLoggedIn() {
