@@ -197,12 +197,12 @@ public class UI_TopBar : UI
       // height.
       if (modetype == UI_Menu.EModeType.GEMS)
       {
-        float HungerCount = (float)gm.ObjectManager.Player.TimeRemaining;
-        string FormattedHungerCount = SharedData.FormatTimeMili(HungerCount);
+        float timeRemaining = (float)gm.ObjectManager.Player.TimeRemaining;
+        string sTimeRemaining = SharedData.FormatTimeMili(timeRemaining);
         // Text is compared before setting so NGUI does not rebuild the label every frame.
-        if (m_labelHeight.text != FormattedHungerCount)
+        if (m_labelHeight.text != sTimeRemaining)
         {
-          m_labelHeight.text = FormattedHungerCount;
+          m_labelHeight.text = sTimeRemaining;
         }
       }
       else
@@ -345,11 +345,11 @@ public class UI_TopBar : UI
     }
     else if (modetype == UI_Menu.EModeType.SPEED)
     {
-      float HungerCount = (float)gm.ObjectManager.Player.SurviveTime;
-      string FormattedHungerCount = SharedData.FormatTimeMili(HungerCount);
-      if (m_labelGems2.text != FormattedHungerCount)
+      float surviveTime = (float)gm.ObjectManager.Player.SurviveTime;
+      string sSurviveTime = SharedData.FormatTimeMili(surviveTime);
+      if (m_labelGems2.text != sSurviveTime)
       {
-        m_labelGems2.text = FormattedHungerCount;
+        m_labelGems2.text = sSurviveTime;
       }
     }
     else
