@@ -480,11 +480,7 @@ public class UI_TopBar : UI
   public void BtnClicked_TransferGems()
   {
     int lGems = (int)Core.StatManager.GetGems();
-    string sGems = string.Empty;
-
-    sGems = SharedData.FormatNumber(lGems);
-
-    m_gemTransferAmount.text = sGems;
+    m_gemTransferAmount.text = SharedData.FormatNumber(lGems);
 
     // With zero gems no confirm popup opens, only an error.
     if (lGems > 0)
