@@ -134,36 +134,36 @@ public class UI_Toast : UI
 	private void SetToast()
 	{
 		// For each part, the widget is shown only when the toast gives a non-empty value for it.
-		bool func = false;
+		bool show = false;
 		
-		func = (m_toasts[0].m_locKey.Length > 0);
+		show = (m_toasts[0].m_locKey.Length > 0);
 		
-		if(func == true)
+		if(show == true)
 		{
 			m_locKey.key = m_toasts[0].m_locKey;
 			m_locKey.Localize();
 		}
 		
-		SharedData.SetActiveUI(m_locKey.gameObject, func);
+		SharedData.SetActiveUI(m_locKey.gameObject, show);
 		
-		func = (m_toasts[0].m_spriteL.Length > 0);
+		show = (m_toasts[0].m_spriteL.Length > 0);
 		
-		if(func == true)
+		if(show == true)
 		{
 			m_spriteL.spriteName = m_toasts[0].m_spriteL;
 			m_spriteL.MakePixelPerfect();
 		}
 		
-		SharedData.SetActiveUI(m_spriteL.gameObject, func);
+		SharedData.SetActiveUI(m_spriteL.gameObject, show);
 		
-		func = (m_toasts[0].m_spriteR.Length > 0);
+		show = (m_toasts[0].m_spriteR.Length > 0);
 		
-		if(func == true)
+		if(show == true)
 		{
 			m_spriteR.spriteName = m_toasts[0].m_spriteR;
 			m_spriteR.MakePixelPerfect();
 		}
 		
-		SharedData.SetActiveUI(m_spriteR.gameObject, func);
+		SharedData.SetActiveUI(m_spriteR.gameObject, show);
 	}
 }
