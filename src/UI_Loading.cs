@@ -101,7 +101,7 @@ public class UI_Loading : MonoBehaviour
 
     private void SetPlay(UITweener InTween, bool InForward)
     {
-        UITweener[] temp_tweens = (InTween.gameObject.GetComponents<UITweener>() as UITweener[]);
+        UITweener[] temp_tweens = InTween.gameObject.GetComponents<UITweener>();
         for (int i = 0; i < temp_tweens.Length; i++)
         {
             // Resetting first makes each tween start again from its from value.
@@ -112,7 +112,7 @@ public class UI_Loading : MonoBehaviour
 
     private void SetAlpha(TweenAlpha InTween, float InFrom, float InTo, float InDuration)
     {
-        TweenAlpha[] temp_tweens = (InTween.gameObject.GetComponents<TweenAlpha>() as TweenAlpha[]);
+        TweenAlpha[] temp_tweens = InTween.gameObject.GetComponents<TweenAlpha>();
         for (int i = 0; i < temp_tweens.Length; i++)
         {
             temp_tweens[i].from = InFrom;
