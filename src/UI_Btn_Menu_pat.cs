@@ -67,7 +67,7 @@ public class UI_Btn_Menu_pat : UI
 
 		if(m_tweenup != null)
 		{
-			// The header drops from y 1000 to zero; OnDisable sets from to -650 for the next open.
+			// Played backward, the header ends at its from value, y 1000; OnDisable sets from to -650.
 			m_tweenup.from = m_tweenUpFrom;
 			m_tweenup.to = Vector3.zero;
 			m_tweenup.Play(false);

@@ -94,8 +94,7 @@ public class UI_Toast : UI
 			
 			if(m_toasts.Count > 0)
 			{
-				// The duration is set after Play is called, so it is unclear whether the forward
-				// run uses it.
+				// The duration is set after Play; the tween picks it up on its next update.
 				m_tween.duration = m_toasts[0].m_timerIn;
 			}
 			

@@ -44,8 +44,7 @@ public class UI_Tutorial : UI
 		m_tweenpg1.callWhenFinished = null;
         m_tweenpg2.callWhenFinished = null;
 	    m_tweenpg3.callWhenFinished = null;
-		// Clamp at 3, so pressing Next on the last page falls through to no branch and nothing
-		// moves.
+		// Clamp at 3, so Next on the last page replays the page-3 slide.
 		if (m_currentPage >= 1 && m_currentPage < 3)
 			m_currentPage++;
 		if (m_currentPage == 1)
@@ -62,7 +61,6 @@ public class UI_Tutorial : UI
 			
 			m_tweenpg1.Reset();
 			m_tweenpg1.Play (true);
-			// The callback is set after Play; it only clears itself when the tween ends.
 			m_tweenpg1.callWhenFinished = "Page2_Done";
 			Page2 ();
 		}
@@ -85,7 +83,7 @@ public class UI_Tutorial : UI
 	    m_tweenpg1.callWhenFinished = null;
         m_tweenpg2.callWhenFinished = null;
         m_tweenpg3.callWhenFinished = null;
-        // Clamp at 1, so Prev on the first page leaves the index unchanged and only re-runs Page1.
+        // Clamp at 1, so Prev on the first page replays the page-1 slide.
         if (m_currentPage >= 2 && m_currentPage <= 3)
 	        m_currentPage--;
 		if (m_currentPage == 1)
