@@ -18,11 +18,11 @@ public class FENSANORMonoSingleton<T> : MonoBehaviour where T : FENSANORMonoSing
 		get
 		{
 			// A destroyed component compares equal to null, so a destroyed instance is replaced.
-			if ((Object)m_instance == null)
+			if (m_instance == null)
 			{
 				Object[] found = FindObjectsOfType(typeof(T));
 				m_instance = found.Length > 0 ? (T)found[0] : null;
-				if ((Object)m_instance == null)
+				if (m_instance == null)
 				{
 					GameObject singletonObject = new GameObject(typeof(T).Name);
 					DontDestroyOnLoad(singletonObject);
