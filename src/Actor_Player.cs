@@ -968,11 +968,7 @@ public class Actor_Player : CollidingActor
   /// </summary>
   void Controls()
   {
-    float tilt = 0.0f;
-
-    tilt = Input.acceleration.x;
-
-    m_accelX = tilt * m_moveHorizontalSpeed * Time.smoothDeltaTime;
+    m_accelX = Input.acceleration.x * m_moveHorizontalSpeed * Time.smoothDeltaTime;
     m_positionX += m_accelX;
   }
 
